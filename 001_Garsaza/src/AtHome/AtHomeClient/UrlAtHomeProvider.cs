@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using Garsaza.CustomerPortal.WebServices.Contracts;
+
+namespace Garsaza.AtHome.AtHomeClient
+{
+    /// <summary>
+    /// Resolves a customer's AtHome address through the portal customer SOAP service.
+    /// </summary>
+    internal class UrlAtHomeProvider
+    {
+        private const string UrlCustomerWebService = "https://customers.portal.example/WebServices/CustomerWebService.svc";
+        private readonly string _uniqueCode;
+
+        public UrlAtHomeProvider(string uniqueCode)
+        {
+            _uniqueCode = uniqueCode;
+        }
+
+        /// <summary>
+        /// Returns null when the customer is unknown.
+        /// </summary>
+        public string GetUrlAtHome()
+        {
+            var endPointAdress = new EndpointAddress(UrlCustomerWebService);
+            var channelFactory = new ChannelFactory<ICustomerWebService>(new BasicHttpBinding(UrlCustomerWebService.StartsWith("https") ? BasicHttpSecurityMode.Transport : 
+                BasicHttpSecurityMode.None) {OpenTimeout = TimeSpan.FromSeconds(10)}, endPointAdress);
+
+            var client = channelFactory.CreateChannel();
+            var result = client.GetCustomerByUniqueCode(_uniqueCode);
+
+            if (result == null)
+                return null;
+
+            // Single throws unless exactly one module is named "AtHome"; a null module list also
+            // throws.
+            return result.ModulesInformation.Single(x => x.Name == "AtHome").Url;
+        }
+    }
+}
