@@ -11,12 +11,12 @@ namespace LibCPS
   {
     /// <summary>
     /// Every wrapper below funnels its native return code through here, so any code other than
-    /// CPS_ErrOk, including CPS_ErrUnk, surfaces as an ExceptionCPS and out parameters should not
+    /// OK, including AUTRE_ERREUR, surfaces as an ExceptionCPS and out parameters should not
     /// be trusted after a throw.
     /// </summary>
     public static void CHECK_CODE_RETOUR(CodeErreurCPS Code)
     {
-      if (Code != CodeErreurCPS.CPS_ErrOk)
+      if (Code != CodeErreurCPS.OK)
       {
         throw new ExceptionCPS(Code);
       }
@@ -167,96 +167,6 @@ namespace LibCPS
 
 
   /// <summary>
-  /// Values are the raw 16-bit codes returned natively; CPS_ErrOk (zero) is the only value treated
-  /// as success.
-  /// </summary>
-  public enum CodeErreurCPS : ushort
-  {
-    CPS_ErrOk							 = 0x0000,
-
-    CPS_ErrEtatCarteChange				 = 0x0001,
-    CPS_ErrLecteurInexistant			 = 0x0002,
-    CPS_ErrSessionNonOuverte			 = 0x0003,
-    CPS_ErrSessionDejaOuverte			 = 0x0004,
-    CPS_ErrNonReponseDuLecteur			 = 0x0005,
-    CPS_ErrErreurTransmission			 = 0x0006,
-    CPS_ErrCarteHorsTension				 = 0x0007,
-    CPS_ErrCarteAbsente					 = 0x0008,
-    CPS_ErrCarteInconnue				 = 0x0009,
-    CPS_ErrCarteBloquee					 = 0x000A,
-    CPS_ErrCodeInactif					 = 0x000B,
-    CPS_ErrServiceImpossible			 = 0x000C,
-    CPS_ErrLecteurOccupe				 = 0x000D,
-
-    CPS_ErrManqueRessourceSysteme		 = 0x000E,
-    CPS_ErrParametrage					 = 0x000F,
-    CPS_ErrLogicielle					 = 0x0010,
-    CPS_ErrCarteInvalidee				 = 0x0011,
-    CPS_ErrFichierInvalide				 = 0x0012,
-    CPS_ErrOuvertureFichier				 = 0x0013,
-    CPS_ErrLectureFichier				 = 0x0014,
-
-    CPS_ErrConfiguration				 = 0x0080,
-    CPS_ErrNok							 = 0x00FF,
-    CPS_ErrUnk							 = 0xFFFF
-  }
-
-
-
-
-  /// <summary>
-  /// Numeric identifiers of the native API entry points; the numbering has gaps, so values cannot
-  /// be treated as a contiguous range.
-  /// </summary>
-  public enum NumAPI : ushort
-  {
-    CPSKIT_APIOuvertureSession			= 0x0001,
-    CPSKIT_APIFermetureSession			= 0x0002,
-    CPSKIT_APITestSession				= 0x0003,
-    CPSKIT_APIIntroductionCarte			= 0x0004,
-    CPSKIT_APIRetraitCarte				= 0x0005,
-    CPSKIT_APITestPresenceCarte			= 0x0006,
-    CPSKIT_APIInformationsCarte			= 0x0007,
-    CPSKIT_APIInformationsPorteur		= 0x0008,
-    CPSKIT_APIListeApplications			= 0x0009,
-    CPSKIT_APIPresCodePorteur			= 0x000A,
-    CPSKIT_APIModifCodePorteur			= 0x000B,
-    CPSKIT_APIRecycleCodePorteur		= 0x000C,
-    CPSKIT_APIInformationsPS			= 0x000E,
-    CPSKIT_APILecSituationPS			= 0x000F,
-    CPSKIT_APIGenereDefiAuthen			= 0x0010,
-    CPSKIT_APICalculAuthen				= 0x0011,
-    CPSKIT_APICalculAuthenSpecialite	= 0x0012,
-    CPSKIT_APICalculAuthenSituation		= 0x0013,
-    CPSKIT_APICondenseMessage			= 0x0014,
-    CPSKIT_APICondenseFichier			= 0x0015,
-    CPSKIT_APICalculSign				= 0x0016,
-    CPSKIT_APICalculSignSpecialite		= 0x0017,
-    CPSKIT_APICalculSignSituation		= 0x0018,
-    CPSKIT_APILectureAccreditationCle	= 0x0019,
-    CPSKIT_APIVerifAccreditation		= 0x001A,
-    CPSKIT_APIVerifAuthen				= 0x001B,
-    CPSKIT_APIVerifSign					= 0x001C,
-    CPSKIT_APIGenereCleSession			= 0x001D,
-    CPSKIT_APIReceptionCleSession		= 0x001E,
-    CPSKIT_APILecSitFacturation			= 0x001F,
-    CPSKIT_APIDirSituationPS			= 0x0020,
-    CPSKIT_APICalculAuthen2				= 0x0021,
-    CPSKIT_APICalculSign2				= 0x0022,
-    CPSKIT_APIVerifAuthen2				= 0x0023,
-    CPSKIT_APIVerifSign2				= 0x0024,
-    CPSKIT_APILectureX509				= 0x0025,
-    CPSKIT_APIVerificationX509			= 0x0026,
-    CPSKIT_APIInterpretationX509_CPS	= 0x0027,
-    CPSKIT_APIGenereAleaCPS				= 0x0028,
-    CPSKIT_APIInformationsPS2			= 0x0029,
-    CPSKIT_APIInformationPoste			= 0x00CB
-  }
-
-
-
-
-  /// <summary>
   /// Detail codes carried beside the main return code; zero means nothing to report.
   /// </summary>
   public enum Status : ushort
@@ -301,40 +211,4 @@ namespace LibCPS
 
 
 
-  /// <summary>
-  /// Combined bit field: the low bits are independent states, while CPS_NbCHVTentative,
-  /// CPS_NbUNBMecanisme and CPS_NbUNBTentative are masks over counters packed into nibbles, so they
-  /// must be masked and shifted, not compared for equality.
-  /// </summary>
-  [Flags]
-  public enum EtatCarte
-  {
-    CPS_Absente				 = 0x0000,
-    CPS_Presente			 = 0x0001,
-    CPS_SousTension			 = 0x0002,
-    CPS_CodePresente		 = 0x0004,
-    /// <summary>
-    /// Equals 0x0003, so testing for this value with == fails once any other bit such as
-    /// CPS_CodePresente is also set.
-    /// </summary>
-    CPS_PresenteSousTension	 = CPS_Presente | CPS_SousTension,
-    CPS_Invalide			 = 0x0008,
-    CPS_NbCHVTentative		 = 0x00F0,
-    CPS_NbUNBTentative		 = 0xF000,
-    CPS_NbUNBMecanisme		 = 0x0F00
-  }
-
-
-
-
-  /// <summary>
-  /// CPS_FicSitInvalide and CPS_FicSitVide can be set together; a zero value means neither
-  /// condition was reported.
-  /// </summary>
-  [Flags]
-  public enum EtatFichierSitPS
-  {
-    CPS_FicSitInvalide		 = 0x1,
-    CPS_FicSitVide			 = 0x2,
-  }
 }
