@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 ROOT=$(pwd)
 
 # Debian packages the build and the tests need.
-PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils"
+PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils softhsm2 opensc gcc libc6-dev"
 missing=""
 for p in $PACKAGES; do
   dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep -q "install ok installed" || missing="$missing $p"
@@ -20,6 +20,11 @@ if [ -n "$missing" ]; then
 fi
 
 dotnet build BackEnd.sln -c Debug -nologo -v q
+
+# Stand-ins that need a build step of their own (stubs/*/build.sh) are built next.
+for b in stubs/*/build.sh; do
+  [ -f "$b" ] && bash "$b"
+done
 
 export MONO_IOMAP=all
 RUNNER=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
