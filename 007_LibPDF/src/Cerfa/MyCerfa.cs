@@ -20,7 +20,7 @@ namespace LibPDF.Cerfa
         private static Font arial10 = new Font("Arial", 10);
 
         private static Font arial8 = new Font("Arial", 8);
-        private static Font courrier8 = new Font("Courrier", 8);
+        private static Font courrier8 = new Font("Courier", 8);
         private static Brush noir = Brushes.Black;
 
         /// <summary>

@@ -103,6 +103,8 @@ namespace LibPDF.Image
 
             // Now we redimension the image
             System.Drawing.Bitmap bmpSortie = new Bitmap(lnW, lnH); 
+            // A4 at 200 dpi: the one-bit copies take this resolution.
+            bmpSortie.SetResolution(200, 200);
             // Nearest-neighbour sampling keeps the result crisp for the later one-bit conversion,
             // and it does not invent intermediate greys between text and paper.
             using (Graphics g = Graphics.FromImage(bmpSortie)) {
@@ -147,9 +149,9 @@ namespace LibPDF.Image
             // walked as one flat run of height * width entries.
             for (int i = 0; i < height * width; i++)
             {
-                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                   0.587 * pixelBuffer[pointer + 2] +
-                                    0.114 * pixelBuffer[pointer + 3]);
+                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                   0.587 * pixelBuffer[pointer + 1] +
+                                    0.114 * pixelBuffer[pointer]);
 
                 if (greyLevel < min) min = greyLevel;
                 if (greyLevel > max) max = greyLevel;
@@ -161,13 +163,13 @@ namespace LibPDF.Image
             pointer = 0;
             for (int i = 0; i < height * width; i++)
             {
-                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                   0.587 * pixelBuffer[pointer + 2] +
-                                    0.114 * pixelBuffer[pointer + 3]);
+                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                   0.587 * pixelBuffer[pointer + 1] +
+                                    0.114 * pixelBuffer[pointer]);
 
                 // Stretches the observed range [min, max] onto 0..255. For example, with min 40
                 // and max 200, a grey of 120 becomes (80 * 255) / 160 = 127.
-                pixelBuffer[pointer] = (byte)((greyLevel - min) * 255 / (max - min));
+                pixelBuffer[pointer] = max == min ? greyLevel : (byte)((greyLevel - min) * 255 / (max - min));
                 // Zeroing the high byte makes bytes 0 and 1 read back, through BitConverter, as
                 // the stretched grey between 0 and 255.
                 pixelBuffer[pointer + 1] = 0; // mise à 0 de l'octet de poids fort pour les calculs suivants
@@ -359,9 +361,9 @@ namespace LibPDF.Image
             int[] histogram = new int[256];
             for (int i = 0; i < height * width; i++)
             {
-                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                   0.587 * pixelBuffer[pointer + 2] +
-                                    0.114 * pixelBuffer[pointer + 3]);
+                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                   0.587 * pixelBuffer[pointer + 1] +
+                                    0.114 * pixelBuffer[pointer]);
                 histogram[greyLevel]++;
                 // Byte 0 keeps the computed grey for the final pass. Bytes 1 to 3 are not needed
                 // after this point.
@@ -518,9 +520,9 @@ namespace LibPDF.Image
             {
                 for (int j = 0; j < width; j++)
                 {
-                    greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                        0.587 * pixelBuffer[pointer + 2] +
-                                        0.114 * pixelBuffer[pointer + 3]);
+                    greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                        0.587 * pixelBuffer[pointer + 1] +
+                                        0.114 * pixelBuffer[pointer]);
                     imagegrey[j, i] = greyLevel;
                     pointer += 4; // l'image est en ARGB, donc 4 octets par pixel
                 }
@@ -703,9 +705,9 @@ namespace LibPDF.Image
             byte max = 0; // le noir le moins noir par défaut
             for (int i = 0; i < height * width; i++)
             {
-                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                   0.587 * pixelBuffer[pointer + 2] +
-                                    0.114 * pixelBuffer[pointer + 3]);
+                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                   0.587 * pixelBuffer[pointer + 1] +
+                                    0.114 * pixelBuffer[pointer]);
 
                 if (greyLevel < min) min = greyLevel;
                 if (greyLevel > max) max = greyLevel;
@@ -720,13 +722,13 @@ namespace LibPDF.Image
             int[] Histo = new int[256];
             for (int i = 0; i < height * width; i++)
             {
-                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 1] +
-                                   0.587 * pixelBuffer[pointer + 2] +
-                                    0.114 * pixelBuffer[pointer + 3]);
+                greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
+                                   0.587 * pixelBuffer[pointer + 1] +
+                                    0.114 * pixelBuffer[pointer]);
                 Histo[greyLevel]++;
                 // Byte 0 receives the stretched grey, while Histo counts the unstretched grey
                 // computed on the line above.
-                pixelBuffer[pointer] = (byte)((greyLevel - min) * 255 / (max - min));
+                pixelBuffer[pointer] = max == min ? greyLevel : (byte)((greyLevel - min) * 255 / (max - min));
 
                 pointer += 4; // l'image est en ARGB, donc 4 octets par pixel
             }
