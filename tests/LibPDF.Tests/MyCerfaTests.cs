@@ -21,11 +21,17 @@ namespace LibPDF.Tests
         {
             Directory.CreateDirectory(dossier);
             template = Path.Combine(dossier, "cerfa.png");
-            using (var bm = new Bitmap(1654, 2339, PixelFormat.Format24bppRgb))
+            ImageUnie(template, 1654, 2339, Color.White);
+        }
+
+        /// <summary>A 24-bit image of one colour at 200 dpi, saved as PNG.</summary>
+        static void ImageUnie(string chemin, int largeur, int hauteur, Color couleur)
+        {
+            using (var bm = new Bitmap(largeur, hauteur, PixelFormat.Format24bppRgb))
             {
                 bm.SetResolution(200, 200);
-                using (Graphics g = Graphics.FromImage(bm)) g.Clear(Color.White);
-                bm.Save(template, ImageFormat.Png);
+                using (Graphics g = Graphics.FromImage(bm)) g.Clear(couleur);
+                bm.Save(chemin, ImageFormat.Png);
             }
         }
 
@@ -78,11 +84,7 @@ namespace LibPDF.Tests
         public void LaFeuilleRemplieEstDessineeAuxPlacesDesChampsEtDeLaSignature()
         {
             string signature = Path.Combine(dossier, "signature.png");
-            using (var s = new Bitmap(120, 40))
-            {
-                using (Graphics g = Graphics.FromImage(s)) g.Clear(Color.Navy);
-                s.Save(signature, ImageFormat.Png);
-            }
+            ImageUnie(signature, 120, 40, Color.Navy);
             var cerfa = new Entite();
             cerfa["fac_num"] = "F2026-0042";
             cerfa["benef_nom"] = "DUPONT Marie";
@@ -96,7 +98,7 @@ namespace LibPDF.Tests
                 Assert.True(Sombres(page, new Rectangle(1219, 60, 150, 25)) > 50);   // fac_num
                 Assert.True(Sombres(page, new Rectangle(485, 203, 150, 25)) > 50);   // benef_nom
                 Assert.True(Sombres(page, new Rectangle(465, 636, 12, 12)) > 20);    // replaced practitioner crossed out
-                Assert.True(Sombres(page, new Rectangle(365, 2135, 40, 10)) == 400); // signature
+                Assert.Equal(400, Sombres(page, new Rectangle(365, 2135, 40, 10))); // signature
                 Assert.True(Sombres(page, new Rectangle(1439, 2150, 30, 25)) > 10);  // ids
                 Assert.True(Sombres(page, new Rectangle(150, 1445, 100, 20)) > 50);  // acte1_date
                 using (Bitmap courier = (Bitmap)System.Drawing.Image.FromFile(template))
