@@ -124,12 +124,12 @@ namespace LibSCOR.Certificats
             // Validation de la date
             if (!cert.IsValidNow)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.DATE);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CERTIF_PERIME);
             }
             // Si le certificat est révoqué par la CRL
             if (crl.IsRevoked(cert))
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.REVOCCERT);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CERTIF_REVOQUE);
             }
 
             // On récupère la valeur de 'O'
@@ -163,7 +163,7 @@ namespace LibSCOR.Certificats
                 while (extEnum.MoveNext())
                 {
                     System.Security.Cryptography.X509Certificates.X509Extension ext = extEnum.Current;
-                    if (ext.Oid.FriendlyName == "Utilisation de la clé")
+                    if (ext.Oid.Value == "2.5.29.15")
                     {
                         X509KeyUsageExtension keyUsage = (X509KeyUsageExtension)ext;
                         String usages = keyUsage.KeyUsages.ToString();

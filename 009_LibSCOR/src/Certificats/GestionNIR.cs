@@ -96,7 +96,7 @@ namespace LibSCOR.Certificats
                 }
                 else
                 {
-                    X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
+                    Org.BouncyCastle.X509.X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
                     // Renews 15 days before NotAfter, so a certificate that expires on day 20 is
                     // kept today but replaced from day 6 on.
                     if (certif.NotAfter < DateTime.Now.AddDays(15) || crl.IsRevoked(x509Certif))
@@ -203,7 +203,7 @@ namespace LibSCOR.Certificats
                 }
                 else
                 {
-                    X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
+                    Org.BouncyCastle.X509.X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
                     // Unlike the end certificate, the intermediate is checked only for expiry and
                     // never against the CRL.
                     if (certif.NotAfter < DateTime.Now.AddDays(15))
@@ -248,7 +248,7 @@ namespace LibSCOR.Certificats
                 }
                 else
                 {
-                    X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
+                    Org.BouncyCastle.X509.X509Certificate x509Certif = DotNetUtilities.FromX509Certificate(certif);
                     // The root also gets the 15-day renewal margin and no revocation check.
                     if (certif.NotAfter < DateTime.Now.AddDays(15))
                     {

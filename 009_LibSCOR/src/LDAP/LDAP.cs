@@ -54,7 +54,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
@@ -103,7 +103,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
@@ -126,7 +126,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return crl;
         }
@@ -176,7 +176,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
