@@ -44,7 +44,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                byte[] certZip = (byte[])value;
+                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
                                 // On construit le certificat à partir des bytes contenus dans le champ
                                 return new X509Certificate2(certZip);
                             }
@@ -94,7 +94,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                return (byte[])value;
+                                return ValeurBinaire.Lire(sr.Path, propName);
                             }
                         } // if
                     } // foreach
@@ -166,7 +166,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                byte[] certZip = (byte[])value;
+                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
                                 return new X509Certificate2(certZip);
                             } // foreach
                         } // if
