@@ -27,47 +27,43 @@ namespace LibSCOR.Tools
         public virtual T GetProp<T>(string Cle)
         {
             Cle = Cle.ToLower();
-            T Propriete;
             object O = GetProp(Cle);
             try
             {
-                // Une sous-entité demandée sous un autre type donne le texte de son pointeur IUnknown.
-                if (O != null && O.GetType() == typeof(Entite) && typeof(T) != typeof(Entite))
-                   O = Marshal.GetIUnknownForObject(O).ToString();
-                if (typeof(T).IsEnum)
-                    Propriete = (T)Enum.Parse(typeof(T), O.ToString());
-                else
-                    Propriete = (T)Convert.ChangeType(O, typeof(T));
+                return Convertir<T>(O);
             }
             catch (Exception E)
             {
                 throw new ExceptionsSCOR(CodeErreurSCOR.ERR_PROP_INVALIDE, "Propriete " + Cle + " invalide. " + E);
             }
-            return Propriete;
         }
         //******************************************************
         //******************************************************
         public virtual T GetProp<T>(string Cle, T DefVal)
         {
             Cle = Cle.ToLower();
-            T Propriete;
             object O;
             // Clé absente ou conversion impossible : la valeur par défaut, sans exception.
             if (!m_MapProps.TryGetValue(Cle, out O)) return DefVal;
             try
             {
-                if (O != null && O.GetType() == typeof(Entite) && typeof(T) != typeof(Entite))
-                    O = Marshal.GetIUnknownForObject(O).ToString();
-                if (typeof(T).IsEnum)
-                    Propriete = (T)Enum.Parse(typeof(T), O.ToString());
-                else
-                    Propriete = (T)Convert.ChangeType(O, typeof(T));
+                return Convertir<T>(O);
             }
             catch (Exception)
             {
                 return DefVal;
             }
-            return Propriete;
+        }
+        //******************************************************
+        //******************************************************
+        static T Convertir<T>(object O)
+        {
+            // Une sous-entité demandée sous un autre type donne le texte de son pointeur IUnknown.
+            if (O != null && O.GetType() == typeof(Entite) && typeof(T) != typeof(Entite))
+                O = Marshal.GetIUnknownForObject(O).ToString();
+            if (typeof(T).IsEnum)
+                return (T)Enum.Parse(typeof(T), O.ToString());
+            return (T)Convert.ChangeType(O, typeof(T));
         }
         //******************************************************
         //******************************************************
