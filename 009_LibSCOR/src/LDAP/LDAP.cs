@@ -44,7 +44,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                byte[] certZip = (byte[])value;
+                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
                                 // On construit le certificat à partir des bytes contenus dans le champ
                                 return new X509Certificate2(certZip);
                             }
@@ -54,7 +54,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
@@ -94,7 +94,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                return (byte[])value;
+                                return ValeurBinaire.Lire(sr.Path, propName);
                             }
                         } // if
                     } // foreach
@@ -103,7 +103,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
@@ -126,7 +126,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return crl;
         }
@@ -166,7 +166,7 @@ namespace LibSCOR.LDAP
                         {
                             foreach (object value in retCertif[propName])
                             {
-                                byte[] certZip = (byte[])value;
+                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
                                 return new X509Certificate2(certZip);
                             } // foreach
                         } // if
@@ -176,7 +176,7 @@ namespace LibSCOR.LDAP
             }
             catch (Exception)
             {
-                throw new ExceptionsSCOR(CodeErreurSCOR.CONNAISSANCESINDISPO);
+                throw new ExceptionsSCOR(CodeErreurSCOR.ERR_CONNEXION_SERVEUR);
             }
             return null;
         }
