@@ -69,7 +69,7 @@ namespace LibDMP
             TraceDMP.TraceCom("Synchronisation de temps");
             if (RecupererPrivileges.isAdministrateur()) {
                 TraceDMP.TraceCom("Session admin, on tente la synchro");
-                if (!NTPClient.SynchronisationHorloge("fr.pool.ntp.org")) {
+                if (!NTPClient.SynchronisationHorloge(Lib.Infos.GetProp<string>("serveur_ntp"))) {
                     TraceDMP.TraceCom("Erreur fr.pool.ntp.org");
                 }
             }

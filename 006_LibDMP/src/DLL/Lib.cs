@@ -54,6 +54,7 @@ namespace LibDMP.DLL
 			s_Infos["proxy_host"] = Opt.GetProp<String>("proxy_host","");
 			s_Infos["proxy_port"] = Opt.GetProp<String>("proxy_port","8080");
 			s_Infos["utilise_proxy"] = Opt.GetProp<Boolean>("utilise_proxy", false);
+			s_Infos["serveur_ntp"] = Opt.GetProp<String>("serveur_ntp", "fr.pool.ntp.org");
 
 			// Nomenclatures load from "<ressources>/nomenclature", so the resources folder must
 			// already contain that subfolder with the code tables.

@@ -1,6 +1,5 @@
 using System;
 using LibDMP.Tools;
-using LibDMP.ActivationService;
 using LibDMP.Trace_Exception;
 
 namespace LibDMP.Document

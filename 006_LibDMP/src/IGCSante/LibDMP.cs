@@ -15,14 +15,9 @@ using Net.Pkcs11Interop.HighLevelAPI;
 using Net.Pkcs11Interop.Common;
 
 using System.Web.Services.Protocols;
-using CPS3;
-using CPS3.Message;
 
-using LibDMP.Request;
 using LibDMP.Trace_Exception;
-using LibDMP.IET;
 
-using LibDMP.DMP.v2;
 using System.Web.Services;
 
 namespace LibDMP.IGCSante

@@ -36,7 +36,7 @@ namespace LibDMP.Requetes
 			TraceDMP.TraceCom("Creation de l'object VIHF");
 			// The token is built from the patient before the message, and is sent with it on the
 			// web-service call.
-			VIHF.VIHF VIHF = VIHF.VIHF.CreerJeton(Patient);
+			VIHF.VIHF Jeton = VIHF.VIHF.CreerJeton(Patient);
 			TraceDMP.TraceCom("VIHF cree");
 
 			TraceDMP.TraceCom("Création du message HL7V3");
@@ -56,7 +56,7 @@ namespace LibDMP.Requetes
 
 
 			TraceDMP.TraceCom("Appel de la fonction WebService");
-			GDPWS.PRPA_IN201311UV02_ResponseType Reponse = GDPSS.addPatient(Hl7V3Message, VIHF);
+			GDPWS.PRPA_IN201311UV02_ResponseType Reponse = GDPSS.addPatient(Hl7V3Message, Jeton);
 			TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
 			// A response with neither expected type raises an exception here, so the closing trace
 			// lines are then skipped.
@@ -530,9 +530,9 @@ namespace LibDMP.Requetes
 				GDPWS.enfamily enfamily_Nom = new GDPWS.enfamily();
 				enfamily_Nom.Text = new String[1] { Representant.GetProp<String>("nom") };
 				R_name.Items[loop++] = enfamily_Nom;
-				GDPWS.engiven engiven_prenom = new GDPWS.engiven();
-				engiven_prenom.Text = new String[1] { Representant.GetProp<String>("prenom") };
-				R_name.Items[loop] = engiven_prenom;
+				GDPWS.engiven engiven_prenomR = new GDPWS.engiven();
+				engiven_prenomR.Text = new String[1] { Representant.GetProp<String>("prenom") };
+				R_name.Items[loop] = engiven_prenomR;
 
 					// Personne
 				GDPWS.COCT_MT030007UVPerson R_Person = new GDPWS.COCT_MT030007UVPerson() { name = new GDPWS.PN[1] { R_name } };

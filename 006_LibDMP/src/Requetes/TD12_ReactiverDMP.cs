@@ -1,15 +1,13 @@
 using System;
 using System.Security.Cryptography;
 using LibDMP.Tools;
-using LibDMP.DLL.Lib;
+using static LibDMP.DLL.Lib;
 using Microsoft.Web.Services3.Design;
-using Microsoft.Web.Services3.Messaging;
 using LibDMP.Trace_Exception;
 using LibDMP.SoapService;
 using LibDMP.VIHF;
 using LibDMP.GestionDossierPatientPartageService;
 using LibDMP.Filtres;
-using LibDMP.Pdf;
 
 namespace LibDMP.Requetes
 {

@@ -35,7 +35,7 @@ namespace LibDMP.Requetes {
             TraceDMP.TraceCom("Message HL7V3 créé");
 
             // Appel du service
-            GDPSoapService service = new GDPSoapService(Filtres.AS.AuthCertificate);
+            GDPSoapService service = new GDPSoapService(AS.AuthCertificate);
             TraceDMP.TraceCom("Service Patient cree");
             
             //Ajout d'une assertion au stack de Web Services ( Politique )

@@ -3,10 +3,8 @@ namespace LibDMP.Requetes
 	using LibDMP.SoapService;
 	using LibDMP.Tools;
 	using LibDMP.Trace_Exception;
-	using LibDMP.VIHF;
-	using LibDMP.HPR;
 	using LibDMP.Filtres;
-	using LibDMP.DLL.Lib;
+	using static LibDMP.DLL.Lib;
 
 	using GestionDossierPatientPartageService;
 	using System;

@@ -8,8 +8,6 @@ using LibDMP.SoapService;
 using LibDMP.Filtres;
 using LibDMP.Tools;
 using LibDMP.Trace_Exception;
-using LibDMP.VIHF;
-using LibDMP.HPR;
 using Microsoft.Web.Services3.Design;
 using Microsoft.Web.Services3;
 

@@ -1,6 +1,5 @@
 using LibDMP.Trace_Exception;
 using LibDMP.Tools;
-using LibDMP.ContexteUtilisateur;
 using LibDMP.VIHF;
 using LibDMP.HabilitationsService;
 using LibDMP.SoapService;

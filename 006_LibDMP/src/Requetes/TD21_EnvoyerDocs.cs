@@ -4,7 +4,6 @@ using LibDMP.Trace_Exception;
 using LibDMP.Document;
 using LibDMP.VIHF;
 using LibDMP.XDSb;
-using LibDMP.ContexteUtilisateur;
 using LibDMP.DocumentRepositoryService;
 using LibDMP.SoapService;
 using LibDMP.Filtres;
@@ -64,7 +63,7 @@ namespace LibDMP.Requetes
 			}
 			// Metadata must be built before signing because the signature covers the hash produced
 			// here.
-			Requete.SubmitObjectsRequest = CreerXDSb.createXDSb(Patient, Infos, TousDocuments, out Hash);
+			Requete.SubmitObjectsRequest = CreerXDSbRegistry.createXDSb(Patient, Infos, TousDocuments, out Hash);
 			TraceDMP.TraceCom("Metadonnées XDSb générées");
 
 			//Apposer la signature des docs & des métadonnées XDS-b via Xades, recalcul du HASH des docs au préalable

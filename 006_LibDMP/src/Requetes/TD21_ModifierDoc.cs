@@ -3,23 +3,16 @@ using System.Linq;
 using System.IO;
 using System.Web.Services;
 using System.Xml.Serialization;
-using CPSTools;
 using LibDMP.Tools;
 using LibDMP.Trace_Exception;
-using LibDMP.DMPRequest;
 using LibDMP.Document;
 using LibDMP.VIHF;
 using LibDMP.Filtres;
-using LibDMP.CXs;
 using LibDMP.SoapService;
 using LibDMP.DocumentRepositoryService;
 using LibDMP.XDSb;
-using LibDMP.Signature;
-using LibDMP.NationalDoc;
-using LibDMP.Templates;
 using Microsoft.Xades;
 using Microsoft.Web.Services3.Design;
-using Microsoft.Web.Services3.Security.Tokens;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
@@ -50,7 +43,7 @@ namespace LibDMP.Requetes
 
             // 1) Contruction de l'object VIHF
             TraceDMP.TraceCom("Creation de l'object VIHF");
-            VIHF Vihf = VIHF.CreerJeton(Patient);
+            VIHF.VIHF Vihf = VIHF.VIHF.CreerJeton(Patient);
             TraceDMP.TraceCom("VIHF cree");
 
             // 2) Making the signature document to sign and add to the document tab

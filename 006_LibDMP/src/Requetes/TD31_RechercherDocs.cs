@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Microsoft.Web.Services3.Messaging;
 using Microsoft.Web.Services3.Design;
 using System.Runtime.InteropServices;
 
@@ -9,13 +8,11 @@ using System.Xml.Serialization;
 using System.IO;
 
 using LibDMP.Filtres;
-using LibDMP.Common.Security;
 using LibDMP.VIHF;
 using LibDMP.SoapService;
 using LibDMP.Tools;
 using LibDMP.DocumentRegistryService;
 using LibDMP.Trace_Exception;
-using LibDMP.Common.Compression;
 
 namespace LibDMP.Requetes
 {

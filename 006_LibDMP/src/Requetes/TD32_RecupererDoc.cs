@@ -8,7 +8,6 @@ using LibDMP.Trace_Exception;
 using LibDMP.VIHF;
 using LibDMP.DLL;
 using LibDMP.SoapService;
-using LibDMP.ContexteUtilisateur;
 using LibDMP.DocumentRepositoryService;
 using LibDMP.Filtres;
 

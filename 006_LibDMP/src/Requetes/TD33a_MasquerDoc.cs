@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 
 using LibDMP.VIHF;
 using LibDMP.XDSb;
-using LibDMP.Common;
 using LibDMP.Tools;
 using LibDMP.Trace_Exception;
 

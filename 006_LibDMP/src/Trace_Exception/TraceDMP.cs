@@ -29,10 +29,11 @@ namespace LibDMP.Trace_Exception
 		public static String FICHIER_SORTIE = "trace_dmp.log";
 		/// <summary>
 		/// These paths are resolved once, when the class is first used, from the resources folder
-		/// known at that moment. A later Chargement does not move them.
+		/// known at that moment. A later Chargement does not move them. Before Chargement there is
+		/// no resources folder: the paths stay null and tracing stays disabled.
 		/// </summary>
-		static private String s_fichierConfig = Lib.CreerCheminRessource(FICHIER_CONFIG);
-		static private String s_fichierSortie = Lib.CreerCheminRessource(FICHIER_SORTIE);
+		static private String s_fichierConfig = Lib.EstChargee ? Lib.CreerCheminRessource(FICHIER_CONFIG) : null;
+		static private String s_fichierSortie = Lib.EstChargee ? Lib.CreerCheminRessource(FICHIER_SORTIE) : null;
 
 		static private Niveau s_Niveau = Niveau.DESACTIVE;
 
@@ -66,7 +67,7 @@ namespace LibDMP.Trace_Exception
 			s_MTraceLevel.Clear();
 
 			//Si pas de fichier de conf alors arret
-			if(!File.Exists(s_fichierConfig))
+			if(s_fichierConfig == null || !File.Exists(s_fichierConfig))
 				return;
 
 			//On efface le fichier de trace

@@ -1,15 +1,10 @@
 using System;
 using System.Linq;
-using LibDMP.DMP;
-using LibDMP.Common.Security;
-using LibDMP.Common.Pipe;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography;
 using LibDMP.Tools;
 using LibDMP.Trace_Exception;
-using LibDMP.Common;
-using LibDMP.Admin.Drtux;
 using System.Drawing.Imaging;
 using LibDMP.DocumentRegistryService;
 
