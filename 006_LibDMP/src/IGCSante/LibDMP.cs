@@ -29,6 +29,11 @@ namespace LibDMP.IGCSante
         /// </summary>
         private static string pkcs11LibraryPath = "cps3_pkcs11_w32.dll";
 
+        /// <summary>
+        /// Factories of the Pkcs11Interop 5.x objects (library, attributes).
+        /// </summary>
+        private static Pkcs11InteropFactories s_Factories = new Pkcs11InteropFactories();
+
         #region Get_CPS_SLOTS
         /// <summary>
         /// Lit les informations de la carte CPS présente dans les lecteurs.
@@ -37,9 +42,9 @@ namespace LibDMP.IGCSante
         {
             // The PKCS#11 library is loaded by file name from the process's DLL search path; a
             // single-threaded application type is used for this one call.
-            using (Pkcs11 pkcs11 = new Pkcs11(pkcs11LibraryPath, AppType.SingleThreaded))
+            using (IPkcs11Library pkcs11 = s_Factories.Pkcs11LibraryFactory.LoadPkcs11Library(s_Factories, pkcs11LibraryPath, AppType.SingleThreaded))
             {
-                LibraryInfo libraryInfo = pkcs11.GetInfo();
+                ILibraryInfo libraryInfo = pkcs11.GetInfo();
                 //Affiche les caractéristiques de la librairie
                 Console.WriteLine("Library");
                 Console.WriteLine("  Manufacturer:       " + libraryInfo.ManufacturerId);
@@ -48,9 +53,9 @@ namespace LibDMP.IGCSante
                 
                 // Slots without a card are listed too; only slots reporting a token present are
                 // opened.
-                foreach (Slot slot in pkcs11.GetSlotList(SlotsType.WithOrWithoutTokenPresent))
+                foreach (ISlot slot in pkcs11.GetSlotList(SlotsType.WithOrWithoutTokenPresent))
                 {
-                    SlotInfo slotInfo = slot.GetSlotInfo();
+                    ISlotInfo slotInfo = slot.GetSlotInfo();
                     Console.WriteLine();
                     Console.WriteLine("Slot");
                     Console.WriteLine("  Manufacturer:       " + slotInfo.ManufacturerId);
@@ -60,7 +65,7 @@ namespace LibDMP.IGCSante
 
                     if (slotInfo.SlotFlags.TokenPresent)
                     {
-                        TokenInfo tokenInfo = slot.GetTokenInfo();
+                        ITokenInfo tokenInfo = slot.GetTokenInfo();
                         Console.WriteLine("Token");
                         Console.WriteLine("  Manufacturer:       " + tokenInfo.ManufacturerId);
                         Console.WriteLine("  Model:              " + tokenInfo.Model);
@@ -71,7 +76,7 @@ namespace LibDMP.IGCSante
                         // The session is read-only; the PIN is read from InfosAS under
                         // "code_porteur" and passed to Login, which must succeed before private
                         // objects are visible.
-                        using (Session session = slot.OpenSession(SessionType.ReadOnly)) {
+                        using (ISession session = slot.OpenSession(SessionType.ReadOnly)) {
 
                             String code_porteur = InfosAS.GetProp<string> ("code_porteur");
                             session.Login(CKU.CKU_USER, code_porteur);
@@ -83,24 +88,24 @@ namespace LibDMP.IGCSante
                                 Console.WriteLine(session.ToString());
 
                                 //Affiche les infos de la carte CPS
-                                TokenInfo tokenInfo1 = slot.GetTokenInfo();
+                                ITokenInfo tokenInfo1 = slot.GetTokenInfo();
                                 Console.WriteLine("Sessions      :            " + tokenInfo1.SessionCount);
                                 Console.WriteLine("Serial number :            " + tokenInfo1.SerialNumber);
-                                SessionInfo driversInfo = session.GetSessionInfo();
+                                ISessionInfo driversInfo = session.GetSessionInfo();
                                 Console.WriteLine("Infos :" + driversInfo.State.ToString());
                                 
                                 //Si on demande tout imprimer, on liste les certificats présents
 
-                                List<ObjectAttribute> objectAttributes1 = new List<ObjectAttribute>();
-                                objectAttributes1.Add(new ObjectAttribute(CKA.CKA_CLASS, CKO.CKO_CERTIFICATE));
-                                objectAttributes1.Add(new ObjectAttribute(CKA.CKA_TOKEN, true));
-                                List<ObjectHandle> foundObjects1 = session.FindAllObjects(objectAttributes1);
-                                foreach (ObjectHandle curObject1 in foundObjects1)
+                                List<IObjectAttribute> objectAttributes1 = new List<IObjectAttribute>();
+                                objectAttributes1.Add(s_Factories.ObjectAttributeFactory.Create(CKA.CKA_CLASS, CKO.CKO_CERTIFICATE));
+                                objectAttributes1.Add(s_Factories.ObjectAttributeFactory.Create(CKA.CKA_TOKEN, true));
+                                List<IObjectHandle> foundObjects1 = session.FindAllObjects(objectAttributes1);
+                                foreach (IObjectHandle curObject1 in foundObjects1)
                                 {
                                     //récupération des infos
                                     List<CKA> attributes1 = new List<CKA>();
                                     attributes1.Add(CKA.CKA_VALUE);
-                                    List<ObjectAttribute> infos1 = session.GetAttributeValue(curObject1, attributes1);
+                                    List<IObjectAttribute> infos1 = session.GetAttributeValue(curObject1, attributes1);
 
                                     // Certificates whose value cannot be read are skipped rather
                                     // than failing the whole listing.
@@ -113,25 +118,25 @@ namespace LibDMP.IGCSante
                                 }
                             }
                             //recup de l'emetteur et de la cat de carte = infra et imput res CPS
-                            List<ObjectAttribute> objectAttributes = new List<ObjectAttribute>();
-                            objectAttributes.Add(new ObjectAttribute(CKA.CKA_CLASS, CKO.CKO_DATA));
-                            objectAttributes.Add(new ObjectAttribute(CKA.CKA_TOKEN, true));
+                            List<IObjectAttribute> objectAttributes = new List<IObjectAttribute>();
+                            objectAttributes.Add(s_Factories.ObjectAttributeFactory.Create(CKA.CKA_CLASS, CKO.CKO_DATA));
+                            objectAttributes.Add(s_Factories.ObjectAttributeFactory.Create(CKA.CKA_TOKEN, true));
                             // FindObjectsInit opens a search that must be closed by
                             // FindObjectsFinal before another search can start on this session.
                             session.FindObjectsInit(objectAttributes);
                             // Only the first 16 data objects are fetched; any further data objects
                             // on the card are never examined.
-                            List<ObjectHandle> foundObjects = session.FindObjects(16);
+                            List<IObjectHandle> foundObjects = session.FindObjects(16);
  
                             String champ="";
                             String chaine_cps = "";
-                            foreach (ObjectHandle curObject in foundObjects)
+                            foreach (IObjectHandle curObject in foundObjects)
                             {
                                 //récupération des infos
                                 List<CKA> attributes = new List<CKA>();
                                 attributes.Add(CKA.CKA_LABEL);
                                 attributes.Add(CKA.CKA_VALUE);
-                                List<ObjectAttribute> infos = session.GetAttributeValue(curObject, attributes);
+                                List<IObjectAttribute> infos = session.GetAttributeValue(curObject, attributes);
 
                                 // Only the label is checked for readability; the value at index 1
                                 // is read as is.
