@@ -1,0 +1,32 @@
+// Stand-in for Microsoft.Web.Services3.Design.PolicyAssertion and FilterCreationContext (WSE 3.0):
+// an assertion gives the filters for the request a client sends and for the answer it reads.
+namespace Microsoft.Web.Services3.Design
+{
+    public class FilterCreationContext
+    {
+        internal FilterCreationContext()
+        {
+        }
+    }
+
+    public abstract class PolicyAssertion
+    {
+        /// <summary>Filter over the answer the client reads, or null.</summary>
+        public abstract SoapFilter CreateClientInputFilter(FilterCreationContext context);
+
+        /// <summary>Filter over the request the client sends, or null.</summary>
+        public abstract SoapFilter CreateClientOutputFilter(FilterCreationContext context);
+
+        /// <summary>Server side: the client protocol never asks for it.</summary>
+        public virtual SoapFilter CreateServiceInputFilter(FilterCreationContext context)
+        {
+            return null;
+        }
+
+        /// <summary>Server side: the client protocol never asks for it.</summary>
+        public virtual SoapFilter CreateServiceOutputFilter(FilterCreationContext context)
+        {
+            return null;
+        }
+    }
+}
