@@ -41,9 +41,9 @@ namespace LibDMP.DocumentRegistryService
     {
         public InternationalStringType Name;
         public InternationalStringType Description;
+        public VersionInfoType VersionInfo;
         [XmlElement("Classification")] public ClassificationType[] Classification;
         [XmlElement("ExternalIdentifier")] public ExternalIdentifierType[] ExternalIdentifier;
-        [XmlAttribute(DataType = "anyURI")] public string lid;
         [XmlAttribute(DataType = "anyURI")] public string objectType;
         [XmlAttribute(DataType = "anyURI")] public string status;
     }
@@ -58,6 +58,12 @@ namespace LibDMP.DocumentRegistryService
     {
         public ValueListType ValueList;
         [XmlAttribute] public string name;
+    }
+
+    [XmlType(Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
+    public class VersionInfoType
+    {
+        [XmlAttribute] public string versionName;
     }
 
     [XmlType(Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
@@ -196,14 +202,12 @@ namespace LibDMP.DocumentRegistryService
     [XmlType(Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
     public class RegistryRequestType
     {
-        [XmlAttribute(DataType = "anyURI")] public string id;
     }
 
     [XmlType(AnonymousType = true, Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
     public class RegistryErrorList
     {
         [XmlElement("RegistryError")] public RegistryError[] RegistryError;
-        [XmlAttribute(DataType = "anyURI")] public string highestSeverity;
     }
 
     [XmlType(AnonymousType = true, Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
@@ -213,7 +217,6 @@ namespace LibDMP.DocumentRegistryService
         [XmlAttribute] public string errorCode;
         [XmlAttribute(DataType = "anyURI")] public string severity;
         [XmlAttribute] public string location;
-        [XmlText] public string Value;
     }
 
     [XmlType(AnonymousType = true, Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:query:3.0")]

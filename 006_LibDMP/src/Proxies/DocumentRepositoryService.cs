@@ -75,9 +75,6 @@ namespace LibDMP.DocumentRepositoryService
     [XmlType(AnonymousType = true, Namespace = "urn:ihe:iti:xds-b:2007")]
     public class RetrieveDocumentSetResponseTypeDocumentResponse
     {
-        public string RepositoryUniqueId;
-        public string DocumentUniqueId;
-        public string mimeType;
         [XmlElement(DataType = "base64Binary")] public byte[] Document;
     }
 

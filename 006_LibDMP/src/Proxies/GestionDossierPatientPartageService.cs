@@ -81,6 +81,9 @@ namespace LibDMP.GestionDossierPatientPartageService
     [XmlInclude(typeof(engiven))]
     [XmlInclude(typeof(enfamily))]
     [XmlInclude(typeof(enprefix))]
+    [XmlInclude(typeof(SXCM_TS))]
+    [XmlInclude(typeof(PRPA_MT201302UV02Patientid))]
+    [XmlInclude(typeof(PRPA_MT201302UV02PatientstatusCode))]
     [XmlType(Namespace = "urn:hl7-org:v3")]
     public abstract class ANY
     {
@@ -90,6 +93,7 @@ namespace LibDMP.GestionDossierPatientPartageService
     public class BL : ANY
     {
         [XmlAttribute] public bool value;
+        [XmlIgnore] public bool valueSpecified;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -111,6 +115,7 @@ namespace LibDMP.GestionDossierPatientPartageService
     [XmlType(Namespace = "urn:hl7-org:v3")]
     public class SC : ST
     {
+        [XmlAttribute] public string code;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -218,7 +223,12 @@ namespace LibDMP.GestionDossierPatientPartageService
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class IVL_TS : TS
+    public class SXCM_TS : TS
+    {
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class IVL_TS : SXCM_TS
     {
     }
 
@@ -240,6 +250,7 @@ namespace LibDMP.GestionDossierPatientPartageService
         [XmlElement("given", typeof(engiven))]
         [XmlElement("prefix", typeof(enprefix))]
         public ENXP[] Items;
+        [XmlText] public string[] Text;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -300,7 +311,6 @@ namespace LibDMP.GestionDossierPatientPartageService
     public enum CommunicationFunctionType
     {
         RCV,
-        RSP,
         SND,
     }
 
@@ -326,7 +336,6 @@ namespace LibDMP.GestionDossierPatientPartageService
     public enum x_ActMoodIntentEvent
     {
         EVN,
-        INT,
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -349,18 +358,9 @@ namespace LibDMP.GestionDossierPatientPartageService
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
     public class PRPA_IN201308UV02
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000300UV01Receiver[] receiver;
-        public MCCI_MT000300UV01Sender sender;
         [XmlElement("attentionLine")] public MCCI_MT000300UV01AttentionLine[] attentionLine;
         [XmlElement("acknowledgement")] public MCCI_MT000300UV01Acknowledgement[] acknowledgement;
         public PRPA_IN201308UV02MFMI_MT700711UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -383,36 +383,16 @@ namespace LibDMP.GestionDossierPatientPartageService
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
     public class PRPA_IN201312UV02
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000300UV01Receiver[] receiver;
-        public MCCI_MT000300UV01Sender sender;
-        [XmlElement("attentionLine")] public MCCI_MT000300UV01AttentionLine[] attentionLine;
         [XmlElement("acknowledgement")] public MCCI_MT000300UV01Acknowledgement[] acknowledgement;
         public PRPA_IN201312UV02MFMI_MT700701UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
     public class PRPA_IN201313UV02
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000300UV01Receiver[] receiver;
-        public MCCI_MT000300UV01Sender sender;
-        [XmlElement("attentionLine")] public MCCI_MT000300UV01AttentionLine[] attentionLine;
         [XmlElement("acknowledgement")] public MCCI_MT000300UV01Acknowledgement[] acknowledgement;
         public PRPA_IN201313UV02MFMI_MT700721UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -435,36 +415,14 @@ namespace LibDMP.GestionDossierPatientPartageService
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
     public class PRPA_IN201315UV02
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000300UV01Receiver[] receiver;
-        public MCCI_MT000300UV01Sender sender;
-        [XmlElement("attentionLine")] public MCCI_MT000300UV01AttentionLine[] attentionLine;
         [XmlElement("acknowledgement")] public MCCI_MT000300UV01Acknowledgement[] acknowledgement;
-        public PRPA_IN201315UV02MFMI_MT700701UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
     public class PRPA_IN201316UV02
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000300UV01Receiver[] receiver;
-        public MCCI_MT000300UV01Sender sender;
-        [XmlElement("attentionLine")] public MCCI_MT000300UV01AttentionLine[] attentionLine;
         [XmlElement("acknowledgement")] public MCCI_MT000300UV01Acknowledgement[] acknowledgement;
-        public PRPA_IN201316UV02MFMI_MT700721UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -506,29 +464,6 @@ namespace LibDMP.GestionDossierPatientPartageService
         [XmlAttribute] public EntityDeterminerSpecific determinerCode;
     }
 
-    [XmlType(TypeName = "MCCI_MT000300UV01.Receiver", Namespace = "urn:hl7-org:v3")]
-    public class MCCI_MT000300UV01Receiver
-    {
-        public MCCI_MT000300UV01Device device;
-        [XmlAttribute] public CommunicationFunctionType typeCode;
-    }
-
-    [XmlType(TypeName = "MCCI_MT000300UV01.Sender", Namespace = "urn:hl7-org:v3")]
-    public class MCCI_MT000300UV01Sender
-    {
-        public MCCI_MT000300UV01Device device;
-        [XmlAttribute] public CommunicationFunctionType typeCode;
-    }
-
-    [XmlType(TypeName = "MCCI_MT000300UV01.Device", Namespace = "urn:hl7-org:v3")]
-    public class MCCI_MT000300UV01Device
-    {
-        [XmlElement("id")] public II[] id;
-        public SC softwareName;
-        [XmlAttribute] public EntityClassDevice classCode;
-        [XmlAttribute] public EntityDeterminerSpecific determinerCode;
-    }
-
     [XmlType(TypeName = "MCCI_MT000300UV01.AttentionLine", Namespace = "urn:hl7-org:v3")]
     public class MCCI_MT000300UV01AttentionLine
     {
@@ -548,5 +483,544 @@ namespace LibDMP.GestionDossierPatientPartageService
     {
         public CE code;
         public ED text;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201307UV02QUQI_MT021001UV01ControlActProcess
+    {
+        [XmlElement("reasonCode")] public CE[] reasonCode;
+        public PRPA_MT201307UV02QueryByParameter queryByParameter;
+        [XmlAttribute] public ActClassControlAct classCode;
+        [XmlAttribute] public x_ActMoodIntentEvent moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201307UV02QueryByParameter
+    {
+        public II queryId;
+        public CS statusCode;
+        public PRPA_MT201307UV02ParameterList parameterList;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201307UV02ParameterList
+    {
+        [XmlElement("patientIdentifier")] public PRPA_MT201307UV02PatientIdentifier[] patientIdentifier;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201307UV02PatientIdentifier
+    {
+        [XmlElement("value")] public II[] value;
+        public ST semanticsText;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201311UV02MFMI_MT700721UV01ControlActProcess
+    {
+        [XmlElement("reasonCode")] public CE[] reasonCode;
+        public PRPA_IN201311UV02MFMI_MT700721UV01Subject1 subject;
+        [XmlAttribute] public ActClassControlAct classCode;
+        [XmlAttribute] public x_ActMoodIntentEvent moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201311UV02MFMI_MT700721UV01Subject1
+    {
+        public PRPA_IN201311UV02MFMI_MT700721UV01RegistrationRequest registrationRequest;
+        [XmlAttribute] public ActRelationshipHasSubject typeCode;
+        [XmlAttribute] public bool contextConductionInd;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201311UV02MFMI_MT700721UV01RegistrationRequest
+    {
+        public CS statusCode;
+        public PRPA_IN201311UV02MFMI_MT700721UV01Subject2 subject1;
+        public MFMI_MT700721UV01Author2 author;
+        [XmlAttribute] public ActClassRegistration classCode;
+        [XmlAttribute] public ActMoodRequest moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201311UV02MFMI_MT700721UV01Subject2
+    {
+        public PRPA_MT201301UV02Patient patient;
+        [XmlAttribute] public ParticipationTargetSubject typeCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201314UV02MFMI_MT700721UV01ControlActProcess
+    {
+        [XmlElement("reasonCode")] public CE[] reasonCode;
+        public PRPA_IN201314UV02MFMI_MT700721UV01Subject1 subject;
+        [XmlElement("reasonOf")] public MFMI_MT700721UV01Reason[] reasonOf;
+        [XmlAttribute] public ActClassControlAct classCode;
+        [XmlAttribute] public x_ActMoodIntentEvent moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201314UV02MFMI_MT700721UV01Subject1
+    {
+        public PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest registrationRequest;
+        [XmlAttribute] public ActRelationshipHasSubject typeCode;
+        [XmlAttribute] public bool contextConductionInd;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest
+    {
+        public CS statusCode;
+        public PRPA_IN201314UV02MFMI_MT700721UV01Subject2 subject1;
+        public MFMI_MT700721UV01Author2 author;
+        [XmlAttribute] public ActClassRegistration classCode;
+        [XmlAttribute] public ActMoodRequest moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201314UV02MFMI_MT700721UV01Subject2
+    {
+        public PRPA_MT201302UV02Patient patient;
+        [XmlAttribute] public ParticipationTargetSubject typeCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class MFMI_MT700721UV01Reason
+    {
+        public MCAI_MT900001UV01DetectedIssueEvent detectedIssueEvent;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class MCAI_MT900001UV01DetectedIssueEvent
+    {
+        public CD code;
+        public ED text;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class MFMI_MT700721UV01Author2
+    {
+        public COCT_MT090003UV01AssignedEntity assignedEntity;
+        [XmlAttribute] public ParticipationAuthorOriginator typeCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT090003UV01AssignedEntity
+    {
+        [XmlElement("id")] public II[] id;
+        public CE code;
+        [XmlElement("assignedPerson")] public COCT_MT090003UV01Person Item;
+        public COCT_MT150003UV03Organization representedOrganization;
+        [XmlAttribute] public RoleClassAssignedEntity classCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT090003UV01Person
+    {
+        [XmlElement("name")] public EN[] name;
+        [XmlAttribute] public EntityClassPerson classCode;
+        [XmlAttribute] public EntityDeterminerSpecific determinerCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT150003UV03Organization
+    {
+        [XmlElement("id")] public II[] id;
+        [XmlElement("name")] public ON[] name;
+        [XmlElement("contactParty")] public COCT_MT150003UV03ContactParty[] contactParty;
+        [XmlAttribute] public EntityClassOrganization classCode;
+        [XmlAttribute] public EntityDeterminerSpecific determinerCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT150003UV03ContactParty
+    {
+        public COCT_MT150003UV03Person contactPerson;
+        [XmlAttribute] public RoleClassContact classCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT150003UV03Person
+    {
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT030007UVPerson
+    {
+        [XmlElement("name")] public EN[] name;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class COCT_MT030207UV07Person
+    {
+        [XmlElement("name")] public PN[] name;
+        public TS birthTime;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02Patient
+    {
+        [XmlElement("id")] public II[] id;
+        public CS statusCode;
+        [XmlElement("patientPerson")] public PRPA_MT201301UV02Person Item;
+        public COCT_MT150003UV03Organization providerOrganization;
+        [XmlElement("subjectOf")] public PRPA_MT201301UV02Subject4[] subjectOf;
+        [XmlAttribute] public RoleClassPatient classCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02Person
+    {
+        [XmlElement("name")] public PN[] name;
+        [XmlElement("telecom")] public TEL[] telecom;
+        public CE administrativeGenderCode;
+        public TS birthTime;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("contactParty")] public PRPA_MT201301UV02ContactParty[] contactParty;
+        [XmlElement("personalRelationship")] public PRPA_MT201301UV02PersonalRelationship[] personalRelationship;
+        public PRPA_MT201301UV02BirthPlace birthPlace;
+        [XmlAttribute] public EntityClass classCode;
+        [XmlAttribute] public EntityDeterminer determinerCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02ContactParty
+    {
+        public CE code;
+        [XmlElement("contactPerson")] public COCT_MT030207UV07Person Item;
+        [XmlAttribute] public RoleClassContact classCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02PersonalRelationship
+    {
+        public CE code;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("telecom")] public TEL[] telecom;
+        [XmlElement("relationshipHolder1")] public COCT_MT030007UVPerson Item;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02BirthPlace
+    {
+        public AD addr;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02Subject4
+    {
+        public PRPA_MT201301UV02AdministrativeObservation administrativeObservation;
+        [XmlAttribute] public ParticipationTargetSubject typeCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201301UV02AdministrativeObservation
+    {
+        public CD code;
+        [XmlElement("effectiveTime")] public SXCM_TS[] effectiveTime;
+        public BL value;
+        [XmlAttribute] public ActClassObservation classCode;
+        [XmlAttribute] public ActMood moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02Patient
+    {
+        [XmlElement("id")] public PRPA_MT201302UV02Patientid[] id;
+        public PRPA_MT201302UV02PatientstatusCode statusCode;
+        [XmlElement("patientPerson")] public PRPA_MT201302UV02Person Item;
+        public COCT_MT150003UV03Organization providerOrganization;
+        [XmlElement("subjectOf")] public PRPA_MT201302UV02Subject4[] subjectOf;
+        [XmlAttribute] public RoleClassPatient classCode;
+    }
+
+    [XmlType(TypeName = "PRPA_MT201302UV02.Patient.id", Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02Patientid : II
+    {
+    }
+
+    [XmlType(TypeName = "PRPA_MT201302UV02.Patient.statusCode", Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02PatientstatusCode : CS
+    {
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02Person
+    {
+        [XmlElement("name")] public PN[] name;
+        [XmlElement("telecom")] public TEL[] telecom;
+        public CE administrativeGenderCode;
+        public TS birthTime;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("personalRelationship")] public PRPA_MT201302UV02PersonalRelationship[] personalRelationship;
+        public PRPA_MT201302UV02BirthPlace birthPlace;
+        [XmlAttribute] public EntityClass classCode;
+        [XmlAttribute] public EntityDeterminer determinerCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02PersonalRelationship
+    {
+        public CE code;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("telecom")] public TEL[] telecom;
+        public CS statusCode;
+        [XmlElement("relationshipHolder1")] public COCT_MT030007UVPerson Item;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02BirthPlace
+    {
+        public AD addr;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02Subject4
+    {
+        public PRPA_MT201302UV02AdministrativeObservation administrativeObservation;
+        [XmlAttribute] public ParticipationTargetSubject typeCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201302UV02AdministrativeObservation
+    {
+        public CD code;
+        [XmlElement("effectiveTime")] public SXCM_TS[] effectiveTime;
+        public BL value;
+        [XmlAttribute] public ActClassObservation classCode;
+        [XmlAttribute] public ActMood moodCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201308UV02MFMI_MT700711UV01ControlActProcess
+    {
+        [XmlElement("subject")] public PRPA_IN201308UV02MFMI_MT700711UV01Subject1[] subject;
+        [XmlElement("reasonOf")] public MFMI_MT700711UV01Reason[] reasonOf;
+        public MFMI_MT700711UV01QueryAck queryAck;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201308UV02MFMI_MT700711UV01Subject1
+    {
+        public PRPA_IN201308UV02MFMI_MT700711UV01RegistrationEvent registrationEvent;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201308UV02MFMI_MT700711UV01RegistrationEvent
+    {
+        public IVL_TS effectiveTime;
+        public PRPA_IN201308UV02MFMI_MT700711UV01Subject2 subject1;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201308UV02MFMI_MT700711UV01Subject2
+    {
+        public PRPA_MT201303UV02Patient patient;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class MFMI_MT700711UV01Reason
+    {
+        public MCAI_MT900001UV01DetectedIssueEvent detectedIssueEvent;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class MFMI_MT700711UV01QueryAck
+    {
+        public CS queryResponseCode;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02Patient
+    {
+        [XmlElement("id")] public II[] id;
+        public CS statusCode;
+        [XmlElement("patientPerson")] public PRPA_MT201303UV02Person Item;
+        [XmlElement("subjectOf")] public PRPA_MT201303UV02Subject4[] subjectOf;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02Person
+    {
+        [XmlElement("name")] public PN[] name;
+        [XmlElement("telecom")] public TEL[] telecom;
+        public CE administrativeGenderCode;
+        public TS birthTime;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("personalRelationship")] public PRPA_MT201303UV02PersonalRelationship[] personalRelationship;
+        public PRPA_MT201303UV02BirthPlace birthPlace;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02PersonalRelationship
+    {
+        public CE code;
+        [XmlElement("addr")] public AD[] addr;
+        [XmlElement("telecom")] public TEL[] telecom;
+        [XmlElement("relationshipHolder1")] public COCT_MT030007UVPerson Item;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02BirthPlace
+    {
+        public AD addr;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02Subject4
+    {
+        public PRPA_MT201303UV02AdministrativeObservation administrativeObservation;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201303UV02AdministrativeObservation
+    {
+        public CD code;
+        public ANY value;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201312UV02MFMI_MT700701UV01ControlActProcess
+    {
+        [XmlElement("subject")] public PRPA_IN201312UV02MFMI_MT700701UV01Subject1[] subject;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201312UV02MFMI_MT700701UV01Subject1
+    {
+        public PRPA_IN201312UV02MFMI_MT700701UV01RegistrationEvent registrationEvent;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201312UV02MFMI_MT700701UV01RegistrationEvent
+    {
+        public PRPA_IN201312UV02MFMI_MT700701UV01Subject2 subject1;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201312UV02MFMI_MT700701UV01Subject2
+    {
+        public PRPA_MT201304UV02Patient patient;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201304UV02Patient
+    {
+        [XmlElement("id")] public II[] id;
+        [XmlElement("patientPerson")] public PRPA_MT201304UV02Person Item;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_MT201304UV02Person
+    {
+        [XmlElement("name")] public PN[] name;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201313UV02MFMI_MT700721UV01ControlActProcess
+    {
+        public PRPA_IN201313UV02MFMI_MT700721UV01Subject1 subject;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201313UV02MFMI_MT700721UV01Subject1
+    {
+        public PRPA_IN201313UV02MFMI_MT700721UV01RegistrationRequest registrationRequest;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201313UV02MFMI_MT700721UV01RegistrationRequest
+    {
+        public PRPA_IN201313UV02MFMI_MT700721UV01Subject2 subject1;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201313UV02MFMI_MT700721UV01Subject2
+    {
+        public PRPA_MT201301UV02Patient patient;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ActRelationshipHasSubject
+    {
+        SUBJ,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ActClassRegistration
+    {
+        REG,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ActMoodRequest
+    {
+        RQO,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ParticipationTargetSubject
+    {
+        SBJ,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum RoleClassPatient
+    {
+        PAT,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum EntityClass
+    {
+        PSN,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum EntityDeterminer
+    {
+        INSTANCE,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum RoleClassContact
+    {
+        CON,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum EntityClassOrganization
+    {
+        ORG,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum EntityClassPerson
+    {
+        PSN,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ActClassObservation
+    {
+        OBS,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ActMood
+    {
+        EVN,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum ParticipationAuthorOriginator
+    {
+        AUT,
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    public enum RoleClassAssignedEntity
+    {
+        ASSIGNED,
     }
 }
