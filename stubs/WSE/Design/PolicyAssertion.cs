@@ -16,17 +16,5 @@ namespace Microsoft.Web.Services3.Design
 
         /// <summary>Filter over the request the client sends, or null.</summary>
         public abstract SoapFilter CreateClientOutputFilter(FilterCreationContext context);
-
-        /// <summary>Server side: the client protocol never asks for it.</summary>
-        public virtual SoapFilter CreateServiceInputFilter(FilterCreationContext context)
-        {
-            return null;
-        }
-
-        /// <summary>Server side: the client protocol never asks for it.</summary>
-        public virtual SoapFilter CreateServiceOutputFilter(FilterCreationContext context)
-        {
-            return null;
-        }
     }
 }
