@@ -9,17 +9,16 @@ namespace LibDMP.Tools
 	/// </summary>
 	public static class INSC
 	{
-		private static readonly string[] s_FormatsDate = { "yyyyMMdd", "yyMMdd", "dd/MM/yyyy" };
-
 		/// <summary>
 		/// Calcule l'INS-C : prénom en capitales sans accents sur 10 caractères, date de naissance
-		/// AAMMJJ et NIR sur 13 caractères, hachés en SHA-256 ; les 16 premiers chiffres hexa du
-		/// hash donnent un nombre sur 20 chiffres, suivi de la clé 97 - N mod 97 sur 2 chiffres.
+		/// AAMMJJ (reçue en AAAAMMJJ, comme date_naissance) et NIR sur 13 caractères, hachés en
+		/// SHA-256 ; les 16 premiers chiffres hexa du hash donnent un nombre sur 20 chiffres, suivi
+		/// de la clé 97 - N mod 97 sur 2 chiffres.
 		/// </summary>
 		public static string CalculerINSC(string prenom, string dateNaissance, string nir)
 		{
 			string Prenom = Utils.SupprimeAccents(prenom.Trim()).ToUpperInvariant().PadRight(10).Substring(0, 10);
-			string Date = DateTime.ParseExact(dateNaissance.Trim(), s_FormatsDate, CultureInfo.InvariantCulture, DateTimeStyles.None).ToString("yyMMdd");
+			string Date = DateTime.ParseExact(dateNaissance.Trim(), "yyyyMMdd", CultureInfo.InvariantCulture).ToString("yyMMdd");
 			string Nir = nir.Trim().PadRight(13).Substring(0, 13);
 
 			string Hash = Utils.Hashage(Prenom + Date + Nir, SHA256.Create());
