@@ -78,25 +78,11 @@ namespace LibDMP.DocumentRepositoryService
         [XmlElement(DataType = "base64Binary")] public byte[] Document;
     }
 
+    /// <summary>The registry's answer as the repository gives it, its errors in the registry's types.</summary>
     [XmlType(Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
     public class RegistryResponseType
     {
         public RegistryErrorList RegistryErrorList;
         [XmlAttribute(DataType = "anyURI")] public string status;
-    }
-
-    [XmlType(AnonymousType = true, Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
-    public class RegistryErrorList
-    {
-        [XmlElement("RegistryError")] public RegistryError[] RegistryError;
-    }
-
-    [XmlType(AnonymousType = true, Namespace = "urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
-    public class RegistryError
-    {
-        [XmlAttribute] public string codeContext;
-        [XmlAttribute] public string errorCode;
-        [XmlAttribute] public string severity;
-        [XmlAttribute] public string location;
     }
 }
