@@ -1,6 +1,6 @@
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
-using LibAtHome.DLL.Lib;
+using LibAtHome.DLL;
 using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
 using LibEntite.Tools;

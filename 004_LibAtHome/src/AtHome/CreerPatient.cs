@@ -1,7 +1,7 @@
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
-using LibAtHome.DLL.Lib;
+using LibAtHome.DLL;
 using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
 using LibEntite.Tools;

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik;
 using LibEntite.Tools;
-using LibAtHome.DLL.Lib;
+using LibAtHome.DLL;
 using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;

@@ -2,7 +2,7 @@ using Garsaza.AtHome.Infrastructure.Business;
 using LibAtHome.Trace_Exception;
 using System.Diagnostics;
 using LibEntite.Tools;
-using LibAtHome.DLL.Lib;
+using LibAtHome.DLL;
 
 namespace LibAtHome.AtHome
 {

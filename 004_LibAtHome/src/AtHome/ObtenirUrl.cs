@@ -1,4 +1,4 @@
-using LibAtHome.DLL.Lib;
+using LibAtHome.DLL;
 using LibAtHome.Trace_Exception;
 using LibEntite.Tools;
 using System.Diagnostics;

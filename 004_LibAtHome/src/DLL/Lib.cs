@@ -7,7 +7,7 @@ using LibAtHome.Trace_Exception;
 namespace LibAtHome.DLL
 {
     /// <summary>
-    /// Holds the loaded settings. While the field is null, Infos throws ERR_PAS_DE_CHARGEMENT.
+    /// Holds the loaded settings. While the field is null, Infos throws ERR_DLL_NON_CHARGEE.
     /// </summary>
     public static class Lib
     {
@@ -33,9 +33,9 @@ namespace LibAtHome.DLL
             // Checks run in this order, so the first missing value decides the code: key, then
             // secret, then instance code, then folder.
             string clef = Opt.GetProp<string>("api_key", "");
-            if( String.IsNullOrEmpty( clef ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_LOGIN_INVALIDE );
+            if( String.IsNullOrEmpty( clef ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_API_KEY_INVALIDE );
             string secret = Opt.GetProp<string>("api_secret", "");
-            if( String.IsNullOrEmpty( secret ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_MDP_INVALIDE );
+            if( String.IsNullOrEmpty( secret ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_API_SECRET_INVALIDE );
             string instance = Opt.GetProp<string>("instance_code", "");
             if( String.IsNullOrEmpty( instance ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_CODE_INSTANCE_INVALIDE );
             // When no folder is given, it defaults to the current directory at load time.
@@ -70,16 +70,16 @@ namespace LibAtHome.DLL
         /// <returns>Le chemin de la ressource</returns>
         public static string CreerCheminRessource( string nomRessource )
         {
-            // Without a configured folder, the current directory is used. A relative folder is
-            // made absolute before the name is appended.
-            string direc = s_Infos.GetProp<string>( "ressources", Directory.GetCurrentDirectory() );
+            // Without a configured folder, or before loading, the current directory is used. A
+            // relative folder is made absolute before the name is appended.
+            string direc = EstChargee ? s_Infos.GetProp<string>( "ressources", Directory.GetCurrentDirectory() ) : Directory.GetCurrentDirectory();
             string fullDirec = Path.GetFullPath( direc );
             return Path.Combine( fullDirec, nomRessource );
         }
 
         private static void VerifieSiChargee()
         {
-            if( !EstChargee ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_PAS_DE_CHARGEMENT );
+            if( !EstChargee ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_DLL_NON_CHARGEE );
         }
     }
 }

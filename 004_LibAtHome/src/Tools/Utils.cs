@@ -17,10 +17,10 @@ namespace LibAtHome.Tools
         {
             switch( Chaine )
             {
-                case "Mr":      return Civilite.M;
+                case "Mr":      return Civilite.Mr;
                 case "Mme":     return Civilite.Mme;
                 case "Mlle":    return Civilite.Mlle;
-                default:        return Civilite.None;
+                default:        return Civilite.Inconnu;
             }
         }
 
@@ -33,9 +33,9 @@ namespace LibAtHome.Tools
         {
             switch( Chaine )
             {
-                case "M":   return TVSexeIds.Masculin;
-                case "F":   return TVSexeIds.Feminin;
-                default:    return TVSexeIds.NonDisponible;
+                case "M":   return TVSexeIds.M;
+                case "F":   return TVSexeIds.F;
+                default:    return TVSexeIds.UN;
             }
         }
 
@@ -258,7 +258,7 @@ namespace LibAtHome.Tools
         {
             DateTime dte;
             if (!DateTime.TryParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dte))
-                throw new ExceptionsAtHome(CodeErreurAtHome.ERR_FORMAT_DATE);
+                throw new ExceptionsAtHome(CodeErreurAtHome.ERR_DATE_INVALIDE);
             return dte;
         }
     }

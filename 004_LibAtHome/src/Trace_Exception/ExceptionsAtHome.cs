@@ -46,26 +46,26 @@ namespace LibAtHome.Trace_Exception
             s_TabLib = new SortedDictionary<CodeErreurAtHome, string>();
 
             s_TabLib[CodeErreurAtHome.SUCCES] = "Aucune erreur.";
-            s_TabLib[CodeErreurAtHome.ERR_FORMAT_DATE] = "Format de date invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_DATE_INVALIDE] = "Format de date invalide.";
             s_TabLib[CodeErreurAtHome.ERR_DOSSIER_INTROUVABLE] = "Dossier introuvable.";
             s_TabLib[CodeErreurAtHome.ERR_FICHIER_INTROUVABLE] = "Fichier introuvable.";
 
-            s_TabLib[CodeErreurAtHome.ERR_PAS_DE_CHARGEMENT] = "Cette fonction requiert un chargement de la DLL.";
+            s_TabLib[CodeErreurAtHome.ERR_DLL_NON_CHARGEE] = "Cette fonction requiert un chargement de la DLL.";
 
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_NOM_INVALIDE] = "Le nom du patient est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_PRENOM_INVALIDE] = "Le prénom du patient est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_NOM_DE_NAISSANCE_INVALIDE] = "Le nom de naissance du patient est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_SEXE_INVALIDE] = "Le sexe du patient est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_DATE_NAISSANCE_INVALIDE] = "La date de naissance patient est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_PATIENT_IDENTIFIANT_INVALIDE] = "L'ID du patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_NOM_PATIENT_INVALIDE] = "Le nom du patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_PRENOM_PATIENT_INVALIDE] = "Le prénom du patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_NOM_NAISSANCE_PATIENT_INVALIDE] = "Le nom de naissance du patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_SEXE_PATIENT_INVALIDE] = "Le sexe du patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_DATE_NAISSANCE_PATIENT_INVALIDE] = "La date de naissance patient est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_ID_PATIENT_INVALIDE] = "L'ID du patient est invalide.";
 
             s_TabLib[CodeErreurAtHome.ERR_CODE_INSTANCE_INVALIDE] = "Le code d'instance est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_LOGIN_INVALIDE] = "Le login est invalide.";
-            s_TabLib[CodeErreurAtHome.ERR_MDP_INVALIDE] = "Le mot de passe est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_API_KEY_INVALIDE] = "Le login est invalide.";
+            s_TabLib[CodeErreurAtHome.ERR_API_SECRET_INVALIDE] = "Le mot de passe est invalide.";
 
             s_TabLib[CodeErreurAtHome.ERR_PROBLEME_CONNEXION] = "Un problème de connexion est survenu.";
             s_TabLib[CodeErreurAtHome.ERR_SERVEUR_TIMEOUT] = "Le serveur ne répond pas.";
-            s_TabLib[CodeErreurAtHome.ERR_ENTITE_PHYSIQUE] = "Les paramètres de connexion sont erronés.";
+            s_TabLib[CodeErreurAtHome.ERR_PARAMETRES_CONNEXION] = "Les paramètres de connexion sont erronés.";
 
 
             s_TabLib[CodeErreurAtHome.ERR_INCONNUE] = "Erreur inconnue.";

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.ServiceModel;
 using Garsaza.CustomerPortal.WebServices.Contracts;
@@ -23,8 +24,11 @@ namespace Garsaza.AtHome.AtHomeClient
         /// </summary>
         public string GetUrlAtHome()
         {
-            var endPointAdress = new EndpointAddress(UrlCustomerWebService);
-            var channelFactory = new ChannelFactory<ICustomerWebService>(new BasicHttpBinding(UrlCustomerWebService.StartsWith("https") ? BasicHttpSecurityMode.Transport : 
+            // The host program's appSettings key UrlCustomerWebService, when set, replaces the
+            // constant address.
+            var urlCustomerWebService = ConfigurationManager.AppSettings["UrlCustomerWebService"] ?? UrlCustomerWebService;
+            var endPointAdress = new EndpointAddress(urlCustomerWebService);
+            var channelFactory = new ChannelFactory<ICustomerWebService>(new BasicHttpBinding(urlCustomerWebService.StartsWith("https") ? BasicHttpSecurityMode.Transport : 
                 BasicHttpSecurityMode.None) {OpenTimeout = TimeSpan.FromSeconds(10)}, endPointAdress);
 
             var client = channelFactory.CreateChannel();
