@@ -23,26 +23,26 @@ namespace LibAtHome.DLL
         /// - api_secret
         /// - instance_code
         /// Codes retour :
-        ///     - AUCUNE_ERREUR = 0
-        ///     - ERR_FORMAT_DATE = -1
+        ///     - SUCCES = 0
+        ///     - ERR_DATE_INVALIDE = -1
         ///     - ERR_DOSSIER_INTROUVABLE = -2
         ///     - ERR_FICHIER_INTROUVABLE = -3
-        ///     - ERR_PAS_DE_CHARGEMENT = -4
+        ///     - ERR_DLL_NON_CHARGEE = -4
         ///     
-        ///     - ERR_PATIENT_NOM_INVALIDE = -10    
-        ///     - ERR_PATIENT_PRENOM_INVALIDE = -11
-        ///     - ERR_PATIENT_NOM_DE_NAISSANCE_INVALIDE = -12
-        ///     - ERR_PATIENT_SEXE_INVALIDE = -13
-        ///     - ERR_PATIENT_DATE_NAISSANCE_INVALIDE = -14
-        ///     - ERR_PATIENT_IDENTIFIANT_INVALIDE = -15
+        ///     - ERR_NOM_PATIENT_INVALIDE = -10    
+        ///     - ERR_PRENOM_PATIENT_INVALIDE = -11
+        ///     - ERR_NOM_NAISSANCE_PATIENT_INVALIDE = -12
+        ///     - ERR_SEXE_PATIENT_INVALIDE = -13
+        ///     - ERR_DATE_NAISSANCE_PATIENT_INVALIDE = -14
+        ///     - ERR_ID_PATIENT_INVALIDE = -15
         ///     
         ///     - ERR_CODE_INSTANCE_INVALIDE = -20
-        ///     - ERR_LOGIN_INVALIDE = -21
-        ///     - ERR_MDP_INVALIDE = -22
+        ///     - ERR_API_KEY_INVALIDE = -21
+        ///     - ERR_API_SECRET_INVALIDE = -22
         ///     
         ///     - ERR_PROBLEME_CONNEXION = -30
         ///     - ERR_SERVEUR_TIMEOUT = -31
-        ///     - ERR_ENTITE_PHYSIQUE = -32
+        ///     - ERR_PARAMETRES_CONNEXION = -32
         ///     
         ///     - ERR_INCONNUE = -1000
         /// </summary>
