@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 ROOT=$(pwd)
 
 # Debian packages the build and the tests need.
-PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils softhsm2 opensc gcc libc6-dev"
+PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils softhsm2 opensc gcc libc6-dev libssl-dev"
 missing=""
 for p in $PACKAGES; do
   dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep -q "install ok installed" || missing="$missing $p"

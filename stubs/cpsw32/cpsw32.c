@@ -486,7 +486,7 @@ EXPORT uint16_t CPS_TestPresenceCarte(uint16_t Connex, uint8_t OptionCode, CPS_S
 {
     struct session *s = NULL;
     int code = debut(Connex, CPS_TESTPRESCARTE, pS, pEtat, 1, &s);
-    (void)OptionCode;
+    (void)OptionCode; /* Connex: the session number */
     if (code == OK)
         code = donner_atr(pLgATR, pATR);
     return fin(s, pEtat, code);
