@@ -15,13 +15,15 @@
  * - holder code "1234" (4 digits), unblocking code "12345678" (8 digits): a wrong code answers
  *   RESULTAT_INCORRECT with the tries left in StatusCarte (0x63Cx), the third one blocks the card
  *   (BLOCAGE_CARTE, 0x0A) until RecycleCodePorteur; InformationsPorteur answers CODE_NON_PRESENTE
- *   (0x0B) until the code is presented in the session;
+ *   (0x0B) until the code is presented in the session; ModifCodePorteur and RecycleCodePorteur
+ *   read 4 bytes for a holder code and 8 for the unblocking code;
  * - the card's key is an RSA key made by build.sh, with its X.509 certificate (DER) issued by a
  *   test authority (bin/cpsw32-ac.der). Authentications and signatures are RSA (PKCS#1 v1.5
  *   type 1) over the given bytes; the first versions put before them a header telling the kind
  *   (0 plain, 1 speciality, 2 situation) and the card data bound to it, which VerifAuthen and
  *   VerifSign give back in pTypeVerif and pDonneesInt. The "accreditations" these take are
  *   certificates: the card's (public) and its issuer's. Digests are SHA-1 (algorithm 1).
+ *   Session keys are 16 bytes, enciphered with the card's public key.
  */
 #include <stddef.h>
 #include <stdint.h>
@@ -1026,8 +1028,8 @@ EXPORT uint16_t CPS_InterpretationX509_CPS(uint16_t NumSession, uint16_t LengthX
         const ASN1_BIT_STRING *signature;
         ASN1_OBJECT *algo_cle = NULL;
         EVP_PKEY *cle = X509_get0_pubkey(x);
-        BIGNUM *n = NULL, *e = NULL;
-        char *serie = BN_bn2hex(ASN1_INTEGER_to_BN(X509_get0_serialNumber(x), NULL));
+        BIGNUM *n = NULL, *e = NULL, *numero = ASN1_INTEGER_to_BN(X509_get0_serialNumber(x), NULL);
+        char *serie = numero ? BN_bn2hex(numero) : NULL;
         EXTENDED_KEY_USAGE *eku = X509_get_ext_d2i(x, NID_ext_key_usage, NULL, NULL);
         PKEY_USAGE_PERIOD *periode = X509_get_ext_d2i(x, NID_private_key_usage_period, NULL, NULL);
         CERTIFICATEPOLICIES *politiques = X509_get_ext_d2i(x, NID_certificate_policies, NULL, NULL);
@@ -1108,6 +1110,7 @@ EXPORT uint16_t CPS_InterpretationX509_CPS(uint16_t NumSession, uint16_t LengthX
         oid(CHAMP(pX509->Cert_SignatureAlgorithm), algorithme(algo));
         octets(CHAMP(pX509->Cert_SignatureValue), signature);
         OPENSSL_free(serie);
+        BN_free(numero);
         BN_free(n);
         BN_free(e);
         EXTENDED_KEY_USAGE_free(eku);

@@ -216,65 +216,24 @@ namespace LibCPS.Tests
         }
 
         [Fact]
-        public void AuthenticationsAreVerifiedAgainstTheChallengeAndTheCardCertificate()
-        {
-            using (var s = new Session())
-            {
-                var cert = Certificat(s);
-                var defi = new byte[64];
-                ushort lgDefi = (ushort)defi.Length;
-                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_GenereDefiAuthen(s.Num, ref lgDefi, ref defi[0], ref s.S));
-                Assert.InRange(lgDefi, 8, 64);
-                defi = defi.Take(lgDefi).ToArray();
-
-                var authen = Calculer(defi, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthen(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, false, cert, defi, authen, out ushort type, out string interne));
-                Assert.Equal(0, type);
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, false, cert, Altere(defi), authen, out type, out interne));
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, true, cert, defi, authen, out type, out interne));
-
-                authen = Calculer(defi, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthenSpecialite(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, false, cert, defi, authen, out type, out interne));
-                Assert.Equal(1, type);
-                Assert.Equal("01", interne);
-                ushort etatFichier = 0;
-                authen = Calculer(defi, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthenSituation(s.Num, 2, ref etatFichier, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, false, cert, defi, authen, out type, out interne));
-                Assert.Equal(2, type);
-                Assert.Equal("CDS0000002", interne);
-                Assert.Equal((ushort)EtatFichierSitPS.VALIDATION_FICHIER, etatFichier);
-
-                authen = Calculer(defi, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthen2(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                var autre = Altere(defi);
-                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifAuthen2(s.Num, (ushort)cert.Length, ref cert[0], lgDefi, ref defi[0], (ushort)authen.Length, ref authen[0], ref s.S));
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifAuthen2(s.Num, (ushort)cert.Length, ref cert[0], lgDefi, ref autre[0], (ushort)authen.Length, ref authen[0], ref s.S));
-
-                var ac = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cpsw32-ac.der"));
-                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifAccreditation(s.Num, (ushort)ac.Length, ref ac[0], (ushort)cert.Length, ref cert[0], ref s.S));
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifAccreditation(s.Num, (ushort)cert.Length, ref cert[0], (ushort)cert.Length, ref cert[0], ref s.S));
-            }
-        }
-
-        [Fact]
-        public void DigestsAreSha1AndSignaturesAreVerifiedAgainstTheDigest()
+        public void DigestsAreSha1OfTheMessageOrTheFile()
         {
             using (var s = new Session())
             {
                 var message = Ascii("Feuille de soins du 14/12/2026");
-                var attendu = SHA1.Create().ComputeHash(message);
                 var condensat = new byte[64];
                 ushort lg = (ushort)condensat.Length, algo = 0;
                 Assert.Equal(CodeErreurCPS.OK, CPS.CPS_CondenseMessage(s.Num, ref lg, ref condensat[0], ref algo, (ushort)message.Length, ref message[0], ref s.S));
-                Assert.Equal(attendu, condensat.Take(lg));
+                Assert.Equal(SHA1.Create().ComputeHash(message), condensat.Take(lg));
                 Assert.Equal(1, algo);
                 var fichier = Path.GetTempFileName();
                 try
                 {
                     File.WriteAllBytes(fichier, message);
-                    lg = (ushort)condensat.Length;
-                    Array.Clear(condensat, 0, condensat.Length);
-                    Assert.Equal(CodeErreurCPS.OK, CPS.CPS_CondenseFichier(s.Num, ref lg, ref condensat[0], ref algo, fichier, ref s.S));
-                    Assert.Equal(attendu, condensat.Take(lg));
+                    var duFichier = new byte[64];
+                    lg = (ushort)duFichier.Length;
+                    Assert.Equal(CodeErreurCPS.OK, CPS.CPS_CondenseFichier(s.Num, ref lg, ref duFichier[0], ref algo, fichier, ref s.S));
+                    Assert.Equal(condensat, duFichier);
                 }
                 finally
                 {
@@ -283,25 +242,54 @@ namespace LibCPS.Tests
                 algo = 7;
                 Assert.Equal(CodeErreurCPS.PARAMETRE_INVALIDE, CPS.CPS_CondenseMessage(s.Num, ref lg, ref condensat[0], ref algo, (ushort)message.Length, ref message[0], ref s.S));
                 Assert.Equal(Status.CPS_StAPI_Algorithme_Inconnu, s.S.StatusAPI);
+            }
+        }
 
+        [Fact]
+        public void AuthenticationsAndSignaturesAreVerifiedAgainstTheirDataWithTheCardCertificate()
+        {
+            using (var s = new Session())
+            {
                 var cert = Certificat(s);
-                var sign = Calculer(attendu, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSign(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, true, cert, attendu, sign, out ushort type, out string interne));
-                Assert.Equal(0, type);
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, true, cert, Altere(attendu), sign, out type, out interne));
-                sign = Calculer(attendu, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSignSpecialite(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, true, cert, attendu, sign, out type, out interne));
-                Assert.Equal("01", interne);
-                ushort etatFichier = 0;
-                sign = Calculer(attendu, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSignSituation(s.Num, 1, ref etatFichier, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                Assert.Equal(CodeErreurCPS.OK, Verifier(s, true, cert, attendu, sign, out type, out interne));
-                Assert.Equal(2, type);
-                Assert.Equal("CAB0000001", interne);
+                var defi = new byte[64];
+                ushort lgDefi = (ushort)defi.Length, etatFichier = 0;
+                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_GenereDefiAuthen(s.Num, ref lgDefi, ref defi[0], ref s.S));
+                Assert.InRange(lgDefi, 8, 64);
+                defi = defi.Take(lgDefi).ToArray();
+                var condensat = SHA1.Create().ComputeHash(Ascii("Feuille de soins"));
 
-                sign = Calculer(attendu, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSign2(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
-                var autre = Altere(attendu);
-                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifSign2(s.Num, (ushort)cert.Length, ref cert[0], (ushort)attendu.Length, ref attendu[0], (ushort)sign.Length, ref sign[0], ref s.S));
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifSign2(s.Num, (ushort)cert.Length, ref cert[0], (ushort)autre.Length, ref autre[0], (ushort)sign.Length, ref sign[0], ref s.S));
+                // First versions: the kind and the card data bound to it come back from the verification.
+                var cas = new[]
+                {
+                    (false, 0, "", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthen(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                    (false, 1, "01", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthenSpecialite(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                    (false, 2, "CDS0000002", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthenSituation(s.Num, 2, ref etatFichier, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                    (true, 0, "", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSign(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                    (true, 1, "01", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSignSpecialite(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                    (true, 2, "CAB0000001", new Calcul((ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSignSituation(s.Num, 1, ref etatFichier, l, ref d, ref lr, ref r, ref s.S, out s.Etat))),
+                };
+                foreach (var (signature, type, interne, calcul) in cas)
+                {
+                    var donnees = signature ? condensat : defi;
+                    var resultat = Calculer(donnees, calcul);
+                    Assert.Equal(CodeErreurCPS.OK, Verifier(s, signature, cert, donnees, resultat, out ushort typeLu, out string interneLu));
+                    Assert.Equal((type, interne), (typeLu, interneLu));
+                    Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, signature, cert, Altere(donnees), resultat, out typeLu, out interneLu));
+                    Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, !signature, cert, donnees, resultat, out typeLu, out interneLu));
+                }
+                Assert.Equal((ushort)EtatFichierSitPS.VALIDATION_FICHIER, etatFichier);
+
+                var authen = Calculer(defi, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculAuthen2(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
+                var sign = Calculer(condensat, (ushort l, ref byte d, ref ushort lr, ref byte r) => CPS.CPS_CalculSign2(s.Num, l, ref d, ref lr, ref r, ref s.S, out s.Etat));
+                byte[] autreDefi = Altere(defi), autreCondensat = Altere(condensat);
+                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifAuthen2(s.Num, (ushort)cert.Length, ref cert[0], lgDefi, ref defi[0], (ushort)authen.Length, ref authen[0], ref s.S));
+                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifAuthen2(s.Num, (ushort)cert.Length, ref cert[0], lgDefi, ref autreDefi[0], (ushort)authen.Length, ref authen[0], ref s.S));
+                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifSign2(s.Num, (ushort)cert.Length, ref cert[0], (ushort)condensat.Length, ref condensat[0], (ushort)sign.Length, ref sign[0], ref s.S));
+                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifSign2(s.Num, (ushort)cert.Length, ref cert[0], (ushort)condensat.Length, ref autreCondensat[0], (ushort)sign.Length, ref sign[0], ref s.S));
+
+                var ac = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cpsw32-ac.der"));
+                Assert.Equal(CodeErreurCPS.OK, CPS.CPS_VerifAccreditation(s.Num, (ushort)ac.Length, ref ac[0], (ushort)cert.Length, ref cert[0], ref s.S));
+                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_VerifAccreditation(s.Num, (ushort)cert.Length, ref cert[0], (ushort)cert.Length, ref cert[0], ref s.S));
             }
         }
 
