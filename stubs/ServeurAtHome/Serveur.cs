@@ -98,13 +98,6 @@ namespace ServeurAtHome
             _rest.BeginGetContext(Requete, null);
         }
 
-        public void Arreter()
-        {
-            if (_rest != null) _rest.Close();
-            foreach (var hote in _hotes) hote.Close();
-            _hotes.Clear();
-        }
-
         private void Heberger(object service, Type contrat, string adresse)
         {
             // Every endpoint binds the same host name (127.0.0.1) so that they share the port.

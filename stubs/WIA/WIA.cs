@@ -63,11 +63,6 @@ namespace WIA
             }
             s_Chargeurs[deviceId] = pages;
         }
-
-        public static void Debrancher(string deviceId)
-        {
-            s_Chargeurs.Remove(deviceId);
-        }
     }
 
     public class DeviceManager

@@ -94,7 +94,6 @@ namespace LibScan.Tests
         [Fact]
         public void UnknownDeviceGivesExceptionWIAWithItsCodeAndLabel()
         {
-            Scanners.Debrancher("absent");
             var ex = Assert.Throws<ExceptionWIA>(() => new ADFScan().BeginScan("absent", ScanColor.Color, 200));
             Assert.Equal(CodeErreurWIA.WIA_S_NO_DEVICE_AVAILABLE, ex.CodeErreur);
             Assert.StartsWith("Aucun scanner n'a été trouvé.", ex.Message);
