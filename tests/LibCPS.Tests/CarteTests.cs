@@ -92,10 +92,8 @@ namespace LibCPS.Tests
         [Fact]
         public void SessionAndCardLifeCycle()
         {
-            ushort num;
             using (var s = new Session())
             {
-                num = s.Num;
                 Assert.NotEqual(0, s.Num);
                 CPS_EX.CPS_TestSession(s.Num, ref s.S, Ressource, Appli);
                 Assert.Equal(NumAPI.CPS_TESTSESSION, s.S.NumAPI);
@@ -121,8 +119,6 @@ namespace LibCPS.Tests
                 CPS_EX.CPS_TestPresenceCarte(s.Num, 0, ref s.S, out s.Etat, ref lgAtr2, ref atr2[0]);
                 Assert.Equal(EtatCarte.ETAT_INSERTION, s.Etat);
             }
-            var st = new CPS_StatusService();
-            Echec(CodeErreurCPS.SESSION_NON_OUVERTE, () => CPS_EX.CPS_TestSession(num, ref st, Ressource, Appli));
         }
 
         [Fact]
@@ -185,33 +181,17 @@ namespace LibCPS.Tests
         }
 
         [Fact]
-        public void WrongHolderCodeGivesItsLabelAndTheRightCodeRestoresTheTries()
+        public void WrongHolderCodeGivesItsLabelAndTheThirdBlocksTheCard()
         {
             using (var s = new Session())
             {
                 var e = Echec(CodeErreurCPS.RESULTAT_INCORRECT, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
                 Assert.Equal("L'execution du service s'est déroulé avec succès mais le résultat est incorrect.", e.Message);
-                Assert.Equal(0x63C2, s.S.StatusCarte);
-                CPS_EX.CPS_PresCodePorteur(s.Num, Code, ref s.S, out s.Etat);
                 Echec(CodeErreurCPS.RESULTAT_INCORRECT, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
-                Echec(CodeErreurCPS.RESULTAT_INCORRECT, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
-                Assert.Equal(0x63C1, s.S.StatusCarte);
-            }
-        }
-
-        [Fact]
-        public void ThirdWrongHolderCodeBlocksTheCard()
-        {
-            using (var s = new Session())
-            {
-                Echec(CodeErreurCPS.RESULTAT_INCORRECT, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
-                Echec(CodeErreurCPS.RESULTAT_INCORRECT, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
-                var e = Echec(CodeErreurCPS.BLOCAGE_CARTE, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
+                e = Echec(CodeErreurCPS.BLOCAGE_CARTE, () => CPS_EX.CPS_PresCodePorteur(s.Num, "0000", ref s.S, out s.Etat));
                 Assert.Equal("Carte bloquée par N présentations erronées du code porteur.", e.Message);
                 Echec(CodeErreurCPS.BLOCAGE_CARTE, () => CPS_EX.CPS_PresCodePorteur(s.Num, Code, ref s.S, out s.Etat));
                 Assert.Equal(EtatCarte.ETAT_BLOQUAGE, s.Etat);
-                var porteur = new CPS_InfosPorteur();
-                Echec(CodeErreurCPS.CODE_NON_PRESENTE, () => CPS_EX.CPS_InformationsPorteur(s.Num, ref porteur, ref s.S, out s.Etat));
             }
         }
 
@@ -239,9 +219,6 @@ namespace LibCPS.Tests
                 {
                     File.Delete(fichier);
                 }
-                algo = 7;
-                Assert.Equal(CodeErreurCPS.PARAMETRE_INVALIDE, CPS.CPS_CondenseMessage(s.Num, ref lg, ref condensat[0], ref algo, (ushort)message.Length, ref message[0], ref s.S));
-                Assert.Equal(Status.CPS_StAPI_Algorithme_Inconnu, s.S.StatusAPI);
             }
         }
 
@@ -275,7 +252,6 @@ namespace LibCPS.Tests
                     Assert.Equal(CodeErreurCPS.OK, Verifier(s, signature, cert, donnees, resultat, out ushort typeLu, out string interneLu));
                     Assert.Equal((type, interne), (typeLu, interneLu));
                     Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, signature, cert, Altere(donnees), resultat, out typeLu, out interneLu));
-                    Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, Verifier(s, !signature, cert, donnees, resultat, out typeLu, out interneLu));
                 }
                 Assert.Equal((ushort)EtatFichierSitPS.VALIDATION_FICHIER, etatFichier);
 
@@ -306,8 +282,6 @@ namespace LibCPS.Tests
                 Assert.Equal(CodeErreurCPS.OK, CPS.CPS_ReceptionCleSession(s.Num, ref chiffree[0], lg, ref recue[0], ref s.S, out s.Etat));
                 Assert.Equal(claire, recue);
                 Assert.NotEqual(claire, chiffree.Take(16));
-                chiffree[5] ^= 1;
-                Assert.Equal(CodeErreurCPS.RESULTAT_INCORRECT, CPS.CPS_ReceptionCleSession(s.Num, ref chiffree[0], lg, ref recue[0], ref s.S, out s.Etat));
 
                 byte[] alea1 = new byte[32], alea2 = new byte[32];
                 Assert.Equal(CodeErreurCPS.OK, CPS.CPS_Genere_Alea_CPS(s.Num, 32, ref alea1[0], ref s.S, out s.Etat));

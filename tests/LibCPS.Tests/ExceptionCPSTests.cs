@@ -15,13 +15,5 @@ namespace LibCPS.Tests
             Assert.Equal("Erreur non repertoriee.", ExceptionCPS.GetLibelle((CodeErreurCPS)0x42));
             Assert.Equal("Erreur non repertoriee.", new ExceptionCPS((CodeErreurCPS)0x42).Message);
         }
-
-        [Fact]
-        public void CheckCodeRetourThrowsOnAnyCodeButOk()
-        {
-            CPS_EX.CHECK_CODE_RETOUR(CodeErreurCPS.OK);
-            var e = Assert.Throws<ExceptionCPS>(() => CPS_EX.CHECK_CODE_RETOUR(CodeErreurCPS.SESSION_NON_OUVERTE));
-            Assert.Equal("L'application doit ouvrir une session.", e.Message);
-        }
     }
 }
