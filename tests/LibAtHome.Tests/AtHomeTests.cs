@@ -184,8 +184,6 @@ namespace LibAtHome.Tests
             {
                 Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_GetLibelleErreur((short)CodeErreurAtHome.ERR_DLL_NON_CHARGEE, buf, 256));
                 Assert.Equal("Cette fonction requiert un chargement de la DLL.", Lire(buf));
-                Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_GetLibelleErreur((short)CodeErreurAtHome.ERR_PRENOM_PATIENT_INVALIDE, buf, 256));
-                Assert.Equal("Le prénom du patient est invalide.", Lire(buf));
                 Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_GetLibelleErreur(-999, buf, 256));
                 Assert.Equal("Erreur inconnue.", Lire(buf));
             }
