@@ -29,6 +29,8 @@ ID_STRUCTURE=499700012345001
 SECTEUR_ACTIVITE=SA07  # cabinet individuel
 
 # *** Jeton softhsm2 ***
+# Une seule carte par dossier : un jeton laissé par une mise en place précédente est retiré.
+rm -rf "$DOSSIER/tokens"
 mkdir -p "$DOSSIER/tokens"
 cat > "$DOSSIER/softhsm2.conf" <<CONF
 directories.tokendir = $DOSSIER/tokens
