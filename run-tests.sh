@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 ROOT=$(pwd)
 
 # Debian packages the build and the tests need.
-PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils softhsm2 opensc gcc libc6-dev"
+PACKAGES="mono-complete libgdiplus fonts-dejavu-core openssl slapd ldap-utils softhsm2 opensc gcc libc6-dev libp11-kit-dev"
 missing=""
 for p in $PACKAGES; do
   dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep -q "install ok installed" || missing="$missing $p"
@@ -34,7 +34,8 @@ mkdir "$RESULTS/home"
 status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   name=$(basename "$dll" .dll)
-  HOME="$RESULTS/home" mono "$RUNNER" "$ROOT/$dll" -noshadow -parallel none -xml "$RESULTS/$name.xml" </dev/null || status=1
+  # LD_LIBRARY_PATH: where dlopen finds the e-CPS card stand-in's cps3_pkcs11_w32.dll (stubs/ecps).
+  HOME="$RESULTS/home" LD_LIBRARY_PATH="$ROOT/stubs/ecps${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" mono "$RUNNER" "$ROOT/$dll" -noshadow -parallel none -xml "$RESULTS/$name.xml" </dev/null || status=1
 done
 passed=0; failed=0
 for x in "$RESULTS"/*.xml; do

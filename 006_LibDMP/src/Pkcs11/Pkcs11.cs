@@ -68,9 +68,8 @@ namespace LibDMP.Pkcs11
                         while (certX509ExtensionEnumerator.MoveNext())
                         {
                             X509Extension X509Extension = certX509ExtensionEnumerator.Current;
-                            // Compares with the French friendly name, so this depends on the
-                            // system language.
-                            if (X509Extension.Oid.FriendlyName == "Utilisation de la clé")
+                            // The key usage extension, recognised by its OID (2.5.29.15).
+                            if (X509Extension.Oid.Value == "2.5.29.15")
                             {
                                 X509KeyUsageExtension keyUsage = (X509KeyUsageExtension)X509Extension;
                                 string keyUsages = keyUsage.KeyUsages.ToString();
