@@ -260,7 +260,7 @@ namespace LibDMP.Requetes
 			II_send.root = OID.Root();
 			Device2.id = new GDPWS.II[1] { II_send };
 			GDPWS.SC SC_send = new GDPWS.SC();
-			SC_send.Text = new string[1] { AS.Infos.GetProp<String>("lps_nom") };
+			SC_send.Text = new string[1] { LibDMP.DLL.Lib.Infos.GetProp<String>("lps_nom") };
 			Device2.softwareName = SC_send;
 			Sender.device = Device2;
 			Hl7V3Message.sender = Sender;

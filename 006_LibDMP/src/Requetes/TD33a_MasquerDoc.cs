@@ -55,8 +55,8 @@ namespace LibDMP.Requetes
             //Reconstruction de l'objet MDOC
             int version = Convert.ToInt32(Infos["version"]);
             // Infos["metadonnees"] holds a COM object pointer written as a decimal number; it is
-            // read as a 32-bit int, so the value must fit in an Int32.
-            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt32(Infos["metadonnees"].ToString());
+            // read as a 64-bit value, the size of a pointer in a 64-bit process.
+            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt64(Infos["metadonnees"].ToString());
             // The metadata object is modified in place, so the caller's copy also changes.
             ExtrinsicObjectType metadonnees = (ExtrinsicObjectType)Marshal.GetObjectForIUnknown(iObjetMetadonnees);
             

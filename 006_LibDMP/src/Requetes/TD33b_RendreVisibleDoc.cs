@@ -38,8 +38,8 @@ namespace LibDMP.Requetes
             //Reconstruction de l'objet MDOC
             int version = Convert.ToInt32(Infos["version"]);
             // Infos["metadonnees"] holds a COM object pointer written as a decimal number; it is
-            // read as a 32-bit int and the object is changed in place.
-            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt32(Infos["metadonnees"].ToString());
+            // read as a 64-bit value and the object is changed in place.
+            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt64(Infos["metadonnees"].ToString());
             ExtrinsicObjectType metadonnees = (ExtrinsicObjectType)Marshal.GetObjectForIUnknown(iObjetMetadonnees);
             metadonnees.id = "Document";
                 metadonnees.status = null;

@@ -42,9 +42,9 @@ namespace LibDMP.Requetes
 
             //Reconstruction de l'objet MDOC
             int version = Convert.ToInt32(Infos["version"]);
-            // The metadata pointer is stored as decimal text and read as a 32-bit int, so it must
-            // fit in an Int32.
-            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt32(Infos["metadonnees"].ToString());
+            // The metadata pointer is stored as decimal text and read as a 64-bit value, the size
+            // of a pointer in a 64-bit process.
+            IntPtr iObjetMetadonnees = (IntPtr)Convert.ToInt64(Infos["metadonnees"].ToString());
             ExtrinsicObjectType metadonnees = (ExtrinsicObjectType)Marshal.GetObjectForIUnknown(iObjetMetadonnees);
 
             ExtrinsicObjectType[] lstObjet = new ExtrinsicObjectType[1];
