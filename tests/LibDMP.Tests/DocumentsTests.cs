@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using LibDMP.Document;
+using LibDMP.DLL;
+using LibDMP.Requetes;
+using LibDMP.Tools;
+using LibDMP.Trace_Exception;
+using Xunit;
+
+namespace LibDMP.Tests
+{
+    /// <summary>
+    /// The documents of a record, against the DMP stand-in: sent (CDA and XAdES signature),
+    /// searched, retrieved with their HTML rendering, replaced, and their status changed.
+    /// </summary>
+    [Collection("DMP")]
+    public class DocumentsTests
+    {
+        [Fact]
+        public void EnvoyerDocsSendsTheDocumentsOfABatch()
+        {
+            Entite P = Dmp.Dossier("NINA");
+            Entite Doc1 = Dmp.InfosDoc("Consultation"), Doc2 = Dmp.InfosDoc("Biologie");
+            Entite Resultat;
+            ExceptionsDMP Refus = Assert.Throws<ExceptionsDMP>(() => FctExportees.DMP_EnvoyerDocs(P, new Entite(), new[] { Doc1, Doc2 }, 2, out Resultat));
+            Assert.Equal(CodeErreurDMP.NO_RIGHT_ERROR, Refus.CodeErreur);
+
+            Assert.Equal("Success", Dmp.Envoyer(P, Doc1, Doc2).GetProp<string>("status"));
+            Entite[] Docs = Dmp.Rechercher(P);
+            Assert.Equal(2, Docs.Length);
+            Assert.Contains(Docs, D => D.GetProp<string>("titre") == "Biologie");
+            Assert.All(Docs, D => Assert.Equal("actif", D.GetProp<string>("status")));
+        }
+
+        [Fact]
+        public void RechercherDocsFindsByCareDateAndBySubmissionAndNothingForAnotherPatient()
+        {
+            Entite P = Dmp.Dossier("OSCAR");
+            Entite Doc = Dmp.Document(P, Dmp.InfosDoc("Consultation"));
+            Assert.Equal("Consultation", Doc.GetProp<string>("titre"));
+            Assert.Equal("Compte rendu de consultation specialisee", Doc.GetProp<string>("type"));
+            Assert.Equal("MEDECIN-TEST JEAN", Doc.GetProp<string>("auteur"));
+
+            // The submission-set chain (search by date of addition)
+            Entite Filtres = new Entite();
+            Filtres["type_date"] = "date_ajout";
+            Assert.Equal(Doc.GetProp<string>("oid"), Assert.Single(Dmp.Rechercher(P, Filtres)).GetProp<string>("oid"));
+
+            // A search with no result
+            Assert.Empty(Dmp.Rechercher(Dmp.Dossier("PAULINE")));
+        }
+
+        [Fact]
+        public void EnregistrerDocSousSavesTheFileAndItsHtmlRendering()
+        {
+            Entite P = Dmp.Dossier("QUENTIN");
+            Entite InfosDoc = Dmp.InfosDoc("Consultation");
+            Entite Doc = Dmp.Document(P, InfosDoc);
+            string Chemin = Path.GetFullPath("recupere");
+            Entite Resultat;
+            Dmp.Refus(FctExportees.DMP_EnregistrerDocSous(P, Doc, Chemin, out Resultat));
+
+            Resultat = TD32_RecupererDoc.launch(P, Doc, Chemin);
+            Assert.Equal("Success", Resultat.GetProp<string>("status"));
+            Assert.Equal("txt", Resultat.GetProp<string>("extension"));
+            Assert.Equal(File.ReadAllText(InfosDoc.GetProp<string>("chemin")), File.ReadAllText(Chemin + ".txt"));
+            string Html = File.ReadAllText(Chemin + ".html");
+            Assert.Contains("<h1>Consultation</h1>", Html);
+            Assert.Contains("QUENTIN DUPONT", Html);
+            Assert.Contains("href=\"file:///" + Lib.CreerCheminRessource("cda.css") + "\"", Html);
+            Assert.False(File.Exists(Chemin + "-temp.html"));
+        }
+
+        [Fact]
+        public void ModifierDocReplacesTheDocumentFetchingTheParentWhenNoFileIsGiven()
+        {
+            Entite P = Dmp.Dossier("ROSE");
+            Entite Parent = Dmp.Document(P, Dmp.InfosDoc("Consultation"));
+            Entite InfosDoc = Dmp.InfosDoc("Consultation corrigee");
+            InfosDoc.Map.Remove("chemin");
+            Entite Lot = new Entite(), Resultat;
+            Dmp.Refus(FctExportees.DMP_ModifierDoc(P, Lot, InfosDoc, Parent, out Resultat));
+
+            // As DMP_ModifierDoc does: no file, so the parent is fetched through TD32
+            string FichierTempo = "FICHIER_TEMPORAIRE";
+            Entite TD32 = TD32_RecupererDoc.launch(P, Parent, FichierTempo);
+            Assert.Equal("Success", TD32.GetProp<string>("status"));
+            InfosDoc.SetProp("chemin", FichierTempo + "." + TD32.GetProp<string>("extension"));
+            InfosDoc["oid"] = Parent.GetProp<string>("OID");
+            IDocCDA[] Docs = { new DocCDANonStruct(GenerationInfosCDA.Generer(InfosDoc, P), InfosDoc.GetProp<string>("chemin")) };
+            Resultat = TD21_ModifierDoc.launch(P, Lot, Docs, Parent);
+            Assert.Equal("Success", Resultat.GetProp<string>("status"));
+
+            Entite Filtres = new Entite();
+            Filtres["actif"] = "false";
+            Filtres["tout"] = "true";
+            Entite[] Tous = Dmp.Rechercher(P, Filtres);
+            Assert.Equal(2, Tous.Length);
+            Entite Nouveau = Array.Find(Tous, D => D.GetProp<string>("status") == "actif");
+            Assert.Equal("Consultation corrigee", Nouveau.GetProp<string>("titre"));
+            Assert.Equal("obsolete", Array.Find(Tous, D => D.GetProp<string>("oid") == Parent.GetProp<string>("oid")).GetProp<string>("status"));
+        }
+
+        [Fact]
+        public void MAJMasquageDocHidesTheDocumentFromProfessionalsThenShowsItAgain()
+        {
+            Entite P = Dmp.Dossier("SAMUEL");
+            Entite Doc = Dmp.Document(P, Dmp.InfosDoc("Consultation"));
+            Assert.Equal("false", Doc.GetProp<string>("masque_ps"));
+            Entite Resultat;
+            Dmp.Refus(FctExportees.DMP_MAJMasquageDoc(P, Doc, 1, out Resultat));
+
+            Assert.Equal("Success", TD33a_MasquerDoc.launch(P, Doc, 1).GetProp<string>("status"));
+            Doc = Assert.Single(Dmp.Rechercher(P));
+            Assert.Equal("true", Doc.GetProp<string>("masque_ps"));
+
+            Assert.Equal("Success", TD33a_MasquerDoc.launch(P, Doc, 0).GetProp<string>("status"));
+            Assert.Equal("false", Assert.Single(Dmp.Rechercher(P)).GetProp<string>("masque_ps"));
+        }
+
+        [Fact]
+        public void RendreVisibleDocShowsToThePatientADocumentSentHiddenFromHim()
+        {
+            Entite P = Dmp.Dossier("THEO");
+            Entite Doc = Dmp.Document(P, Dmp.InfosDoc("Annonce", false));
+            Assert.Equal("true", Doc.GetProp<string>("invisible_patient"));
+            Entite Resultat;
+            Dmp.Refus(FctExportees.DMP_RendreVisibleDoc(P, Doc, out Resultat));
+
+            Assert.Equal("Success", TD33b_RendreVisibleDoc.launch(P, Doc).GetProp<string>("status"));
+            Assert.Equal("false", Assert.Single(Dmp.Rechercher(P)).GetProp<string>("invisible_patient"));
+        }
+
+        [Fact]
+        public void DepublierDocRemovesTheDocumentFromTheRecord()
+        {
+            Entite P = Dmp.Dossier("URSULA");
+            Entite Doc = Dmp.Document(P, Dmp.InfosDoc("Consultation"));
+            Entite Resultat;
+            Dmp.Refus(FctExportees.DMP_DepublierDoc(P, Doc, out Resultat));
+
+            Assert.Equal("Success", TD33c_DepublierDoc.launch(P, Doc).GetProp<string>("status"));
+            Assert.Empty(Dmp.Rechercher(P));
+        }
+
+        [Fact]
+        public void MAJArchivageDocArchivesTheDocumentThenBringsItBack()
+        {
+            Entite P = Dmp.Dossier("VICTOR");
+            Entite Doc = Dmp.Document(P, Dmp.InfosDoc("Consultation"));
+            Entite Resultat;
+            Dmp.Refus(FctExportees.DMP_MAJArchivageDoc(P, Doc, 1, out Resultat));
+
+            Assert.Equal("Success", TD33d_ArchiverDoc.launch(P, Doc, 1).GetProp<string>("status"));
+            Assert.Empty(Dmp.Rechercher(P));
+            Entite Filtres = new Entite();
+            Filtres["actif"] = "false";
+            Filtres["archive"] = "true";
+            Doc = Assert.Single(Dmp.Rechercher(P, Filtres));
+            Assert.Equal("archive", Doc.GetProp<string>("status"));
+
+            Assert.Equal("Success", TD33d_ArchiverDoc.launch(P, Doc, 0).GetProp<string>("status"));
+            Assert.Equal("actif", Assert.Single(Dmp.Rechercher(P)).GetProp<string>("status"));
+        }
+    }
+}
