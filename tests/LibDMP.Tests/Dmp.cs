@@ -36,6 +36,11 @@ namespace LibDMP.Tests
             P["opposition_bris_de_glace"] = "false";
             P["opposition_acces_urgence"] = "false";
             P["id_pat"] = "PAT" + s_Numero;
+            P["pays_naissance"] = "FRANCE";
+            P["adr1"] = "1 RUE DE LA PAIX";
+            P["cp"] = "69001";
+            P["commune"] = "LYON";
+            P["pays"] = "FRANCE";
             return P;
         }
 
@@ -100,7 +105,11 @@ namespace LibDMP.Tests
         public static Entite[] Rechercher(Entite Patient, Entite Filtres = null)
         {
             if (Filtres == null) Filtres = new Entite();
+            // The host gives every filter (ListeProprietes is searched as text: "multi_type_doc"
+            // holds "type_doc"); the documents of the tests' type, not the batches' signatures
             if (!Filtres.Contient("tout")) Filtres["tout"] = "false";
+            Filtres["type_doc"] = "11488-4";
+            Filtres["oid_type_doc"] = "2.16.840.1.113883.6.1";
             Filtres["multi_type_doc"] = null;
             Entite[] Docs = new Entite[10];
             int Nb;

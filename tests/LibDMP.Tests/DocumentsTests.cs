@@ -44,7 +44,10 @@ namespace LibDMP.Tests
             // The submission-set chain (search by date of addition)
             Entite Filtres = new Entite();
             Filtres["type_date"] = "date_ajout";
-            Assert.Equal(Doc.GetProp<string>("oid"), Assert.Single(Dmp.Rechercher(P, Filtres)).GetProp<string>("oid"));
+            Entite[] Lot = Dmp.Rechercher(P, Filtres);
+            Assert.Equal(2, Lot.Length);
+            Assert.Contains(Lot, D => D.GetProp<string>("oid") == Doc.GetProp<string>("oid"));
+            Assert.Contains(Lot, D => D.GetProp<string>("titre") == "Signature");
 
             // A search with no result
             Assert.Empty(Dmp.Rechercher(Dmp.Dossier("PAULINE")));

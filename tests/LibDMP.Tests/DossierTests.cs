@@ -63,7 +63,10 @@ namespace LibDMP.Tests
             Representant["qualite"] = "MTH";
             Representant["nom"] = "DUPONT";
             Representant["prenom"] = "MARIE";
+            Representant["adr1"] = "2 RUE DE LA PAIX";
+            Representant["cp"] = "69001";
             Representant["commune"] = "LYON";
+            Representant["tel_portable"] = "0611111111";
             Entite P = Dmp.Dossier("DAVID", Representant);
             Entite Resultat, Lu;
             Dmp.Refus(FctExportees.DMP_LireDonneesPatient(P, out Lu, out Resultat));
@@ -75,6 +78,7 @@ namespace LibDMP.Tests
             Assert.Equal("MTH", Lu.GetProp<string>("qualite"));
             Assert.Equal("MARIE", Lu.GetProp<string>("prenom"));
             Assert.Equal("LYON", Lu.GetProp<string>("commune"));
+            Assert.Equal("0611111111", Lu.GetProp<string>("tel_portable"));
         }
 
         [Fact]
@@ -142,16 +146,24 @@ namespace LibDMP.Tests
             return Liste;
         }
 
+        private static string Autorisation(Entite P)
+        {
+            Entite Resultat;
+            Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_TesterExistenceDMP(P, out Resultat));
+            return Resultat.GetProp<string>("autorisation");
+        }
+
         [Fact]
         public void MAJAutorisationRemovesAndGivesBackTheProfessionalsAuthorisation()
         {
             Entite P = Dmp.Dossier("HUGO");
+            Assert.Equal("VALIDE", Autorisation(P));
             Entite Resultat;
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_MAJAutorisation(P, "SUPPRESSION", null, out Resultat));
-            Assert.Empty(Autorisations(P, "ACTIVE"));
+            Assert.Equal("NULLE", Autorisation(P));
 
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_MAJAutorisation(P, "AJOUT", null, out Resultat));
-            Assert.Equal(SessionDMP.NIR, Assert.Single(Autorisations(P, "ACTIVE")).GetProp<string>("nir"));
+            Assert.Equal("VALIDE", Autorisation(P));
         }
 
         [Fact]
