@@ -167,6 +167,15 @@ namespace DMPServer
         /// </summary>
         public static T Lire<T>(XmlElement Element)
         {
+            // The client writes a person name (PN) or an organisation name (ON) where the type
+            // declares an entity name (EN), marked xsi:type, which Mono's serializer does not
+            // read back: read as the EN they are (they add nothing to it).
+            foreach (XmlElement Nom in Element.GetElementsByTagName("*").OfType<XmlElement>().ToArray())
+            {
+                string Type = Nom.GetAttribute("type", XmlSchema.InstanceNamespace);
+                if (Type == "PN" || Type == "ON" || Type.EndsWith(":PN") || Type.EndsWith(":ON"))
+                    Nom.RemoveAttribute("type", XmlSchema.InstanceNamespace);
+            }
             return (T)Serialiseur(typeof(T), Element.LocalName, Element.NamespaceURI).Deserialize(new XmlNodeReader(Element));
         }
 
