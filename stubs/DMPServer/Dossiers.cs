@@ -60,7 +60,7 @@ namespace DMPServer
                 administrativeGenderCode = D.Sexe,
                 birthTime = D.Naissance,
                 addr = D.Adresse ?? new[] { new H.AD() },
-                personalRelationship = D.Representant == null ? null : new[] { D.Representant },
+                personalRelationship = D.Representant == null ? null : new[] { Representant(D.Representant) },
                 birthPlace = new H.PRPA_MT201303UV02BirthPlace { addr = D.LieuNaissance ?? new H.AD() }
             };
             H.PRPA_MT201303UV02Patient Patient = new H.PRPA_MT201303UV02Patient
@@ -93,6 +93,21 @@ namespace DMPServer
                 new H.MCCI_MT000300UV01AttentionLine { keyWordText = new H.SC { code = "STATUT_MT" }, value = new H.BL { value = Autorise && A.MedecinTraitant, valueSpecified = true } }
             };
             return Reponse;
+        }
+
+        /// <summary>
+        /// The representative as read back: an address and a telecom are always given (empty
+        /// when none was recorded), as the reading code expects them once there is one.
+        /// </summary>
+        private static H.PRPA_MT201303UV02PersonalRelationship Representant(H.PRPA_MT201303UV02PersonalRelationship R)
+        {
+            return new H.PRPA_MT201303UV02PersonalRelationship
+            {
+                code = R.code,
+                Item = R.Item,
+                addr = R.addr != null && R.addr.Length > 0 && R.addr[0] != null && R.addr[0].Items != null && R.addr[0].Items.Length > 0 ? R.addr : new[] { new H.AD { Items = new H.ADXP[] { new H.adxpcity() } } },
+                telecom = R.telecom != null && R.telecom.Any(t => t != null) ? R.telecom : new[] { new H.TEL { use = new[] { H.TelecommunicationAddressUse.H } } }
+            };
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace DMPServer
             {
                 // A message the service cannot read at all: a fault, as any SOAP server gives.
                 Console.Error.WriteLine(e);
-                Faute = "Message illisible : " + e.Message;
+                Faute = "Message illisible : " + e.Message + " " + e.GetBaseException().Message;
                 Reponse = null;
             }
 
@@ -167,14 +167,15 @@ namespace DMPServer
         /// </summary>
         public static T Lire<T>(XmlElement Element)
         {
-            // The client writes a person name (PN) or an organisation name (ON) where the type
-            // declares an entity name (EN), marked xsi:type, which Mono's serializer does not
-            // read back: read as the EN they are (they add nothing to it).
-            foreach (XmlElement Nom in Element.GetElementsByTagName("*").OfType<XmlElement>().ToArray())
+            // The client marks with xsi:type a derived type written where its base is declared
+            // (a PN or an ON for an EN, PRPA_MT201302UV02.Patient.statusCode for a CS), which
+            // Mono's serializer does not read back. No HL7 request declares an abstract type
+            // where xsi:type would be needed, and these derived types add nothing to their base:
+            // they are read as their base.
+            if (Element.NamespaceURI == Services.NS_HL7)
             {
-                string Type = Nom.GetAttribute("type", XmlSchema.InstanceNamespace);
-                if (Type == "PN" || Type == "ON" || Type.EndsWith(":PN") || Type.EndsWith(":ON"))
-                    Nom.RemoveAttribute("type", XmlSchema.InstanceNamespace);
+                foreach (XmlElement e in Element.GetElementsByTagName("*").OfType<XmlElement>().ToArray())
+                    e.RemoveAttribute("type", XmlSchema.InstanceNamespace);
             }
             return (T)Serialiseur(typeof(T), Element.LocalName, Element.NamespaceURI).Deserialize(new XmlNodeReader(Element));
         }
