@@ -35,6 +35,7 @@ namespace DMPServer
 
         public const string HAS_MEMBER = "urn:oasis:names:tc:ebxml-regrep:AssociationType:HasMember";
         public const string RPLC = "urn:ihe:iti:2007:AssociationType:RPLC";
+        public const string SIGNE = "urn:ihe:iti:2007:AssociationType:signs";
         public const string MAJ_STATUT = "urn:ihe:iti:2010:AssociationType:UpdateAvailabilityStatus";
 
         public const string FIND_DOCUMENTS = "urn:uuid:14d4debf-8f97-4251-9a74-a90016b0af0d";
@@ -357,9 +358,14 @@ namespace DMPServer
             return Registre.OfType<T>().Where(o => PatientDe[o.id] == Cle);
         }
 
+        /// <summary>
+        /// The patient's documents; a batch's signature (the source of its "signs" association)
+        /// is kept but is not one of them.
+        /// </summary>
         private IEnumerable<ExtrinsicObjectType> FichesDe(string Cle)
         {
-            return DuPatient<ExtrinsicObjectType>(Cle);
+            HashSet<string> Signatures = new HashSet<string>(DuPatient<AssociationType1>(Cle).Where(a => a.associationType == SIGNE).Select(a => a.sourceObject));
+            return DuPatient<ExtrinsicObjectType>(Cle).Where(f => !Signatures.Contains(f.id));
         }
 
         private static RegistryObjectType[] ObjetsSoumis(SubmitObjectsRequest Requete)

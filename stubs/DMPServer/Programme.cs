@@ -71,7 +71,7 @@ namespace DMPServer
                 }
                 catch (Exception e)
                 {
-                    Console.Error.WriteLine(e);
+                    Console.Error.WriteLine(e.GetBaseException().Message);
                     try { Contexte.Response.Abort(); } catch (Exception) { }
                 }
             }
@@ -99,7 +99,6 @@ namespace DMPServer
             catch (Exception e)
             {
                 // A message the service cannot read at all: a fault, as any SOAP server gives.
-                Console.Error.WriteLine(e);
                 Faute = "Message illisible : " + e.Message + " " + e.GetBaseException().Message;
                 Reponse = null;
             }
