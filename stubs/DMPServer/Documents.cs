@@ -23,6 +23,7 @@ namespace DMPServer
         public const string SCHEMA_UNIQUEID_DOC = "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab";
         public const string SCHEMA_TYPE_CODE = "urn:uuid:f0306f51-975f-434e-a61c-c59651d33983";
         public const string SCHEMA_CONFIDENTIALITE = "urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f";
+        public const string SCHEMA_AUTEUR = "urn:uuid:93606bcf-9494-43ec-9b4e-a7748d1a838d";
 
         public const string APPROUVE = "urn:oasis:names:tc:ebxml-regrep:StatusType:Approved";
         public const string OBSOLETE = "urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated";
@@ -225,7 +226,7 @@ namespace DMPServer
             switch (Requete2.id)
             {
                 case FIND_DOCUMENTS:
-                    Resultat = FichesDe(Cle).Where(F =>
+                    Resultat = FichesVisibles(Cle, J, D).Where(F =>
                         (!P.TryGetValue("$XDSDocumentEntryStatus", out V) || V.Contains(F.status))
                         && (!P.TryGetValue("$XDSDocumentEntryTypeCode", out V) || V.Any(c => Classe(F, SCHEMA_TYPE_CODE, c)))
                         && (!P.TryGetValue("$XDSDocumentEntryConfidentialityCode", out V) || V.Any(c => Classe(F, SCHEMA_CONFIDENTIALITE, c)))
@@ -244,7 +245,7 @@ namespace DMPServer
                 case GET_DOCUMENTS:
                     List<string> Entrees = P.TryGetValue("$XDSDocumentEntryEntryUUID", out V) ? V : new List<string>();
                     List<string> UniqueIds = P.TryGetValue("$XDSDocumentEntryUniqueId", out V) ? V : new List<string>();
-                    Resultat = FichesDe(Cle).Where(F => Entrees.Contains(F.id) || UniqueIds.Contains(Identifiant(F, SCHEMA_UNIQUEID_DOC)));
+                    Resultat = FichesVisibles(Cle, J, D).Where(F => Entrees.Contains(F.id) || UniqueIds.Contains(Identifiant(F, SCHEMA_UNIQUEID_DOC)));
                     break;
                 default:
                     return new AdhocQueryResponse { status = ECHEC, RegistryErrorList = new RegistryErrorList { RegistryError = new[] { Erreur("XDSUnknownStoredQuery", "Requête stockée inconnue : " + Requete2.id, null) } } };
@@ -275,7 +276,7 @@ namespace DMPServer
                     string UniqueId = Programme.Texte(Demande, "DocumentUniqueId");
                     if (Depot != DEPOT)
                         Erreurs.Add(Erreur("XDSUnknownRepositoryId", "Entrepôt inconnu : " + Depot, Depot));
-                    else if (!FichesDe(J.Patient).Any(f => Identifiant(f, SCHEMA_UNIQUEID_DOC) == UniqueId))
+                    else if (!FichesVisibles(J.Patient, J, D).Any(f => Identifiant(f, SCHEMA_UNIQUEID_DOC) == UniqueId))
                         Erreurs.Add(Erreur("XDSDocumentUniqueIdError", "Document introuvable : " + UniqueId, UniqueId));
                     else
                         Documents.Add(Contenus[UniqueId]);
@@ -366,6 +367,18 @@ namespace DMPServer
         {
             HashSet<string> Signatures = new HashSet<string>(DuPatient<AssociationType1>(Cle).Where(a => a.associationType == SIGNE).Select(a => a.sourceObject));
             return DuPatient<ExtrinsicObjectType>(Cle).Where(f => !Signatures.Contains(f.id));
+        }
+
+        /// <summary>
+        /// The documents the professional may see: one hidden from professionals (MASQUE_PS) only
+        /// to its authors and the patient's treating doctor.
+        /// </summary>
+        private IEnumerable<ExtrinsicObjectType> FichesVisibles(string Cle, Jeton J, Dossier D)
+        {
+            Autorisation A;
+            bool MedecinTraitant = D.Autorisations.TryGetValue(J.IdPS, out A) && A.MedecinTraitant;
+            return FichesDe(Cle).Where(F => MedecinTraitant || !Classe(F, SCHEMA_CONFIDENTIALITE, "MASQUE_PS")
+                || (F.Classification ?? new ClassificationType[0]).Any(c => c != null && c.classificationScheme == SCHEMA_AUTEUR && (SlotValeur(c, "authorPerson") ?? "").Split('^')[0] == J.IdPS));
         }
 
         private static RegistryObjectType[] ObjetsSoumis(SubmitObjectsRequest Requete)
