@@ -71,7 +71,7 @@ namespace DMPServer
                 }
                 catch (Exception e)
                 {
-                    Console.Error.WriteLine(e);
+                    Console.Error.WriteLine(e.GetBaseException().Message);
                     try { Contexte.Response.Abort(); } catch (Exception) { }
                 }
             }
@@ -99,8 +99,7 @@ namespace DMPServer
             catch (Exception e)
             {
                 // A message the service cannot read at all: a fault, as any SOAP server gives.
-                Console.Error.WriteLine(e);
-                Faute = "Message illisible : " + e.Message;
+                Faute = "Message illisible : " + e.Message + " " + e.GetBaseException().Message;
                 Reponse = null;
             }
 
@@ -167,6 +166,16 @@ namespace DMPServer
         /// </summary>
         public static T Lire<T>(XmlElement Element)
         {
+            // The client marks with xsi:type a derived type written where its base is declared
+            // (a PN or an ON for an EN, PRPA_MT201302UV02.Patient.statusCode for a CS), which
+            // Mono's serializer does not read back. No HL7 request declares an abstract type
+            // where xsi:type would be needed, and these derived types add nothing to their base:
+            // they are read as their base.
+            if (Element.NamespaceURI == Services.NS_HL7)
+            {
+                foreach (XmlElement e in Element.GetElementsByTagName("*").OfType<XmlElement>().ToArray())
+                    e.RemoveAttribute("type", XmlSchema.InstanceNamespace);
+            }
             return (T)Serialiseur(typeof(T), Element.LocalName, Element.NamespaceURI).Deserialize(new XmlNodeReader(Element));
         }
 
