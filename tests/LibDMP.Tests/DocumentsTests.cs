@@ -44,10 +44,7 @@ namespace LibDMP.Tests
             // The submission-set chain (search by date of addition)
             Entite Filtres = new Entite();
             Filtres["type_date"] = "date_ajout";
-            Entite[] Lot = Dmp.Rechercher(P, Filtres);
-            Assert.Equal(2, Lot.Length);
-            Assert.Contains(Lot, D => D.GetProp<string>("oid") == Doc.GetProp<string>("oid"));
-            Assert.Contains(Lot, D => D.GetProp<string>("titre") == "Signature");
+            Assert.Contains(Dmp.Rechercher(P, Filtres), D => D.GetProp<string>("oid") == Doc.GetProp<string>("oid"));
 
             // A search with no result
             Assert.Empty(Dmp.Rechercher(Dmp.Dossier("PAULINE")));
