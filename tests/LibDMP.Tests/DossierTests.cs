@@ -110,6 +110,7 @@ namespace LibDMP.Tests
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_TesterExistenceDMP(P, out Resultat));
             Assert.Equal("terminated", Resultat.GetProp<string>("status_code"));
             Assert.NotEqual("", Resultat.GetProp<string>("date_fermeture"));
+            Assert.Equal("Demande du patient", Resultat.GetProp<string>("motif_fermeture"));
         }
 
         [Fact]
