@@ -40,7 +40,7 @@ namespace LibDMP.Tests
             Directory.CreateDirectory(Path.Combine(Dossier, "fichiers"));
 
             // The card: a softhsm2 token and the certificates in this HOME's CurrentUser\My store
-            Process Carte = Lancer("bash", Path.Combine(Racine, "stubs/ecps/setup.sh") + " " + Path.Combine(Dossier, "carte") + " " + CodePorteur + " " + NIR);
+            Process Carte = Lancer("bash", Path.Combine(Racine, "stubs/ecps/setup.sh") + " " + Path.Combine(Dossier, "carte") + " " + CodePorteur + " " + NIR, false);
             string Erreurs = Carte.StandardError.ReadToEnd();
             Carte.WaitForExit();
             if (Carte.ExitCode != 0) throw new InvalidOperationException("setup.sh: " + Erreurs);
@@ -51,10 +51,10 @@ namespace LibDMP.Tests
             Libre.Start();
             Port = ((IPEndPoint)Libre.LocalEndpoint).Port;
             Libre.Stop();
-            m_Serveur = Lancer("mono", Path.Combine(Racine, "stubs/DMPServer/bin/Debug/net48/DMPServer.exe") + " " + Port);
+            m_Serveur = Lancer("mono", Path.Combine(Racine, "stubs/DMPServer/bin/Debug/net48/DMPServer.exe") + " " + Port, true);
             string Ligne;
             while ((Ligne = m_Serveur.StandardOutput.ReadLine()) != null && Ligne != "DMPServer listening on " + Port) ;
-            if (Ligne == null) throw new InvalidOperationException("DMPServer did not start: " + m_Serveur.StandardError.ReadToEnd());
+            if (Ligne == null) throw new InvalidOperationException("DMPServer did not start (see its messages above)");
 
             // The document language is read from the culture, French on the host
             CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("fr-FR");
@@ -85,14 +85,18 @@ namespace LibDMP.Tests
             return FctExportees.DMP_OuvrirSessionAS(InfosAS, InfosSit, out Infos);
         }
 
-        private static Process Lancer(string Programme, string Arguments)
+        /// <summary>
+        /// Starts a program whose standard output (Sortie) or error is read; the other goes to the
+        /// test run's output
+        /// </summary>
+        private static Process Lancer(string Programme, string Arguments, bool Sortie)
         {
             ProcessStartInfo Info = new ProcessStartInfo(Programme, Arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
+                RedirectStandardOutput = Sortie,
+                RedirectStandardError = !Sortie
             };
             return Process.Start(Info);
         }
