@@ -19,11 +19,11 @@ namespace LibDMP.Document
 		{
 			Entite Infos = new Entite();
 			string DateDuJour = DateTime.Now.ToString("yyyyMMddHHmmss");
-			// The document date is one unit before the current concatenated time, and the same
+			// The document date is one second before the current concatenated time, and the same
 			// value is reused as the start date of the main act and of the encounter so all three
 			// agree.
-			long Date = Convert.ToInt64(Time.getConcatenatedActualTime()) - 1;
-			string DateDebut = Date.ToString();
+			DateTime Date = DateTime.ParseExact(Time.getConcatenatedActualTime(), "yyyyMMddHHmmss", null).AddSeconds(-1);
+			string DateDebut = Date.ToString("yyyyMMddHHmmss");
 
 			//Informations de base
 			Infos["type_doc"] = InfosDoc.GetProp<string>("type_doc");
