@@ -35,7 +35,8 @@ status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   name=$(basename "$dll" .dll)
   # LD_LIBRARY_PATH: where dlopen finds the e-CPS card stand-in's cps3_pkcs11_w32.dll (stubs/ecps).
-  HOME="$RESULTS/home" LD_LIBRARY_PATH="$ROOT/stubs/ecps${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" mono "$RUNNER" "$ROOT/$dll" -noshadow -parallel none -xml "$RESULTS/$name.xml" </dev/null || status=1
+  # A test assembly that has not finished in 20 minutes is stopped and counts as failed.
+  HOME="$RESULTS/home" LD_LIBRARY_PATH="$ROOT/stubs/ecps${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" timeout 1200 mono "$RUNNER" "$ROOT/$dll" -noshadow -parallel none -xml "$RESULTS/$name.xml" </dev/null || status=1
 done
 passed=0; failed=0
 for x in "$RESULTS"/*.xml; do
