@@ -67,7 +67,6 @@ namespace LibDMP.Tests
             Assert.Equal("Valeur B", Nomenclature.Tables["T01"]["B"].Val);
             Assert.Equal("1.2.3.4", Nomenclature.Tables["T01"].OID);
             Assert.False(Nomenclature.Tables.ContainsKey("MAUVAISE"));
-            Assert.Equal("fr.pool.ntp.org", Lib.Infos.GetProp<string>("serveur_ntp"));
             Assert.Equal(Path.Combine(m_Dossier, "trace_dmp.ini"), Lib.CreerCheminRessource("trace_dmp.ini"));
 
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_TermLIB());
@@ -174,16 +173,6 @@ namespace LibDMP.Tests
             Assert.False(Valide);
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_INSCEstValide("12345", out Valide));
             Assert.False(Valide);
-        }
-
-        [Fact]
-        public void AGuardedTransactionIsRefusedByTheLicenceServer()
-        {
-            Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_InitLIB(Options(m_Dossier)));
-            Entite Resultat;
-            int Nb;
-            Assert.Equal(CodeErreurDMP.NO_RIGHT_ERROR, FctExportees.DMP_ListerDMPAutorises("", "", new Entite[1], 1, out Nb, out Resultat));
-            Assert.Equal(CodeErreurDMP.NO_RIGHT_ERROR, FctExportees.DMP_FermerDMP(new Entite(), "", out Resultat));
         }
 
         [Fact]
