@@ -34,10 +34,7 @@ namespace LibDMP.DLL
 				switch (Reponse)
 				{
 					case "OK": s_Raison = CodeErreurDMP.SUCCES; break;
-					case "NO_RIGHT": s_Raison = CodeErreurDMP.NO_RIGHT_ERROR; break;
-					case "EXPIRED": s_Raison = CodeErreurDMP.EXPIRED_ERROR; break;
-					case "EXPIRED_DEMO": s_Raison = CodeErreurDMP.EXPIRED_DEMO; break;
-					case "NO_CONTRACT": s_Raison = CodeErreurDMP.NOT_EXPIRED; break;
+					case ServeurLicence.NO_RIGHT: s_Raison = CodeErreurDMP.NO_RIGHT_ERROR; break;
 					default: s_Raison = CodeErreurDMP.ERR_GENERAL_WEBSERVICE; break;
 				}
 				return s_Raison == CodeErreurDMP.SUCCES;
