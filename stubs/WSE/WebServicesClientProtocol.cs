@@ -32,19 +32,13 @@ namespace Microsoft.Web.Services3
                 if (filtre != null)
                     filtres.Add(filtre);
             }
-            // The answer goes back through the assertions in the reverse order.
-            if (!sortie)
-                filtres.Reverse();
             return filtres;
         }
 
         private static void Appliquer(List<SoapFilter> filtres, SoapEnvelope enveloppe)
         {
             foreach (SoapFilter filtre in filtres)
-            {
-                if (filtre.ProcessMessage(enveloppe) == SoapFilterResult.Terminate)
-                    break;
-            }
+                filtre.ProcessMessage(enveloppe);
         }
 
         protected override XmlWriter GetWriterForMessage(SoapClientMessage message, int bufferSize)
