@@ -178,18 +178,12 @@ namespace LibDMP.Tests
         [Fact]
         public void AnExportCalledBeforeInitLIBReturnsTechLibDllNonChargeeAndTracingStillWorks()
         {
-            // A domain of its own, so that nothing of the library is loaded yet
+            // A domain of its own, so that nothing of the library is loaded yet. It is not
+            // unloaded (it holds nothing): under Mono, AppDomain.Unload may wait without end.
             AppDomain Domaine = AppDomain.CreateDomain("avant-init", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                Domaine.SetData("ressources", m_Dossier);
-                Domaine.DoCallBack(AvantInit.Lancer);
-                Assert.Equal("ok", Domaine.GetData("resultat"));
-            }
-            finally
-            {
-                AppDomain.Unload(Domaine);
-            }
+            Domaine.SetData("ressources", m_Dossier);
+            Domaine.DoCallBack(AvantInit.Lancer);
+            Assert.Equal("ok", Domaine.GetData("resultat"));
         }
 
         private static class AvantInit
