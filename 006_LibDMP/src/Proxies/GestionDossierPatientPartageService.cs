@@ -316,9 +316,11 @@ namespace LibDMP.GestionDossierPatientPartageService
         EVN,
     }
 
+    /// <summary>
+    /// The transmission wrapper the requests share; each adds its controlActProcess after it.
+    /// </summary>
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    [XmlRoot(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_IN201307UV02
+    public abstract class MCCI_MT000100UV01Message
     {
         public II id;
         public TS creationTime;
@@ -328,8 +330,14 @@ namespace LibDMP.GestionDossierPatientPartageService
         public CS acceptAckCode;
         [XmlElement("receiver")] public MCCI_MT000100UV01Receiver[] receiver;
         public MCCI_MT000100UV01Sender sender;
-        public PRPA_IN201307UV02QUQI_MT021001UV01ControlActProcess controlActProcess;
         [XmlAttribute] public string ITSVersion;
+    }
+
+    [XmlType(Namespace = "urn:hl7-org:v3")]
+    [XmlRoot(Namespace = "urn:hl7-org:v3")]
+    public class PRPA_IN201307UV02 : MCCI_MT000100UV01Message
+    {
+        public PRPA_IN201307UV02QUQI_MT021001UV01ControlActProcess controlActProcess;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -343,18 +351,9 @@ namespace LibDMP.GestionDossierPatientPartageService
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_IN201311UV02
+    public class PRPA_IN201311UV02 : MCCI_MT000100UV01Message
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000100UV01Receiver[] receiver;
-        public MCCI_MT000100UV01Sender sender;
         public PRPA_IN201311UV02MFMI_MT700721UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -375,18 +374,9 @@ namespace LibDMP.GestionDossierPatientPartageService
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
     [XmlRoot(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_IN201314UV02
+    public class PRPA_IN201314UV02 : MCCI_MT000100UV01Message
     {
-        public II id;
-        public TS creationTime;
-        public II interactionId;
-        public CS processingCode;
-        public CS processingModeCode;
-        public CS acceptAckCode;
-        [XmlElement("receiver")] public MCCI_MT000100UV01Receiver[] receiver;
-        public MCCI_MT000100UV01Sender sender;
         public PRPA_IN201314UV02MFMI_MT700721UV01ControlActProcess controlActProcess;
-        [XmlAttribute] public string ITSVersion;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -747,9 +737,8 @@ namespace LibDMP.GestionDossierPatientPartageService
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_MT201302UV02BirthPlace
+    public class PRPA_MT201302UV02BirthPlace : PRPA_MT201301UV02BirthPlace
     {
-        public AD addr;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -760,13 +749,8 @@ namespace LibDMP.GestionDossierPatientPartageService
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_MT201302UV02AdministrativeObservation
+    public class PRPA_MT201302UV02AdministrativeObservation : PRPA_MT201301UV02AdministrativeObservation
     {
-        public CD code;
-        [XmlElement("effectiveTime")] public SXCM_TS[] effectiveTime;
-        public BL value;
-        [XmlAttribute] public ActClassObservation classCode;
-        [XmlAttribute] public ActMood moodCode;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -797,9 +781,8 @@ namespace LibDMP.GestionDossierPatientPartageService
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class MFMI_MT700711UV01Reason
+    public class MFMI_MT700711UV01Reason : MFMI_MT700721UV01Reason
     {
-        public MCAI_MT900001UV01DetectedIssueEvent detectedIssueEvent;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
@@ -830,18 +813,13 @@ namespace LibDMP.GestionDossierPatientPartageService
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_MT201303UV02PersonalRelationship
+    public class PRPA_MT201303UV02PersonalRelationship : PRPA_MT201301UV02PersonalRelationship
     {
-        public CE code;
-        [XmlElement("addr")] public AD[] addr;
-        [XmlElement("telecom")] public TEL[] telecom;
-        [XmlElement("relationshipHolder1")] public COCT_MT030007UVPerson Item;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
-    public class PRPA_MT201303UV02BirthPlace
+    public class PRPA_MT201303UV02BirthPlace : PRPA_MT201301UV02BirthPlace
     {
-        public AD addr;
     }
 
     [XmlType(Namespace = "urn:hl7-org:v3")]
