@@ -276,21 +276,9 @@ namespace LibDMP.DocumentRegistryService
 
     public class DocumentRegistry_UpdateDocumentSetCompletedEventArgs : AsyncCompletedEventArgs
     {
-        private readonly object[] results;
-
         internal DocumentRegistry_UpdateDocumentSetCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
             : base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        public RegistryResponseType Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return (RegistryResponseType)this.results[0];
-            }
         }
     }
 
@@ -298,21 +286,9 @@ namespace LibDMP.DocumentRegistryService
 
     public class DocumentRegistry_RegistryStoredQueryCompletedEventArgs : AsyncCompletedEventArgs
     {
-        private readonly object[] results;
-
         internal DocumentRegistry_RegistryStoredQueryCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
             : base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        public AdhocQueryResponse Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return (AdhocQueryResponse)this.results[0];
-            }
         }
     }
 }
