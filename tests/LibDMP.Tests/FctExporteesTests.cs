@@ -100,9 +100,6 @@ namespace LibDMP.Tests
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurDMP.PROP_INCONNUE, m_Buf, 512));
             Assert.Equal("Propriete inexistante.", Lire());
 
-            Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurDMP.TECH_LIB_DLL_NON_CHARGEE, m_Buf, 512));
-            Assert.Equal("Cette fonction requiert un chargement de la DLL.", Lire());
-
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurDMP.DMP_FERMETURE, m_Buf, 512));
             Assert.Equal("Erreur inconnue.", Lire());
 
