@@ -9,8 +9,8 @@ namespace LibDMP.SoapService
     /// </summary>
     public static class SoapHeaderBuilder
     {
-        public const string NS_WSA = "http://www.w3.org/2005/08/addressing";
-        public const string NS_WSSE = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
+        private const string NS_WSA = "http://www.w3.org/2005/08/addressing";
+        private const string NS_WSSE = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
 
         public static SoapUnknownHeader[] CreateHeader(string urn, VIHF.VIHF vihf)
         {

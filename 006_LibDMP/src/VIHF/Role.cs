@@ -10,21 +10,21 @@ namespace LibDMP.VIHF
 	{
 		public Role(String code, String oid, String libelle)
 		{
-			Code = code;
-			OID = oid;
-			Libelle = libelle;
+			m_Code = code;
+			m_OID = oid;
+			m_Libelle = libelle;
 		}
 
-		public String Code { get; private set; }
-		public String OID { get; private set; }
-		public String Libelle { get; private set; }
+		private readonly String m_Code;
+		private readonly String m_OID;
+		private readonly String m_Libelle;
 
 		/// <summary>
 		/// L'élément Role (type HL7 v3 CE) créé dans le document du jeton
 		/// </summary>
 		public XmlElement getXmlElement(XmlDocument Doc)
 		{
-			return CodeCE.Creer(Doc, "Role", Code, OID, Libelle);
+			return CodeCE.Creer(Doc, "Role", m_Code, m_OID, m_Libelle);
 		}
 	}
 
