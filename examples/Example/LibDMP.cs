@@ -86,13 +86,14 @@ namespace Example
             Console.WriteLine("DMP_RechercherDocs: " + FctExportees.DMP_RechercherDocs(Patient, Filtres, Docs, Docs.Length, out Nb, out Resultat) + " (" + Nb + " documents)");
         }
 
+        // The host reads its buffers in the ANSI code page 1252.
         static string Chaine(IntPtr Buf)
         {
             int n = 0;
             while (Marshal.ReadByte(Buf, n) != 0) n++;
             byte[] Octets = new byte[n];
             Marshal.Copy(Buf, Octets, 0, n);
-            return Encoding.Default.GetString(Octets);
+            return Encoding.GetEncoding(1252).GetString(Octets);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Example
             Titre("LibSCOR");
             IntPtr buf = Marshal.AllocHGlobal(256);
             Console.WriteLine(FctExportees.SCOR_GetVersionDLL(buf, 256) + ": version " + Marshal.PtrToStringAnsi(buf));
-            Console.WriteLine(FctExportees.SCOR_GetLibelleErreur((short)CodeErreurSCOR.ERR_CERTIF_REVOQUE, buf, 256) + ": label " + Marshal.PtrToStringAnsi(buf));
+            Console.WriteLine(FctExportees.SCOR_GetLibelleErreur((short)CodeErreurSCOR.ERR_CERTIF_REVOQUE, buf, 256) + ": label " + Chaine(buf));
             Entite handle;
             FctExportees.SCOR_AllouerEntite(out handle);
             FctExportees.SCOR_SetProp(handle, "email_amo", "AMO-TEST");

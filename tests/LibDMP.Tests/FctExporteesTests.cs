@@ -52,7 +52,8 @@ namespace LibDMP.Tests
             while (Marshal.ReadByte(m_Buf, n) != 0) n++;
             byte[] Octets = new byte[n];
             Marshal.Copy(m_Buf, Octets, 0, n);
-            return Encoding.Default.GetString(Octets);
+            // The host reads its buffers in the ANSI code page 1252
+            return Encoding.GetEncoding(1252).GetString(Octets);
         }
 
         [Fact]
@@ -102,6 +103,9 @@ namespace LibDMP.Tests
 
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurDMP.DMP_FERMETURE, m_Buf, 512));
             Assert.Equal("Erreur inconnue.", Lire());
+
+            Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurDMP.TOO_MANY_FILE, m_Buf, 512));
+            Assert.Equal("Trop de fichiers à envoyer.", Lire());
 
             Assert.Equal(CodeErreurDMP.SUCCES, FctExportees.DMP_GetLibelleErreur((short)CodeErreurCPS.ABSENCE_CARTE, m_Buf, 512));
             Assert.Equal(ExceptionCPS.GetLibelle(CodeErreurCPS.ABSENCE_CARTE), Lire());

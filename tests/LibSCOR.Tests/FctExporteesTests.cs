@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using LibSCOR.Certificats;
 using LibSCOR.DLL;
 using LibSCOR.Tools;
@@ -33,6 +34,16 @@ namespace LibSCOR.Tests
         }
 
         public void Dispose() { Marshal.FreeHGlobal(buf); }
+
+        // The host reads its buffers in the ANSI code page 1252.
+        string Lire()
+        {
+            int n = 0;
+            while (Marshal.ReadByte(buf, n) != 0) n++;
+            byte[] octets = new byte[n];
+            Marshal.Copy(buf, octets, 0, n);
+            return Encoding.GetEncoding(1252).GetString(octets);
+        }
 
         static Entite Ent(params string[] clesValeurs)
         {
@@ -202,6 +213,13 @@ namespace LibSCOR.Tests
             taille = 5;
             Assert.Equal(CodeErreurSCOR.ERR_BUFFER_TROP_PETIT, FctExportees.SCOR_DumpEntite(e, buf, ref taille));
             Assert.Equal("# nom = Dupont\n# prenom = Jean\n".Length + 1, taille);
+
+            // An accented value: the size given is enough for the second call
+            e = Ent("nom", "Mutuelle Dauphiné à Évian");
+            taille = 5;
+            Assert.Equal(CodeErreurSCOR.ERR_BUFFER_TROP_PETIT, FctExportees.SCOR_DumpEntite(e, buf, ref taille));
+            Assert.Equal(SUCCES, FctExportees.SCOR_DumpEntite(e, buf, ref taille));
+            Assert.Equal("# nom = Mutuelle Dauphiné à Évian\n", Lire());
             Assert.Equal(CodeErreurSCOR.ERR_BUFFER_TROP_PETIT, FctExportees.SCOR_GetVersionDLL(buf, 3));
         }
 
@@ -211,7 +229,7 @@ namespace LibSCOR.Tests
             Assert.Equal(SUCCES, FctExportees.SCOR_GetVersionDLL(buf, 2000));
             Assert.Equal(typeof(FctExportees).Assembly.GetName().Version.ToString(), Marshal.PtrToStringAnsi(buf));
             Assert.Equal(SUCCES, FctExportees.SCOR_GetLibelleErreur((short)CodeErreurSCOR.ERR_CERTIF_REVOQUE, buf, 2000));
-            Assert.Equal("Le certificat est révoqué.", Marshal.PtrToStringAnsi(buf));
+            Assert.Equal("Le certificat est révoqué.", Lire());
             Assert.Equal(SUCCES, FctExportees.SCOR_GetLibelleErreur(-999, buf, 2000));
             Assert.Equal("Erreur inconnue.", Marshal.PtrToStringAnsi(buf));
         }

@@ -15,8 +15,8 @@ namespace LibAtHome.DLL
         /// <param name="TaillePtr">La taille du buffer en octet</param>
         public static void CopyStringToPtr(string Chaine, IntPtr Ptr, int TaillePtr)
         {
-            // The length is counted in default code page bytes, not characters.
-            byte[] Tab = Encoding.Default.GetBytes(Chaine);
+            // The length is counted in bytes of code page 1252 (the ANSI code page the host reads), not characters.
+            byte[] Tab = Encoding.GetEncoding(1252).GetBytes(Chaine);
             int Nb = Tab.Length;
 
             //Si la chaine dépasse la cible on recadre.

@@ -16,7 +16,7 @@ namespace LibSCOR.Tools
         /// <param name="TaillePtr">Taille du buffer en octets</param>
         public static void CopyStringToPtr(string Chaine, IntPtr Ptr, int TaillePtr)
         {
-            byte[] Tab = Encoding.Default.GetBytes(Chaine);
+            byte[] Tab = Encoding.GetEncoding(1252).GetBytes(Chaine);
             int Nb = Tab.Length;
 
             //Si la chaine dépasse la cible on recadre.
