@@ -68,9 +68,16 @@ objet CPS_ACTIVITY_01 238 "$TMP/activite"
 cd "$TMP"
 openssl req -x509 -newkey rsa:2048 -nodes -keyout ac.key -out ac.crt -days 3650 \
   -subj "/C=FR/O=ASIP-SANTE/OU=IGC-SANTE TEST/CN=TEST AC IGC-SANTE PERSONNES" 2>/dev/null
+# Vrai quand l'exposant privé et les parties du CRT ont leur pleine longueur (256 et 128 octets) :
+# openssl écrit une partie plus courte sans ses zéros de tête, et Mono ne charge pas la clé.
+pleine() {
+  openssl rsa -in "$1" -outform DER -traditional 2>/dev/null | openssl asn1parse -inform DER |
+    awk -F: '/INTEGER/ { v = $NF; sub(/^(00)+/, "", v); n++; if ((n == 4 && length(v) < 512) || (n > 4 && length(v) < 256)) court = 1 } END { exit court }'
+}
 certificat() {
   local nom=$1 usage=$2 serie=$3
-  openssl req -newkey rsa:2048 -nodes -keyout $nom.key -out $nom.csr \
+  until openssl genrsa -out $nom.key 2048 2>/dev/null && pleine $nom.key; do :; done
+  openssl req -new -key $nom.key -out $nom.csr \
     -subj "/C=FR/O=$NOM_STRUCTURE/OU=$ID_STRUCTURE/CN=$NIR/SN=$NOM/GN=$PRENOM" 2>/dev/null
   printf "basicConstraints=critical,CA:FALSE\nkeyUsage=critical,%s\n" "$usage" > $nom.ext
   openssl x509 -req -in $nom.csr -CA ac.crt -CAkey ac.key -set_serial $serie -days 1095 \

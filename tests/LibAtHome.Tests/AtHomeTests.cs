@@ -118,7 +118,7 @@ namespace LibAtHome.Tests
             while (Marshal.ReadByte(buf, n) != 0) n++;
             var octets = new byte[n];
             Marshal.Copy(buf, octets, 0, n);
-            return Encoding.Default.GetString(octets);
+            return Encoding.GetEncoding(1252).GetString(octets);
         }
 
         static Entite Patient(string nom, string prenom)
@@ -279,6 +279,9 @@ namespace LibAtHome.Tests
             Assert.Equal(1, lu.GetProp<int>("ordre_naissance"));
             foreach (var cle in p.ListeProprietes.Split(';'))
                 Assert.Equal(p.GetProp<string>(cle), lu.GetProp<string>(cle));
+
+            // A file the platform doesn't know gives its return code alone
+            Assert.Equal(1004, Consulter(Guid.NewGuid().ToString()).GetProp<int>("code_retour"));
         }
 
         [Fact]

@@ -22,8 +22,7 @@ namespace LibDMP.Tests
             Entite P = Dmp.Dossier("NINA");
             Entite Doc1 = Dmp.InfosDoc("Consultation"), Doc2 = Dmp.InfosDoc("Biologie");
             Entite Resultat;
-            ExceptionsDMP Refus = Assert.Throws<ExceptionsDMP>(() => FctExportees.DMP_EnvoyerDocs(P, new Entite(), new[] { Doc1, Doc2 }, 2, out Resultat));
-            Assert.Equal(CodeErreurDMP.NO_RIGHT_ERROR, Refus.CodeErreur);
+            Assert.Equal(CodeErreurDMP.NO_RIGHT_ERROR, FctExportees.DMP_EnvoyerDocs(P, new Entite(), new[] { Doc1, Doc2 }, 2, out Resultat));
 
             Assert.Equal("Success", Dmp.Envoyer(P, Doc1, Doc2).GetProp<string>("status"));
             Entite[] Docs = Dmp.Rechercher(P);

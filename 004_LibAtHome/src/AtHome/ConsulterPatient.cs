@@ -101,35 +101,37 @@ namespace LibAtHome.AtHome
 
             Entite retourEntite = new Entite();
 
-            // The fields below dereference Entity directly, so a non-2004 reply without an entity
-            // throws a NullReferenceException.
             retourEntite["code_retour"] = repPatient.ReturnCode;
-            retourEntite["nom"] = repPatient.Entity.Nom;
-            retourEntite["prenom"] = repPatient.Entity.Prenom;
-            retourEntite["nom_naissance"] = repPatient.Entity.NomNaissance;
-            retourEntite["sexe_id"] = repPatient.Entity.SexeId.ToString();
-            // id is stored as a Guid, not as a string as in ModifierPatient.
-            retourEntite["id"] = dossierId;
+            // Without an entity (an unknown file), the result holds the return code and the messages only.
+            if (repPatient.Entity != null)
+            {
+                retourEntite["nom"] = repPatient.Entity.Nom;
+                retourEntite["prenom"] = repPatient.Entity.Prenom;
+                retourEntite["nom_naissance"] = repPatient.Entity.NomNaissance;
+                retourEntite["sexe_id"] = repPatient.Entity.SexeId.ToString();
+                // id is stored as a Guid, not as a string as in ModifierPatient.
+                retourEntite["id"] = dossierId;
 
-            // Petites purges
-            if (!string.IsNullOrEmpty(repPatient.Entity.CiviliteId.ToString())) { retourEntite["civilite_id"] = repPatient.Entity.CiviliteId.ToString(); }
-            Utils.CreationEntiteFromReponse(ref retourEntite, repPatient);
-            if (repPatient.Entity.OrdreNaissance != null) { retourEntite["ordre_naissance"] = repPatient.Entity.OrdreNaissance; }
-            // date_naissance is written as yyyyMMdd when a real date exists, otherwise as the
-            // lunar text, and is left absent when neither is present.
-            if (repPatient.Entity.DateNaissance != null)
-            {
-                retourEntite["date_naissance"] = repPatient.Entity.DateNaissance.Value.ToString("yyyyMMdd");
+                // Petites purges
+                if (!string.IsNullOrEmpty(repPatient.Entity.CiviliteId.ToString())) { retourEntite["civilite_id"] = repPatient.Entity.CiviliteId.ToString(); }
+                Utils.CreationEntiteFromReponse(ref retourEntite, repPatient);
+                if (repPatient.Entity.OrdreNaissance != null) { retourEntite["ordre_naissance"] = repPatient.Entity.OrdreNaissance; }
+                // date_naissance is written as yyyyMMdd when a real date exists, otherwise as the
+                // lunar text, and is left absent when neither is present.
+                if (repPatient.Entity.DateNaissance != null)
+                {
+                    retourEntite["date_naissance"] = repPatient.Entity.DateNaissance.Value.ToString("yyyyMMdd");
+                }
+                else if (!string.IsNullOrEmpty(repPatient.Entity.DateNaissanceLunaire))
+                {
+                    retourEntite["date_naissance"] = repPatient.Entity.DateNaissanceLunaire;
+                }
+                // The optional keys are added only when they hold a value, so their absence means no
+                // data.
+                if (repPatient.Entity.DateDeces != null) { retourEntite["date_deces"] = repPatient.Entity.DateDeces.Value.ToString("yyyyMMdd"); }
+                if (!string.IsNullOrEmpty(repPatient.Entity.NumeroSecu)) { retourEntite["numero_secu"] = repPatient.Entity.NumeroSecu; }
+                if (!string.IsNullOrEmpty(repPatient.Entity.CleNumeroSecu)) { retourEntite["cle_numero_secu"] = repPatient.Entity.CleNumeroSecu; }
             }
-            else if (!string.IsNullOrEmpty(repPatient.Entity.DateNaissanceLunaire))
-            {
-                retourEntite["date_naissance"] = repPatient.Entity.DateNaissanceLunaire;
-            }
-            // The optional keys are added only when they hold a value, so their absence means no
-            // data.
-            if (repPatient.Entity.DateDeces != null) { retourEntite["date_deces"] = repPatient.Entity.DateDeces.Value.ToString("yyyyMMdd"); }
-            if (!string.IsNullOrEmpty(repPatient.Entity.NumeroSecu)) { retourEntite["numero_secu"] = repPatient.Entity.NumeroSecu; }
-            if (!string.IsNullOrEmpty(repPatient.Entity.CleNumeroSecu)) { retourEntite["cle_numero_secu"] = repPatient.Entity.CleNumeroSecu; }
             
             if (repPatient.Messages != null)
             {

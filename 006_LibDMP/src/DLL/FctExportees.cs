@@ -491,9 +491,6 @@ namespace LibDMP.DLL
         {
             Resultat = null;
 
-            if (!Protection.Autorisation)
-                Protection.GetExceptionRaison();
-
             // The CDA array is sized from TailleInfosDoc, not from InfosDoc.Length, so both values
             // are expected to match.
             IDocCDA[] Docs = new IDocCDA[TailleInfosDoc];
@@ -502,6 +499,9 @@ namespace LibDMP.DLL
 
             try
             {
+                if (!Protection.Autorisation)
+                    Protection.GetExceptionRaison();
+
                 // Both the declared size and the actual array length are limited to five
                 // documents.
                 if (TailleInfosDoc > 5 || InfosDoc.Length > 5)
