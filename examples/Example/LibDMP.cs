@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Text;
 using LibDMP.DLL;
 using LibDMP.Trace_Exception;
 
@@ -84,16 +83,6 @@ namespace Example
             var Docs = new global::LibDMP.Tools.Entite[10];
             int Nb;
             Console.WriteLine("DMP_RechercherDocs: " + FctExportees.DMP_RechercherDocs(Patient, Filtres, Docs, Docs.Length, out Nb, out Resultat) + " (" + Nb + " documents)");
-        }
-
-        // The host reads its buffers in the ANSI code page 1252.
-        static string Chaine(IntPtr Buf)
-        {
-            int n = 0;
-            while (Marshal.ReadByte(Buf, n) != 0) n++;
-            byte[] Octets = new byte[n];
-            Marshal.Copy(Buf, Octets, 0, n);
-            return Encoding.GetEncoding(1252).GetString(Octets);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Example
 {
@@ -31,6 +33,16 @@ namespace Example
         {
             Console.WriteLine();
             Console.WriteLine("== " + nom + " ==");
+        }
+
+        // The host reads its buffers in the ANSI code page 1252.
+        static string Chaine(IntPtr Buf)
+        {
+            int n = 0;
+            while (Marshal.ReadByte(Buf, n) != 0) n++;
+            byte[] Octets = new byte[n];
+            Marshal.Copy(Buf, Octets, 0, n);
+            return Encoding.GetEncoding(1252).GetString(Octets);
         }
     }
 }
