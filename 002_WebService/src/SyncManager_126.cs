@@ -133,7 +133,7 @@ namespace WebService
             }
             else
             {
-                this.Url = "http://mobile.sync.example/1.2.6/Maestro/sync.php?class=SyncManager";
+                this.Url = "https://mobile.sync.example/1.2.6/Maestro/sync.php?class=SyncManager";
             }
         }
 

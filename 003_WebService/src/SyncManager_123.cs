@@ -69,7 +69,7 @@ namespace WebService {
                 this.Url = urlSetting;
             }
             else {
-                this.Url = "http://sync-host.example/sync/1.2.3/SyncService/sync.php?class" +
+                this.Url = "https://sync-host.example/sync/1.2.3/SyncService/sync.php?class" +
                     "=SyncManager";
             }
         }
