@@ -29,19 +29,20 @@ namespace ScanTV.Tools
             var localKey = "";
 
             RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-            var nestedKey = localMachine.OpenSubKey(m_cheminInstall, false);
-
-            if (nestedKey == null)
+            using (var nestedKey = localMachine.OpenSubKey(m_cheminInstall, false))
             {
-                return null;
-            }
+                if (nestedKey == null)
+                {
+                    return null;
+                }
 
-            if (nestedKey.GetValue(m_path) == null)
-            {
-                return null;
-            }
+                if (nestedKey.GetValue(m_path) == null)
+                {
+                    return null;
+                }
 
-            localKey = nestedKey.GetValue(m_path).ToString();
+                localKey = nestedKey.GetValue(m_path).ToString();
+            }
 
             // A missing key, missing value or empty string all come back as null, so callers test
             // one case.
@@ -56,19 +57,20 @@ namespace ScanTV.Tools
             RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
 
             // Opened writable although it is only read here.
-            var nestedKey = currentUser.OpenSubKey(m_cheminTVInBDR, true);
-
-            if (nestedKey == null)
+            using (var nestedKey = currentUser.OpenSubKey(m_cheminTVInBDR, true))
             {
-                return null;
-            }
+                if (nestedKey == null)
+                {
+                    return null;
+                }
 
-            if (nestedKey.GetValue(m_telescan_device) == null)
-            {
-                return null;
-            }
+                if (nestedKey.GetValue(m_telescan_device) == null)
+                {
+                    return null;
+                }
 
-            localKey = nestedKey.GetValue(m_telescan_device).ToString();
+                localKey = nestedKey.GetValue(m_telescan_device).ToString();
+            }
 
             return string.IsNullOrEmpty(localKey) ? null : localKey;
         }
@@ -87,7 +89,8 @@ namespace ScanTV.Tools
             }
 
 
-            nestedKey.SetValue(m_telescan_device, deviceAEnregistrer);
+            using (nestedKey)
+                nestedKey.SetValue(m_telescan_device, deviceAEnregistrer);
         }
 
         /// <summary>

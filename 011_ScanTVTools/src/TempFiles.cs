@@ -25,8 +25,8 @@ namespace ScanTV.Tools
             private set;
         }
         /// <summary>
-        /// Process id as decimal text. Session files are deleted when their full path contains this
-        /// text anywhere.
+        /// Process id as decimal text. Session files are deleted when their file name holds this
+        /// number, not as part of a longer one.
         /// </summary>
         public static string m_idSession
         {
@@ -82,7 +82,7 @@ namespace ScanTV.Tools
             for (int i = 0; i < filesList.Length; i++)
             {
                 // si fichier appartient à cette session
-                if (filesList[i].Contains(m_idSession))
+                if (System.Text.RegularExpressions.Regex.IsMatch(System.IO.Path.GetFileName(filesList[i]), "(?<![0-9])" + m_idSession + "(?![0-9])"))
                 {
                     // supprime fichier
                     System.IO.File.Delete(filesList[i]);
