@@ -33,6 +33,7 @@ namespace Garsaza.AtHome.AtHomeClient
 
             var client = channelFactory.CreateChannel();
             var result = client.GetCustomerByUniqueCode(_uniqueCode);
+            channelFactory.Close();
 
             if (result == null)
                 return null;

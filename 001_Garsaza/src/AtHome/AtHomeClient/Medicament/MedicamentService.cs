@@ -51,12 +51,14 @@ namespace Garsaza.AtHome.AtHomeClient.Medicament
         }
 
         /// <summary>
-        /// The external patient id is mapped through the linked-id service first; its Entity is
-        /// used without checking success.
+        /// The external patient id is mapped through the linked-id service first; a failed mapping
+        /// is returned with its messages.
         /// </summary>
         public ServiceResult<PlanAdministration[]> RecherchePlanAdministrationParPatient(string idPatient, string idLogiciel)
         {
             var idPatientResultLinkedId = _channelLinkedId.RecherchePatientId(idPatient, idLogiciel);
+            if (!idPatientResultLinkedId.Succeeded)
+                return new ServiceResult<PlanAdministration[]>(false, new PlanAdministration[0], idPatientResultLinkedId.Messages);
             return _channelMedicament.RecherchePlanAdministrationParPatient(idPatientResultLinkedId.Entity);
         }
 
@@ -76,6 +78,8 @@ namespace Garsaza.AtHome.AtHomeClient.Medicament
         public ServiceResult<PlanAdministration[]> RecherchePlanAdministrationParUnite(string idUniteService, string idLogiciel)
         {
             var idUniteResultLinkedId = _channelLinkedId.RechercheUniteId(idUniteService, idLogiciel);
+            if (!idUniteResultLinkedId.Succeeded)
+                return new ServiceResult<PlanAdministration[]>(false, new PlanAdministration[0], idUniteResultLinkedId.Messages);
             return _channelMedicament.RecherchePlanAdministrationParUnite(idUniteResultLinkedId.Entity);
         }
 
