@@ -134,6 +134,9 @@ namespace LibSCOR.Tests
 
             Assert.Equal(SUCCES, FctExportees.NIR_ChiffrerSansVerifierX509(Ent("email", "AMO-TEST", "chemin_openssl", x509), Fichiers("nir2.txt")));
             Dechiffre("nir2.pkcs7", "nir2.txt", "AMO-TEST");
+
+            // The directory reads (certificate, CRL, intermediate, root) leave no connection open.
+            Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp"), l => l.Contains(":" + a.Port.ToString("X4") + " 01 "));
         }
 
         [Fact]

@@ -20,33 +20,37 @@ namespace LibSCOR.LDAP
             // On instancie une entrée dans l'annuaire LDAP
             try
             {
-                DirectoryEntry dirEntryCertif = new DirectoryEntry();
-                // On met l'URL du serveur LDAP (vecteur fourni par le serveur).
-                dirEntryCertif.Path = adresseLDAPCertif;
-                // On spécifie le type d'authentification
-                dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
-                // On fait une recherche à l'endroit indiqué précédemment
-                DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif);
-                // Récupère le résultat de la recherche ldap
-                SearchResultCollection srCertif = dirSearchCertif.FindAll();
-                // Récupération du tableau de byte correspondand
-                // au certificat.
-                foreach (SearchResult sr in srCertif)
+                using (DirectoryEntry dirEntryCertif = new DirectoryEntry())
                 {
-                    // Propriétés du certificat
-                    ResultPropertyCollection retCertif = sr.Properties;
-
-                    // On récupère le nom de chaque propriété
-                    foreach (string propName in retCertif.PropertyNames)
+                    // On met l'URL du serveur LDAP (vecteur fourni par le serveur).
+                    dirEntryCertif.Path = adresseLDAPCertif;
+                    // On spécifie le type d'authentification
+                    dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
+                    // On fait une recherche à l'endroit indiqué précédemment
+                    using (DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif))
+                    // Récupère le résultat de la recherche ldap
+                    using (SearchResultCollection srCertif = dirSearchCertif.FindAll())
                     {
-                        // On vérifie si la propriété est "usercertificate"
-                        if (propName.Contains("usercertificate;binary"))
+                        // Récupération du tableau de byte correspondand
+                        // au certificat.
+                        foreach (SearchResult sr in srCertif)
                         {
-                            foreach (object value in retCertif[propName])
+                            // Propriétés du certificat
+                            ResultPropertyCollection retCertif = sr.Properties;
+
+                            // On récupère le nom de chaque propriété
+                            foreach (string propName in retCertif.PropertyNames)
                             {
-                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
-                                // On construit le certificat à partir des bytes contenus dans le champ
-                                return new X509Certificate2(certZip);
+                                // On vérifie si la propriété est "usercertificate"
+                                if (propName.Contains("usercertificate;binary"))
+                                {
+                                    foreach (object value in retCertif[propName])
+                                    {
+                                        byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
+                                        // On construit le certificat à partir des bytes contenus dans le champ
+                                        return new X509Certificate2(certZip);
+                                    }
+                                }
                             }
                         }
                     }
@@ -74,31 +78,35 @@ namespace LibSCOR.LDAP
                 object[] elementsSubjet = new object[2];
 
                 // On sélectionne le répertoire
-                DirectoryEntry dirEntryCertif = new DirectoryEntry();
-                dirEntryCertif.Path = adresseLDAPCRL;
-                dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
-
-                // On fait une recherche dans le répertoire sélectionné
-                DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif);
-                // Récupère le résultat de la recherche ldap
-                SearchResultCollection srCertif = dirSearchCertif.FindAll();
-                // Récupération du tableau de byte correspondand
-                // au certificat.
-                foreach (SearchResult sr in srCertif)
+                using (DirectoryEntry dirEntryCertif = new DirectoryEntry())
                 {
-                    // Propriétés du certificat
-                    ResultPropertyCollection retCertif = sr.Properties;
-                    foreach (string propName in retCertif.PropertyNames)
-                    {
-                        if (propName.Contains("certificaterevocationlist;binary"))
-                        {
-                            foreach (object value in retCertif[propName])
-                            {
-                                return ValeurBinaire.Lire(sr.Path, propName);
-                            }
-                        } // if
-                    } // foreach
+                    dirEntryCertif.Path = adresseLDAPCRL;
+                    dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
 
+                    // On fait une recherche dans le répertoire sélectionné
+                    using (DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif))
+                    // Récupère le résultat de la recherche ldap
+                    using (SearchResultCollection srCertif = dirSearchCertif.FindAll())
+                    {
+                        // Récupération du tableau de byte correspondand
+                        // au certificat.
+                        foreach (SearchResult sr in srCertif)
+                        {
+                            // Propriétés du certificat
+                            ResultPropertyCollection retCertif = sr.Properties;
+                            foreach (string propName in retCertif.PropertyNames)
+                            {
+                                if (propName.Contains("certificaterevocationlist;binary"))
+                                {
+                                    foreach (object value in retCertif[propName])
+                                    {
+                                        return ValeurBinaire.Lire(sr.Path, propName);
+                                    }
+                                } // if
+                            } // foreach
+
+                        }
+                    }
                 }
             }
             catch (Exception)
@@ -146,32 +154,36 @@ namespace LibSCOR.LDAP
                 object[] elementsSubject = new object[2];
 
                 // On sélectionne le répertoire
-                DirectoryEntry dirEntryCertif = new DirectoryEntry();
-                dirEntryCertif.Path = adresseLDAPInterEtRacine;
-                dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
-
-                // On fait une recherche dans le répertoire sélectionné
-                DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif);
-                // Récupère le résultat de la recherche ldap
-                SearchResultCollection srCertif = dirSearchCertif.FindAll();
-                // Récupération du tableau de byte correspondand
-                // au certificat.
-                foreach (SearchResult sr in srCertif)
+                using (DirectoryEntry dirEntryCertif = new DirectoryEntry())
                 {
-                    // Propriétés du certificat
-                    ResultPropertyCollection retCertif = sr.Properties;
-                    foreach (string propName in retCertif.PropertyNames)
-                    {
-                        if (propName.Contains("cacertificate;binary"))
-                        {
-                            foreach (object value in retCertif[propName])
-                            {
-                                byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
-                                return new X509Certificate2(certZip);
-                            } // foreach
-                        } // if
-                    } // foreach
+                    dirEntryCertif.Path = adresseLDAPInterEtRacine;
+                    dirEntryCertif.AuthenticationType = AuthenticationTypes.FastBind;
 
+                    // On fait une recherche dans le répertoire sélectionné
+                    using (DirectorySearcher dirSearchCertif = new DirectorySearcher(dirEntryCertif))
+                    // Récupère le résultat de la recherche ldap
+                    using (SearchResultCollection srCertif = dirSearchCertif.FindAll())
+                    {
+                        // Récupération du tableau de byte correspondand
+                        // au certificat.
+                        foreach (SearchResult sr in srCertif)
+                        {
+                            // Propriétés du certificat
+                            ResultPropertyCollection retCertif = sr.Properties;
+                            foreach (string propName in retCertif.PropertyNames)
+                            {
+                                if (propName.Contains("cacertificate;binary"))
+                                {
+                                    foreach (object value in retCertif[propName])
+                                    {
+                                        byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
+                                        return new X509Certificate2(certZip);
+                                    } // foreach
+                                } // if
+                            } // foreach
+
+                        }
+                    }
                 }
             }
             catch (Exception)
