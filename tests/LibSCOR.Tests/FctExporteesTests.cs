@@ -159,6 +159,19 @@ namespace LibSCOR.Tests
         }
 
         [Fact]
+        public void Magasin_FindsExportsAndDeletesACertificateWhoseCnHoldsCommasEqualsAndPlus()
+        {
+            string cn = "cn=AMC-TEST+ou=SCOR," + Annuaire.O, cer = Path.Combine(x509, "amc.cer");
+            Annuaire.Lancer("openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-keyout", Path.Combine(x509, "amc.key"),
+                "-subj", "/O=GIE-SESAM-VITALE-TEST/CN=" + cn.Replace("+", "\\+"), "-outform", "DER", "-out", cer);
+            Magasin.addToStore(new X509Certificate2(cer));
+            Assert.NotNull(Magasin.getCertificatWithName(cn));
+            Assert.True(File.Exists(Magasin.extraitCert(cn, x509)));
+            Magasin.deleteFromStoreWithName(cn);
+            Assert.Null(Magasin.getCertificatWithName(cn));
+        }
+
+        [Fact]
         public void Openssl_TakenFromCheminOpensslElseFromPath_NoneFound()
         {
             Assert.Equal(SUCCES, FctExportees.NIR_MettreAJourX509("AMO-TEST", a.Adresse("AMO-TEST")));

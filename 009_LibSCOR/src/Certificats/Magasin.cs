@@ -21,7 +21,6 @@ namespace LibSCOR.Certificats
             TraceSCOR.TraceCom("Cherche un certificat dans le magasin");
             // Ouverture d'un certificat du magasin
             X509Store store = new X509Store(nomMagasin, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser);
-            String[] tabSubject, tabElementsSubject;
             String valeur = "";
             try
             {
@@ -30,21 +29,8 @@ namespace LibSCOR.Certificats
                 X509Certificate2Collection certCollection = store.Certificates;
                 foreach (X509Certificate2 cert in certCollection)
                 {
-                    tabSubject = cert.Subject.Split(new Char[] { ',', '+' });
-                    valeur = "";
-                    // balayage des données du subject à la réserche du CN
-                    foreach (string donnee in tabSubject)
-                    {
-                        tabElementsSubject = donnee.Trim().Split(new Char[] { '=' });
-                        if (tabElementsSubject.Length == 2)
-                        {
-                            if (tabElementsSubject[0].Equals("CN"))
-                            {
-                                valeur = tabElementsSubject[1];
-                                break;
-                            } // if
-                        } // if
-                    } // foreach
+                    // CN du subject (une valeur entre guillemets peut contenir = , ou +)
+                    valeur = cert.GetNameInfo(X509NameType.SimpleName, false);
 
                     if (valeur.Equals(adresse))
                     {
@@ -64,7 +50,6 @@ namespace LibSCOR.Certificats
             TraceSCOR.TraceCom("Extrait un certificat du magasin");
             // Ouverture d'un certificat du magasin
             X509Store store = new X509Store(nomMagasin, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser);
-            String[] tabSubject, tabElementsSubject;
             String valeur = "";
             try
             {
@@ -73,21 +58,8 @@ namespace LibSCOR.Certificats
                 X509Certificate2Collection certCollection = store.Certificates;
                 foreach (X509Certificate2 cert in certCollection)
                 {
-                    tabSubject = cert.Subject.Split(new Char[] { ',', '+' });
-                    valeur = "";
-                    // balayage des données du subject à la réserche du CN
-                    foreach (string donnee in tabSubject)
-                    {
-                        tabElementsSubject = donnee.Trim().Split(new Char[] { '=' });
-                        if (tabElementsSubject.Length == 2)
-                        {
-                            if (tabElementsSubject[0].Equals("CN"))
-                            {
-                                valeur = tabElementsSubject[1];
-                                break;
-                            } // if
-                        } // if
-                    } // foreach
+                    // CN du subject (une valeur entre guillemets peut contenir = , ou +)
+                    valeur = cert.GetNameInfo(X509NameType.SimpleName, false);
 
                     if (valeur.Equals(adresse))
                     {
@@ -140,7 +112,6 @@ namespace LibSCOR.Certificats
             // Ouverture du magasin sous forme de stream de données
             X509Store store = new X509Store(nomMagasin, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser);
             X509Certificate2 cert2Supps = null;
-            String[] tabSubject, tabElementsSubject;
             String valeur = "";
             try
             {
@@ -151,21 +122,8 @@ namespace LibSCOR.Certificats
                 X509Certificate2Collection certCollection = store.Certificates;
                 foreach (X509Certificate2 cert in certCollection)
                 {
-                    tabSubject = cert.Subject.Split(new Char[] { ',', '+' });
-                    valeur = "";
-                    // balayage des données du subject à la réserche du CN
-                    foreach (string donnee in tabSubject)
-                    {
-                        tabElementsSubject = donnee.Trim().Split(new Char[] { '=' });
-                        if (tabElementsSubject.Length == 2)
-                        {
-                            if (tabElementsSubject[0].Equals("CN"))
-                            {
-                                valeur = tabElementsSubject[1];
-                                break;
-                            }
-                        }
-                    }
+                    // CN du subject (une valeur entre guillemets peut contenir = , ou +)
+                    valeur = cert.GetNameInfo(X509NameType.SimpleName, false);
 
                     if (valeur.Equals(nomCert))
                     {
