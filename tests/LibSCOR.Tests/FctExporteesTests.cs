@@ -134,6 +134,9 @@ namespace LibSCOR.Tests
 
             Assert.Equal(SUCCES, FctExportees.NIR_ChiffrerSansVerifierX509(Ent("email", "AMO-TEST", "chemin_openssl", x509), Fichiers("nir2.txt")));
             Dechiffre("nir2.pkcs7", "nir2.txt", "AMO-TEST");
+
+            // The directory reads (certificate, CRL, intermediate, root) leave no connection open.
+            Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp"), l => l.Contains(":" + a.Port.ToString("X4") + " 01 "));
         }
 
         [Fact]
@@ -153,6 +156,19 @@ namespace LibSCOR.Tests
             store.Open(OpenFlags.ReadOnly);
             Assert.Equal(Empreinte("AMO-TEST"), ((X509Certificate2)Assert.Single(store.Certificates)).Thumbprint);
             store.Close();
+        }
+
+        [Fact]
+        public void Magasin_FindsExportsAndDeletesACertificateWhoseCnHoldsCommasEqualsAndPlus()
+        {
+            string cn = "cn=AMC-TEST+ou=SCOR," + Annuaire.O, cer = Path.Combine(x509, "amc.cer");
+            Annuaire.Lancer("openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-keyout", Path.Combine(x509, "amc.key"),
+                "-subj", "/O=GIE-SESAM-VITALE-TEST/CN=" + cn.Replace("+", "\\+"), "-outform", "DER", "-out", cer);
+            Magasin.addToStore(new X509Certificate2(cer));
+            Assert.NotNull(Magasin.getCertificatWithName(cn));
+            Assert.True(File.Exists(Magasin.extraitCert(cn, x509)));
+            Magasin.deleteFromStoreWithName(cn);
+            Assert.Null(Magasin.getCertificatWithName(cn));
         }
 
         [Fact]
