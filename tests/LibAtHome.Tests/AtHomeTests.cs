@@ -294,6 +294,8 @@ namespace LibAtHome.Tests
             idVide["id"] = "";
             Assert.Equal(CodeErreurAtHome.ERR_ID_PATIENT_INVALIDE, FctExportees.AtHome_SynchroPatient(idVide, out r));
             Assert.Null(r);
+            idVide["id"] = "pas-un-guid";
+            Assert.Equal(CodeErreurAtHome.ERR_ID_PATIENT_INVALIDE, FctExportees.AtHome_SynchroPatient(idVide, out r));
         }
 
         [Fact]

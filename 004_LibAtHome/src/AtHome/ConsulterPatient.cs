@@ -60,9 +60,8 @@ namespace LibAtHome.AtHome
             Guid toToGuid = new Guid();
             try
             {
-                // TryParse never throws, so the catch is not reached. A malformed id is sent as
-                // Guid.Empty, and the service's reply to that decides the result.
-                Guid.TryParse(id, out toToGuid);
+                // Parse throws on a malformed id, which raises -15 before any service call.
+                toToGuid = Guid.Parse(id);
             }
             catch
             {

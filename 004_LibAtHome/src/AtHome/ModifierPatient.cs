@@ -84,12 +84,10 @@ namespace LibAtHome.AtHome
             #region Creation du body
             // Obligatoires
             Guid toToGuid = new Guid();
-            // TryParse does not throw on bad text: it returns false and leaves Guid.Empty. A
-            // non-empty but malformed id therefore reaches the service as an empty Guid instead of
-            // raising -15.
+            // Parse throws on a malformed id, which raises -15 before any service call.
             try
             {
-                Guid.TryParse(id, out toToGuid);
+                toToGuid = Guid.Parse(id);
                 body.DossierId = toToGuid;
             }
             catch
