@@ -379,6 +379,46 @@ namespace LibAtHome.Tests
         }
 
         /// <summary>
+        /// In a fresh domain, so that the trace reads its ini file from the folder given to InitLIB.
+        /// </summary>
+        [Fact]
+        public void TraceReadsALevelByNameWritesValueArraysAndNullCommentsButNotTheCookie()
+        {
+            var dossier = Path.Combine(f.Dossier, "trace");
+            Directory.CreateDirectory(dossier);
+            File.WriteAllText(Path.Combine(dossier, "trace_athome.ini"), "[trace]\nAtHome_ObtenirCookie Maximum\n");
+            var domaine = AppDomain.CreateDomain("trace", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domaine.SetData("dossier", dossier);
+                domaine.DoCallBack(() =>
+                {
+                    var props = new Entite();
+                    props["api_key"] = Cle;
+                    props["api_secret"] = Secret;
+                    props["instance_code"] = Instance;
+                    props["ressources"] = AppDomain.CurrentDomain.GetData("dossier");
+                    Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_InitLIB(props));
+                    Entite r;
+                    Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_ObtenirCookie(out r));
+                    TraceAtHome.TraceFct("AtHome_ObtenirCookie", true);
+                    TraceAtHome.TraceFctArg(true, new[] { 4, 2 });
+                    TraceAtHome.TraceCom("avant", null, "après");
+
+                    var trace = File.ReadAllText(Path.Combine(props.GetProp<string>("ressources"), "trace_athome.log"));
+                    Assert.DoesNotContain(r.GetProp<string>("cookie"), trace);
+                    Assert.Contains("\t\t# 4", trace);
+                    Assert.Contains("\t\t# 2", trace);
+                    Assert.Contains("\t\t# après", trace);
+                });
+            }
+            finally
+            {
+                AppDomain.Unload(domaine);
+            }
+        }
+
+        /// <summary>
         /// In a fresh domain, so that the export is the first use of the library's trace.
         /// </summary>
         [Fact]

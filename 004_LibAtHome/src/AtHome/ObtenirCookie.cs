@@ -59,8 +59,8 @@ namespace LibAtHome.AtHome
 
             ////Trace de fin de la méthode appelante
             TraceAtHome.TraceCom("Fin de l'obtention du cookie.");
-            // The result, cookie included, is written to the trace.
-            TraceAtHome.TraceFctArg(false, retourEntite);
+            // The result is written to the trace without the cookie, which is a credential.
+            TraceAtHome.TraceFctArg(false, retourEntite["succeeded"], retourEntite.GetProp<string>("messages", null));
             TraceAtHome.TraceFct("AtHome_ObtenirCookie", false);
 
             return retourEntite;

@@ -74,13 +74,13 @@ namespace LibAtHome.Trace_Exception
                         {
                             S = Sr.ReadLine().Trim().ToLower();
                             // Only lines with exactly two space-separated tokens count, e.g.
-                            // "athome_synchropatient 2". Enum.Parse accepts either the level name
-                            // or its number. A bad level or a repeated name throws and is
-                            // swallowed below, keeping the levels read before it.
+                            // "athome_synchropatient 2". Enum.Parse accepts either the level name,
+                            // whatever its case, or its number. A bad level or a repeated name
+                            // throws and is swallowed below, keeping the levels read before it.
                             string[] TabInfos = S.Split( ' ' );
                             if( TabInfos.Length == 2 )
                             {
-                                Niveau NiveauCrt = (Niveau)Enum.Parse( typeof( Niveau ), TabInfos[1] );
+                                Niveau NiveauCrt = (Niveau)Enum.Parse( typeof( Niveau ), TabInfos[1], true );
                                 s_MTraceLevel.Add( TabInfos[0], NiveauCrt );
                             }
                         }
@@ -136,11 +136,15 @@ namespace LibAtHome.Trace_Exception
             {
                 s_estCommentaire = false;
                 StreamWriter Sw = new StreamWriter( s_fichierSortie, true );
-
-                Sw.WriteLine( isAppel ? "\tEntrée:" : "\tSortie:" );
-                EcrireArgs( Sw, tabArgs );
-
-                Sw.Close();
+                try
+                {
+                    Sw.WriteLine( isAppel ? "\tEntrée:" : "\tSortie:" );
+                    EcrireArgs( Sw, tabArgs );
+                }
+                finally
+                {
+                    Sw.Close();
+                }
             }
         }
 
@@ -158,7 +162,7 @@ namespace LibAtHome.Trace_Exception
                 Sw.WriteLine( "\tCommentaire:" );
                 s_estCommentaire = true;
             }
-            foreach( object obj in TabObj ) Sw.WriteLine( "\t\t# " + obj.ToString() );
+            foreach( object obj in TabObj ) Sw.WriteLine( "\t\t# " + obj );
 
             Sw.Close();
         }
@@ -194,7 +198,7 @@ namespace LibAtHome.Trace_Exception
                 // Si l'objet est un tableau donc on affiche les info contenues dans le tableau
                 if( obj.GetType().IsArray )
                 {
-                    foreach( object tabObj in (object[])obj )   EcrireArgs( Sw, tabObj );
+                    foreach( object tabObj in (Array)obj )   EcrireArgs( Sw, tabObj );
                 }
                 else
                 {
