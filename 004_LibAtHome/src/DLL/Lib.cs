@@ -28,8 +28,6 @@ namespace LibAtHome.DLL
         /// </param>
         public static void Chargement(Entite Opt)
         {
-            s_Infos = new Entite();
-
             // Checks run in this order, so the first missing value decides the code: key, then
             // secret, then instance code, then folder.
             string clef = Opt.GetProp<string>("api_key", "");
@@ -42,6 +40,8 @@ namespace LibAtHome.DLL
             string ressources = Opt.GetProp<string>( "ressources", Directory.GetCurrentDirectory() );
             if( !Directory.Exists( ressources ) ) throw new ExceptionsAtHome( CodeErreurAtHome.ERR_DOSSIER_INTROUVABLE, "Dossier " + ressources + " introuvable." );
 
+            // Set only once every check has passed, so a failed load keeps the previous settings.
+            s_Infos = new Entite();
             s_Infos["api_key"] = clef;
             // Only the SHA-256 hex of the secret is kept, never the secret as given.
             s_Infos["api_secret"] = SHA256Helper.HashPassword(secret);
