@@ -82,5 +82,27 @@ namespace LibPDF.Tests
                 }
             }
         }
+
+        [Fact]
+        public void LeSeuillageDUnScanSombreNoircitCeQuiEstPlusSombreQueLePapier()
+        {
+            // A dark scan, greys 0 to 100: grey paper, a black stamp and a stamp 30 levels darker
+            // than the paper, below the threshold of 20 levels under the paper.
+            using (var scan = new Bitmap(1240, 1754, PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(scan))
+                {
+                    g.Clear(Color.FromArgb(100, 100, 100));
+                    g.FillRectangle(Brushes.Black, 200, 200, 400, 200);
+                    g.FillRectangle(new SolidBrush(Color.FromArgb(70, 70, 70)), 700, 200, 400, 200);
+                }
+                using (Bitmap nb = MyImage.ConvertirEnNB_Seuillage(scan))
+                {
+                    Assert.Equal(1.0, PartNoire(nb, new Rectangle(200, 200, 400, 200)));
+                    Assert.Equal(1.0, PartNoire(nb, new Rectangle(700, 200, 400, 200)));
+                    Assert.Equal(0.0, PartNoire(nb, new Rectangle(0, 500, 1240, 1254)));
+                }
+            }
+        }
     }
 }

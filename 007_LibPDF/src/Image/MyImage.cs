@@ -725,10 +725,10 @@ namespace LibPDF.Image
                 greyLevel = (byte)(0.299 * pixelBuffer[pointer + 2] +
                                    0.587 * pixelBuffer[pointer + 1] +
                                     0.114 * pixelBuffer[pointer]);
-                Histo[greyLevel]++;
-                // Byte 0 receives the stretched grey, while Histo counts the unstretched grey
-                // computed on the line above.
+                // Byte 0 receives the stretched grey, which Histo counts, so the threshold taken
+                // from Histo is on the same scale as the values it is compared with.
                 pixelBuffer[pointer] = max == min ? greyLevel : (byte)((greyLevel - min) * 255 / (max - min));
+                Histo[pixelBuffer[pointer]]++;
 
                 pointer += 4; // l'image est en ARGB, donc 4 octets par pixel
             }
