@@ -36,16 +36,26 @@ namespace LibPDF.Cerfa
 
             // Utilisation d'une instance de Graphics pour écrire dans template
             Graphics graphics = Graphics.FromImage(bm);
+            try
+            {
+                // relevé de toutes les propriétés de infosCerfa
+                traiterEntiteCerfa(infosCerfa,  graphics);
 
-            // relevé de toutes les propriétés de infosCerfa
-            traiterEntiteCerfa(infosCerfa,  graphics);
-
-            // relevé de toutes les propriétés de infosActes
-            traiterEntiteActes(infosActes, graphics,  IndiceBoucle);
-
-            // Disposing the Graphics only releases the drawing surface. The bitmap and everything
-            // drawn on it stay valid for the caller.
-            graphics.Dispose();
+                // relevé de toutes les propriétés de infosActes
+                traiterEntiteActes(infosActes, graphics,  IndiceBoucle);
+            }
+            catch
+            {
+                // No page is returned, so the bitmap and its template file are released here.
+                bm.Dispose();
+                throw;
+            }
+            finally
+            {
+                // Disposing the Graphics only releases the drawing surface. The bitmap and
+                // everything drawn on it stay valid for the caller.
+                graphics.Dispose();
+            }
             return bm;
 
         }
@@ -110,13 +120,15 @@ namespace LibPDF.Cerfa
                         {
                             // Tracer une croix sur ps_nom
 
-                            Pen black = new Pen(Color.FromArgb(255, 0, 0, 0), 4);
-                            // Each line runs from a lower-left point to an upper-right point
-                            // across its half of the practitioner block. The left line spans x 150
-                            // to 792 and the right line spans x 845 to 1520, with both rising to y
-                            // 582.
-                            graphics.DrawLine(black, 150, 702, 792, 582);
-                            graphics.DrawLine(black, 845, 767, 1520, 582);
+                            using (Pen black = new Pen(Color.FromArgb(255, 0, 0, 0), 4))
+                            {
+                                // Each line runs from a lower-left point to an upper-right point
+                                // across its half of the practitioner block. The left line spans x
+                                // 150 to 792 and the right line spans x 845 to 1520, with both
+                                // rising to y 582.
+                                graphics.DrawLine(black, 150, 702, 792, 582);
+                                graphics.DrawLine(black, 845, 767, 1520, 582);
+                            }
                         }
                         break;
                     case "rempl_num":
