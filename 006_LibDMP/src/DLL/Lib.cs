@@ -29,41 +29,50 @@ namespace LibDMP.DLL
 		/// <param name="Opt">Les options de chargement (dont le dossier ou sont dispo les ressources)</param>
 		public static void Chargement(Entite Opt)
 		{
-			// "ressources" must be stored before CreerCheminRessource is called below, because
-			// that method reads it from s_Infos.
-			s_Infos = new Entite();
+			try
+			{
+				// "ressources" must be stored before CreerCheminRessource is called below, because
+				// that method reads it from s_Infos.
+				s_Infos = new Entite();
 
-			//Le dossier de ressources
-			String dossierRessources = Opt.GetProp<String>("ressources", Directory.GetCurrentDirectory());
+				//Le dossier de ressources
+				String dossierRessources = Opt.GetProp<String>("ressources", Directory.GetCurrentDirectory());
 
-			//Si le dossier est introuvable > exception
-			if (!Directory.Exists(dossierRessources))
-				throw new ExceptionsDMP(CodeErreurDMP.TECH_DOSSIER_RESSOURCE_INTROUVABLE, "Dossier " + dossierRessources + " introuvable.");
+				//Si le dossier est introuvable > exception
+				if (!Directory.Exists(dossierRessources))
+					throw new ExceptionsDMP(CodeErreurDMP.TECH_DOSSIER_RESSOURCE_INTROUVABLE, "Dossier " + dossierRessources + " introuvable.");
 
-			//on ajoutes les infos
-			s_Infos["ressources"] = dossierRessources;
-			s_Infos["lps_id"] = Opt.GetProp<String>("lps_id");
-			s_Infos["lps_nom"] = Opt.GetProp<String>("lps_nom");
-			s_Infos["lps_version"] = Opt.GetProp<String>("lps_version");
-			s_Infos["lps_id_homologation_dmp"] = Opt.GetProp<String>("lps_id_homologation_dmp");
-			s_Infos["oid_societe"] = Opt.GetProp<String>("oid_societe");
-			// Unlike most keys, oid_lps, proxy_host and proxy_port have defaults. proxy_port is
-			// kept as the string "8080", not as a number.
-			s_Infos["oid_lps"] = Opt.GetProp<String>("oid_lps",null);
-			s_Infos["si_dmp_domain"] = Opt.GetProp<String>("si_dmp_domain");
-			s_Infos["proxy_host"] = Opt.GetProp<String>("proxy_host","");
-			s_Infos["proxy_port"] = Opt.GetProp<String>("proxy_port","8080");
-			s_Infos["utilise_proxy"] = Opt.GetProp<Boolean>("utilise_proxy", false);
-			s_Infos["serveur_ntp"] = Opt.GetProp<String>("serveur_ntp", "fr.pool.ntp.org");
+				//on ajoutes les infos
+				s_Infos["ressources"] = dossierRessources;
+				s_Infos["lps_id"] = Opt.GetProp<String>("lps_id");
+				s_Infos["lps_nom"] = Opt.GetProp<String>("lps_nom");
+				s_Infos["lps_version"] = Opt.GetProp<String>("lps_version");
+				s_Infos["lps_id_homologation_dmp"] = Opt.GetProp<String>("lps_id_homologation_dmp");
+				s_Infos["oid_societe"] = Opt.GetProp<String>("oid_societe");
+				// Unlike most keys, oid_lps, proxy_host and proxy_port have defaults. proxy_port is
+				// kept as the string "8080", not as a number.
+				s_Infos["oid_lps"] = Opt.GetProp<String>("oid_lps",null);
+				s_Infos["si_dmp_domain"] = Opt.GetProp<String>("si_dmp_domain");
+				s_Infos["proxy_host"] = Opt.GetProp<String>("proxy_host","");
+				s_Infos["proxy_port"] = Opt.GetProp<String>("proxy_port","8080");
+				s_Infos["utilise_proxy"] = Opt.GetProp<Boolean>("utilise_proxy", false);
+				s_Infos["serveur_ntp"] = Opt.GetProp<String>("serveur_ntp", "fr.pool.ntp.org");
 
-			// Nomenclatures load from "<ressources>/nomenclature", so the resources folder must
-			// already contain that subfolder with the code tables.
-			String dossierNomenclature = CreerCheminRessource(DOSSIER_NOMENCLATURE);
+				// Nomenclatures load from "<ressources>/nomenclature", so the resources folder must
+				// already contain that subfolder with the code tables.
+				String dossierNomenclature = CreerCheminRessource(DOSSIER_NOMENCLATURE);
 			
-			//On initialise les nomenclatures
-			Nomenclature.Chargement(dossierNomenclature);
+				//On initialise les nomenclatures
+				Nomenclature.Chargement(dossierNomenclature);
 
-			s_Infos["editeur_id"] = Opt.GetProp<String>("editeur_id");
+				s_Infos["editeur_id"] = Opt.GetProp<String>("editeur_id");
+			}
+			catch
+			{
+				// A load that fails leaves the library unloaded, not half loaded.
+				s_Infos = null;
+				throw;
+			}
 
 		}
 
