@@ -146,10 +146,10 @@ namespace LibDMP.Requetes
 						case "1.2.250.1.71.4.2.1":
 							Auteur["nir_type"] = "PS";
 							Auteur["prenom"] = Autorisation.firstName;
-							// Only the first speciality code and label are kept; this indexes
-							// element 0 without a length check.
-							Auteur["specialite"] = Autorisation.codeSpeciality[0];
-							Auteur["specialite_libelle"] = Autorisation.libSpeciality[0];
+							// Only the first speciality code and label are kept; with none, they
+							// are null.
+							Auteur["specialite"] = Autorisation.codeSpeciality?.Length > 0 ? Autorisation.codeSpeciality[0] : null;
+							Auteur["specialite_libelle"] = Autorisation.libSpeciality?.Length > 0 ? Autorisation.libSpeciality[0] : null;
 							Auteur["medecin_traitant"] = false;
 
 							//Teste les droit PS speciaux
