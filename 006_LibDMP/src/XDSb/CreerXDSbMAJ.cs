@@ -75,8 +75,8 @@ namespace LibDMP.XDSb {
 			// TabExtrinsic[0].id. For an empty array, indexing throws.
 			AssociationType1[] TabAssociationTypes = new AssociationType1[TabExtrinsic.Length + 4];
 
-			// Only masquer and visibilite use a HasMember link. Only these two also append the
-			// documents themselves to the request further down.
+			// Only masquer, visibilite and test use a HasMember link. Only the first two also
+			// append the documents themselves to the request further down.
 			if ((Action == "masquer") || (Action == "visibilite")) {
 				TabAssociationTypes[0] = createAssociation("urn:oasis:names:tc:ebxml-regrep:AssociationType:HasMember", "association" + 1, 
 					"urn:oasis:names:tc:ebxml-regrep:ObjectType:RegistryObject:Association", "SubmissionSet",TabExtrinsic[0].id);
@@ -124,7 +124,7 @@ namespace LibDMP.XDSb {
 				TabAssociationTypes[0] = createAssociation("urn:oasis:names:tc:ebxml-regrep:AssociationType:HasMember", "association" + 1,
 					"urn:oasis:names:tc:ebxml-regrep:ObjectType:RegistryObject:Association", "SubmissionSet",TabExtrinsic[0].id);
 				TabAssociationTypes[0].Slot = new SlotType1[] { createSlot("SubmissionSetStatus", "Original"), createSlot("PreviousVersion", (NumeroVersion++).ToString()) };
-				TabAssociationTypes[0] = createAssociation("urn:ihe:iti:2007:AssociationType:RPLC", "association" + 2, 
+				TabAssociationTypes[1] = createAssociation("urn:ihe:iti:2007:AssociationType:RPLC", "association" + 2, 
 					"urn:oasis:names:tc:ebxml-regrep:ObjectType:RegistryObject:Association", TabExtrinsic[0].id, "urn:uuid:6e22550e-2fc2-11e1-913d-00163e587543");
 			}
 			
