@@ -220,7 +220,7 @@ namespace LibDMP.Trace_Exception
 
 			//On ecrit les arguments dans le fichier
 			foreach (Object Com in TabObj)
-				Sw.WriteLine("\t\t# " + Com.ToString());
+				Sw.WriteLine("\t\t# " + Com);
 
 			//On ferme le flux
 			Sw.Close();
