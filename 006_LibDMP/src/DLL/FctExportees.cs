@@ -562,21 +562,19 @@ namespace LibDMP.DLL
             // A value of 1 marks that a temporary file was downloaded and must be deleted before
             // leaving.
             int DocTemp = 0;
+            // The downloaded parent is saved under this base name plus the extension the
+            // server reports, in the current directory.
+            String FichierTempo = "FICHIER_TEMPORAIRE";
 
             try
             {
                 if (!Protection.Autorisation)
                     Protection.GetExceptionRaison();
 
-                // The downloaded parent is saved under this base name plus the extension the
-                // server reports, in the current directory.
-                String FichierTempo = "FICHIER_TEMPORAIRE";
-
                 // on vérifie que l'on a un chemin vers un document
                 // si ce n'est pas le cas, on fait un récupérerDoc pour le récupérer
                 if (!InfosDoc.Contient("chemin") || InfosDoc.GetProp<string>("chemin") == "")
                 {
-                    DocTemp = 1;
                     Entite TD32 = TD32_RecupererDoc.launch(Patient, InfosDocParent, FichierTempo);
 
                     if (!TD32.GetProp<string>("status").Equals("Success"))
@@ -584,6 +582,7 @@ namespace LibDMP.DLL
 
                     // For example, an extension of "pdf" gives the path "FICHIER_TEMPORAIRE.pdf".
                     InfosDoc.SetProp("chemin", FichierTempo + "." + TD32.GetProp<string>("extension"));
+                    DocTemp = 1;
                 }
 
                 Entite InfosCDA = new Entite();
@@ -599,25 +598,7 @@ namespace LibDMP.DLL
                 Resultat = TD21_ModifierDoc.launch(Patient, InfosLot, Docs, InfosDocParent);
 
                 if (!Resultat.GetProp<string>("status").Equals("Success"))
-                {
-                    // The temporary files are removed before the failure is reported, so a failed
-                    // modification leaves no download behind.
-                    if (DocTemp == 1)
-                    {
-                        // An .html file with the same base name is deleted as well, alongside the
-                        // downloaded file.
-                        System.IO.File.Delete(FichierTempo + ".html");
-                        System.IO.File.Delete(InfosDoc.GetProp<string>("chemin"));
-                    }
-
                     throw new ExceptionsDMP(CodeErreurDMP.DMP_FERMETURE); // on utilise celle-ci, par défaut, pour spécifier que la transaction a rendu du Z+
-                }
-
-                if (DocTemp == 1)
-                {
-                    System.IO.File.Delete(FichierTempo + ".html");
-                    System.IO.File.Delete(InfosDoc.GetProp<string>("chemin"));
-                }
 
                 // on libère le Handle
                 IntPtr unk = Marshal.GetIUnknownForObject(InfosDoc);
@@ -629,6 +610,18 @@ namespace LibDMP.DLL
                 if (e.InnerException is ExceptionsDMP) return ((ExceptionsDMP)e.InnerException).CodeErreur;
                 TraceDMP.TraceExc(e);
                 return (CodeErreurDMP)Marshal.GetHRForException(e);
+            }
+            finally
+            {
+                // The temporary files are removed however the modification ends, so neither a
+                // failure nor an error leaves a download behind.
+                if (DocTemp == 1)
+                {
+                    // An .html file with the same base name is deleted as well, alongside the
+                    // downloaded file.
+                    System.IO.File.Delete(FichierTempo + ".html");
+                    System.IO.File.Delete(InfosDoc.GetProp<string>("chemin"));
+                }
             }
             return CodeErreurDMP.SUCCES;
         }
