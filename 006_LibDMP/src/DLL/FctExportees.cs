@@ -943,7 +943,7 @@ namespace LibDMP.DLL
                 // on raz le buffer de sortie
                 Utils.CopyStringToPtr("", Buf, 1);
                 String Val = Handle.GetProp<string>(Cle);
-                EstUnHandle = (Handle.GetProp(Cle).GetType() == typeof(Entite));
+                EstUnHandle = (Handle.GetProp(Cle)?.GetType() == typeof(Entite));
                 
                 if (Val != null)
                     Utils.CopyStringToPtr(Val, Buf, TailleBuf);
