@@ -771,14 +771,14 @@ namespace LibDMP.Tools
                     FileStream fs = new FileStream(s, FileMode.Open, FileAccess.Read);
                     sr = new StreamReader(fs, Encoding.Default);
                     // The constructor reads the whole header and body; a header or body line not
-                    // of the expected shape throws and the file is skipped.
+                    // of the expected shape throws and the file is skipped, its error traced.
                     TableNomenclature tab = new TableNomenclature(sr);
 
                     // This goes through the indexer setter, so a second file with the same Nom
                     // replaces the first only when its Date string sorts later.
                     s_TabN[tab.Nom] = tab;
                 }
-                catch (Exception) { }
+                catch (Exception e) { TraceDMP.TraceExc(e); }
                 finally
                 {
                     // Closing the reader also closes the underlying FileStream; if the
