@@ -1169,14 +1169,15 @@ namespace LibDMP.Tools
             settings.Indent = true;
 
             // FileMode.Create overwrites any existing file of that name.
-            FileStream fs = new FileStream(fichier, FileMode.Create, FileAccess.Write);
-            XmlWriter writer = XmlWriter.Create(fs, settings);
+            using (FileStream fs = new FileStream(fichier, FileMode.Create, FileAccess.Write))
+            {
+                XmlWriter writer = XmlWriter.Create(fs, settings);
 
-            doc.WriteTo(writer);
-            writer.Flush();
-            // The writer is flushed but not disposed; closing the stream is what releases the
-            // file, and an exception in WriteTo leaves it open.
-            fs.Close();
+                doc.WriteTo(writer);
+                writer.Flush();
+                // The writer is flushed but not disposed; closing the stream at the end of the
+                // using, even when WriteTo throws, is what releases the file.
+            }
 
         }
 
