@@ -771,14 +771,14 @@ namespace LibDMP.Tools
                     FileStream fs = new FileStream(s, FileMode.Open, FileAccess.Read);
                     sr = new StreamReader(fs, Encoding.Default);
                     // The constructor reads the whole header and body; a header or body line not
-                    // of the expected shape throws and the file is skipped.
+                    // of the expected shape throws and the file is skipped, its error traced.
                     TableNomenclature tab = new TableNomenclature(sr);
 
                     // This goes through the indexer setter, so a second file with the same Nom
                     // replaces the first only when its Date string sorts later.
                     s_TabN[tab.Nom] = tab;
                 }
-                catch (Exception) { }
+                catch (Exception e) { TraceDMP.TraceExc(e); }
                 finally
                 {
                     // Closing the reader also closes the underlying FileStream; if the
@@ -1169,14 +1169,15 @@ namespace LibDMP.Tools
             settings.Indent = true;
 
             // FileMode.Create overwrites any existing file of that name.
-            FileStream fs = new FileStream(fichier, FileMode.Create, FileAccess.Write);
-            XmlWriter writer = XmlWriter.Create(fs, settings);
+            using (FileStream fs = new FileStream(fichier, FileMode.Create, FileAccess.Write))
+            {
+                XmlWriter writer = XmlWriter.Create(fs, settings);
 
-            doc.WriteTo(writer);
-            writer.Flush();
-            // The writer is flushed but not disposed; closing the stream is what releases the
-            // file, and an exception in WriteTo leaves it open.
-            fs.Close();
+                doc.WriteTo(writer);
+                writer.Flush();
+                // The writer is flushed but not disposed; closing the stream at the end of the
+                // using, even when WriteTo throws, is what releases the file.
+            }
 
         }
 
