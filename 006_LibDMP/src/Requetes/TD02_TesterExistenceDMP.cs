@@ -123,12 +123,11 @@ namespace LibDMP.Requetes
 						{
 							_infoDMP["prenom"] = q.Text[0];
 						}
-						if (q.GetType() == typeof(GestionDossierPatientPartageService.enfamily))
+						if (q.GetType() == typeof(GestionDossierPatientPartageService.enfamily) && q.qualifier != null)
 						{
-							// Only the first qualifier of a family name is looked at. The usual
-							// name is read even when Text is null, while the birth name is guarded
-							// by the null check.
-							if (q.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.SP) { _infoDMP["nom_usuel"] = q.Text[0]; }
+							// Only the first qualifier of a family name is looked at; a family
+							// name with no qualifier or no text is skipped.
+							if (q.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.SP && q.Text != null) { _infoDMP["nom_usuel"] = q.Text[0]; }
 							if (q.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.BR && q.Text != null) { _infoDMP["nom_naissance"] = q.Text[0]; }
 						}
 					}

@@ -107,10 +107,11 @@ namespace LibDMP.Requetes {
                         info["civilite"] = ((enprefix) t).Text[0];
                     if (t.GetType() == typeof (engiven))
                         info["prenom"] = ((engiven) t).Text[0];
-                    if (t.GetType() == typeof (enfamily)) {
+                    if (t.GetType() == typeof (enfamily) && ((enfamily) t).qualifier != null) {
                         // Only the first qualifier of a family part is checked: SP gives the usual
-                        // name and BR the birth name. Parts with other qualifiers are dropped.
-                        if (((enfamily) t).qualifier[0] == EntityNamePartQualifier.SP)
+                        // name and BR the birth name. Parts with other qualifiers or none are
+                        // dropped.
+                        if (((enfamily) t).qualifier[0] == EntityNamePartQualifier.SP && ((enfamily) t).Text != null)
                             info["nom_usuel"] = ((enfamily) t).Text[0];
                         if (((enfamily) t).qualifier[0] == EntityNamePartQualifier.BR && ((enfamily) t).Text != null)
                             info["nom_naissance"] = ((enfamily) t).Text[0];
@@ -121,7 +122,7 @@ namespace LibDMP.Requetes {
 
                 // Only the birth country is kept from the birth place; other address parts are
                 // ignored.
-                if (PatientDmp.birthPlace.addr.Items != null) {
+                if (PatientDmp.birthPlace != null && PatientDmp.birthPlace.addr.Items != null) {
                     foreach (var t in PatientDmp.birthPlace.addr.Items) {
                         if (t.GetType() == typeof (adxpcountry) && ((adxpcountry) t).Text != null)
                             info["pays_naissance"] = ((adxpcountry) t).Text[0];
@@ -146,7 +147,7 @@ namespace LibDMP.Requetes {
                 // Only the first address is read; street line, additional locator, postal code,
                 // city and country each map to one key, and a repeated part overwrites the earlier
                 // one.
-                if (PatientDmp.addr[0].Items != null) {
+                if (PatientDmp.addr != null && PatientDmp.addr.Length > 0 && PatientDmp.addr[0].Items != null) {
                     foreach (var t in PatientDmp.addr[0].Items) {
                         TraceDMP.TraceCom("Rentré dans la boucle");
                         if (t.GetType() == typeof (adxpstreetAddressLine) && ((adxpstreetAddressLine) t).Text != null)
@@ -171,21 +172,23 @@ namespace LibDMP.Requetes {
                 if (PatientDmp.personalRelationship != null && PatientDmp.personalRelationship[0] != null) {
                     Representant = new Entite();
                     Representant["qualite"] = PatientDmp.personalRelationship[0].code.code;
-                    // The representative's first address and telecom list are read without a null
-                    // check, unlike the patient's, so both must be present once a relationship
-                    // exists.
-                    foreach (var t in PatientDmp.personalRelationship[0].addr[0].Items) {
-                        if (t.GetType() == typeof (adxpstreetAddressLine) && ((adxpstreetAddressLine) t).Text != null)
-                            Representant["adr1"] = ((adxpstreetAddressLine) t).Text[0];
-                        else if (t.GetType() == typeof (adxpadditionalLocator) &&
-                                 ((adxpadditionalLocator) t).Text != null)
-                            Representant["adr2"] = ((adxpadditionalLocator) t).Text[0];
-                        else if (t.GetType() == typeof (adxppostalCode) && ((adxppostalCode) t).Text != null)
-                            Representant["cp"] = ((adxppostalCode) t).Text[0];
-                        else if (t.GetType() == typeof (adxpcity) && ((adxpcity) t).Text != null)
-                            Representant["commune"] = ((adxpcity) t).Text[0];
+                    // Like the patient's, the representative's first address and telecom list are
+                    // read only when present.
+                    if (PatientDmp.personalRelationship[0].addr != null && PatientDmp.personalRelationship[0].addr.Length > 0 &&
+                        PatientDmp.personalRelationship[0].addr[0].Items != null) {
+                        foreach (var t in PatientDmp.personalRelationship[0].addr[0].Items) {
+                            if (t.GetType() == typeof (adxpstreetAddressLine) && ((adxpstreetAddressLine) t).Text != null)
+                                Representant["adr1"] = ((adxpstreetAddressLine) t).Text[0];
+                            else if (t.GetType() == typeof (adxpadditionalLocator) &&
+                                     ((adxpadditionalLocator) t).Text != null)
+                                Representant["adr2"] = ((adxpadditionalLocator) t).Text[0];
+                            else if (t.GetType() == typeof (adxppostalCode) && ((adxppostalCode) t).Text != null)
+                                Representant["cp"] = ((adxppostalCode) t).Text[0];
+                            else if (t.GetType() == typeof (adxpcity) && ((adxpcity) t).Text != null)
+                                Representant["commune"] = ((adxpcity) t).Text[0];
+                        }
                     }
-                    foreach (TEL t in PatientDmp.personalRelationship[0].telecom) {
+                    foreach (TEL t in PatientDmp.personalRelationship[0].telecom ?? new TEL[0]) {
                         if (t.value != null && t.value.StartsWith("mailto:"))
                             Representant["email"] = t.value.Substring(7);
                         else if (t.use[0] == TelecommunicationAddressUse.HP && t.value != null)
@@ -202,7 +205,7 @@ namespace LibDMP.Requetes {
                             Representant["civilite"] = ((enprefix) t).Text[0];
                         if (t.GetType() == typeof (engiven))
                             Representant["prenom"] = ((engiven) t).Text[0];
-                        if (t.GetType() == typeof (enfamily)) {
+                        if (t.GetType() == typeof (enfamily) && ((enfamily) t).Text != null) {
                             Representant["nom"] = ((enfamily) t).Text[0];
                         }
                     }
@@ -210,7 +213,7 @@ namespace LibDMP.Requetes {
                 TraceDMP.TraceCom("Traitement des oppositions");
                 // Each opposition is read as a boolean value object; the cast throws if another
                 // value type is sent under these codes.
-                foreach (PRPA_MT201303UV02Subject4 t in subj.registrationEvent.subject1.patient.subjectOf) {
+                foreach (PRPA_MT201303UV02Subject4 t in subj.registrationEvent.subject1.patient.subjectOf ?? new PRPA_MT201303UV02Subject4[0]) {
                     if (t.administrativeObservation.code.code == "OPPOSITION_BRIS_DE_GLACE") {
                         var mydate = (BL) t.administrativeObservation.value;
                         info["opposition_bris_de_glace"] = mydate.value;
