@@ -101,7 +101,7 @@ namespace LibDMP.Trace_Exception
 							if(tab.Length==2)
 							{
 								//On transforme le niveau de texte en predefini
-								Niveau niv = (Niveau) Enum.Parse(typeof(Niveau), tab[1]);
+								Niveau niv = (Niveau) Enum.Parse(typeof(Niveau), tab[1], true);
 								//On ajoute au tableau
 								s_MTraceLevel.Add(tab[0], niv);
 							}
