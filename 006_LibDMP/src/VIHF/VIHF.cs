@@ -66,10 +66,7 @@ namespace LibDMP.VIHF
                   else
                         vihf.Issuer = AS.SignCertificate.Subject.Replace("G=", "GN=");
 
-                  if (AS.UtiliseCarte)
-                        vihf.Issuer = AS.AuthCertificate.Subject.Replace("S=", "ST=");
-                  else
-                        vihf.Issuer = AS.SignCertificate.Subject.Replace("S=", "ST=");
+                  vihf.Issuer = vihf.Issuer.Replace("S=", "ST=");
 
                   // Mode_Acces_Raison is read only for "bris_de_glace". Otherwise it stays null,
                   // and AddAttributeNode then leaves it out of the token.
