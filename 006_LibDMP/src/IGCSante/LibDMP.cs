@@ -179,12 +179,11 @@ namespace LibDMP.IGCSante
                                                     chaine_cps += ";TYPECARTEPS";
                                                     a++;
                                                     // The length is a single byte, so a field holds at
-                                                    // most 255 bytes; a length of 0 still lets the inner
-                                                    // loop run zero times but leaves a on the first byte
-                                                    // after the length, so that byte is skipped as a
+                                                    // most 255 bytes; a length of 0 leaves a on the
+                                                    // length byte, so the outer loop resumes at the next
                                                     // tag.
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     // With length n, the index moves n-1 times inside
                                                     // the loop, so after the loop a points at the last
                                                     // content byte. Example: tag at 0, length 2 at 1,
@@ -208,7 +207,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";IDNATPS";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                             // Each byte is mapped to the char of the same code,
@@ -230,7 +229,7 @@ namespace LibDMP.IGCSante
                                                     chaine_cps += ";CODEPROFESSION_PS";
                                                     champ = "";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         // Bytes are appended as decimal numbers with no
@@ -258,7 +257,7 @@ namespace LibDMP.IGCSante
                                                     champ += ";";
                                                     chaine_cps += ";CODEPROFESSION_PF";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += (VALUE[a]).ToString();
@@ -276,7 +275,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";NOM_EXERCICE";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -294,7 +293,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";SPEC_RPPS";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -332,7 +331,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";EMETTEUR";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                             champ += string.Format("{0:x2}", VALUE[a]);
@@ -349,7 +348,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";ID_CARTE";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
@@ -366,7 +365,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";CAT_CARTE";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
@@ -383,7 +382,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";DATE_DEBUT";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
@@ -401,7 +400,7 @@ namespace LibDMP.IGCSante
                                                     champ = "";
                                                     chaine_cps += ";DATE_FIN";
                                                     indice1 = VALUE[a];
-                                                    a++;
+                                                    if (indice1 > 0) a++;
                                                     for (Int32 i = 1; i <= indice1; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
@@ -438,7 +437,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";CODE_CIVILITE";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (VALUE[a]).ToString();
@@ -456,7 +455,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";NOM_PATRONYMIQUE";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -474,7 +473,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";NOM_MARITAL";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -492,7 +491,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";PRENOMS";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -510,7 +509,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";PRENOM_USUEL";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -551,7 +550,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";MODE_EXERCICE";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (VALUE[a]).ToString();
@@ -569,7 +568,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";STATUT_EXERCICE";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -587,7 +586,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";TABL_PHARM";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -605,7 +604,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";NO_LOG_SIT";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -623,7 +622,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";STUCT_RAIS_SOC";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -645,7 +644,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";STUCT_ID_NAT";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
@@ -663,7 +662,7 @@ namespace LibDMP.IGCSante
                                                         champ = "";
                                                         chaine_cps += ";STUCT_SECT_ACT_RPPS";
                                                         indice1 = VALUE[a];
-                                                        a++;
+                                                        if (indice1 > 0) a++;
                                                         for (Int32 i = 1; i <= indice1; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
