@@ -97,7 +97,7 @@ namespace DMPServer
 
         /// <summary>
         /// The representative as read back: an address and a telecom are always given (empty
-        /// when none was recorded), as the reading code expects them once there is one.
+        /// when none was recorded).
         /// </summary>
         private static H.PRPA_MT201303UV02PersonalRelationship Representant(H.PRPA_MT201303UV02PersonalRelationship R)
         {
