@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using LibDMP.DLL;
 using LibDMP.GestionDossierPatientPartageService;
 using LibDMP.Requetes;
@@ -128,11 +131,54 @@ namespace LibDMP.Tests
     }
 
     /// <summary>
-    /// The VIHF token of the professional's session
+    /// The professional's card and the VIHF token of his session
     /// </summary>
     [Collection("DMP")]
-    public class JetonTests
+    public class CarteTests
     {
+        private readonly SessionDMP m_Session;
+
+        public CarteTests(SessionDMP Session)
+        {
+            m_Session = Session;
+        }
+
+        /// <summary>
+        /// Writes the card's CPS_INFO_PS object anew (as stubs/ecps/setup.sh does) with its fields
+        /// and, when Vide, a field of length 0 before the name
+        /// </summary>
+        private static void EcrireInfosPS(bool Vide)
+        {
+            byte[] Champs = Encoding.GetEncoding(28591).GetBytes("\x80\x01\x00\x81\x0C" + SessionDMP.NIR + "\x82\x01\x0A" + (Vide ? "\x83\x00" : "") + "\x84\x0CMEDECIN-TEST\x85\x04SM26");
+            string Fichier = Path.GetFullPath("CPS_INFO_PS");
+            File.WriteAllBytes(Fichier, new byte[] { 237, (byte)Champs.Length }.Concat(Champs).ToArray());
+            string Carte = "--module /usr/lib/softhsm/libsofthsm2.so --token-label \"CPS " + SessionDMP.NIR + "\" --login --pin " + SessionDMP.CodePorteur + " --type data --label CPS_INFO_PS";
+            foreach (string Arguments in new[] { Carte + " --delete-object", Carte + " --application-label CPS_INFO_PS --write-object " + Fichier })
+            {
+                Process P = Process.Start(new ProcessStartInfo("pkcs11-tool", Arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+                P.StandardOutput.ReadToEnd();
+                P.WaitForExit();
+                Assert.Equal(0, P.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void AFieldOfLengthZeroOnTheCardLeavesTheNextFieldRead()
+        {
+            EcrireInfosPS(true);
+            try
+            {
+                Entite Infos;
+                Assert.Equal(CodeErreurDMP.SUCCES, m_Session.OuvrirSession(SessionDMP.CodePorteur, out Infos));
+                Assert.Equal("MEDECIN-TEST", Infos.GetProp<string>("nom", null));
+                Assert.Equal("SM26", Infos.GetProp<string>("specialite"));
+            }
+            finally
+            {
+                EcrireInfosPS(false);
+            }
+        }
+
         [Fact]
         public void TheTokensIssuerNamesTheGivenNameGN()
         {
