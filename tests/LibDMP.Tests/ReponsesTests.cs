@@ -152,7 +152,7 @@ namespace LibDMP.Tests
             byte[] Champs = Encoding.GetEncoding(28591).GetBytes("\x80\x01\x00\x81\x0C" + SessionDMP.NIR + "\x82\x01\x0A" + (Vide ? "\x83\x00" : "") + "\x84\x0CMEDECIN-TEST\x85\x04SM26");
             string Fichier = Path.GetFullPath("CPS_INFO_PS");
             File.WriteAllBytes(Fichier, new byte[] { 237, (byte)Champs.Length }.Concat(Champs).ToArray());
-            string Carte = "--module /usr/lib/softhsm/libsofthsm2.so --token-label \"CPS " + SessionDMP.NIR + "\" --login --pin " + SessionDMP.CodePorteur + " --type data --label CPS_INFO_PS";
+            string Carte = "--module " + (Environment.GetEnvironmentVariable("ECPS_SOFTHSM2_LIB") ?? "/usr/lib/softhsm/libsofthsm2.so") + " --token-label \"CPS " + SessionDMP.NIR + "\" --login --pin " + SessionDMP.CodePorteur + " --type data --label CPS_INFO_PS";
             foreach (string Arguments in new[] { Carte + " --delete-object", Carte + " --application-label CPS_INFO_PS --write-object " + Fichier })
             {
                 Process P = Process.Start(new ProcessStartInfo("pkcs11-tool", Arguments) { UseShellExecute = false, RedirectStandardOutput = true });
