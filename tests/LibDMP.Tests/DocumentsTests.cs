@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using LibDMP.Document;
 using LibDMP.DLL;
 using LibDMP.Requetes;
@@ -161,5 +163,40 @@ namespace LibDMP.Tests
             Assert.Equal("Success", TD33d_ArchiverDoc.launch(P, Doc, 0).GetProp<string>("status"));
             Assert.Equal("actif", Assert.Single(Dmp.Rechercher(P)).GetProp<string>("status"));
         }
+
+        [Fact]
+        public void RechercherDocsAsksEveryStatusInOneSlotWhateverTheFilters()
+        {
+            Entite P = Dmp.Dossier("WILLIAM");
+            Dmp.Document(P, Dmp.InfosDoc("Annonce", false));
+
+            // 'tout', 'actif' left to its default
+            Entite Filtres = new Entite();
+            Filtres["tout"] = "true";
+            Assert.Single(Dmp.Rechercher(P, Filtres));
+            Assert.Equal("('urn:oasis:names:tc:ebxml-regrep:StatusType:Approved','urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated','urn:asip:ci-sis:2010:StatusType:Archived')",
+                Assert.Single(Slots("REQUETE_LPS - TD 3.1.xml", "$XDSDocumentEntryStatus")));
+
+            // Active, obsolete and archived documents of a type, a date and a confidentiality
+            Filtres = new Entite();
+            Filtres["obsolete"] = "true";
+            Filtres["archive"] = "true";
+            Filtres["date_debut"] = "20000101";
+            Filtres["borne_debut"] = ">=";
+            Filtres["confidentialite"] = "Invisible au Patient";
+            Assert.Single(Dmp.Rechercher(P, Filtres));
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1.xml", "$XDSDocumentEntryStatus"));
+        }
+
+        /// <summary>
+        /// The values of the slots so named in a request the library traced
+        /// </summary>
+        private static string[] Slots(string Requete, string Nom)
+        {
+            XmlDocument Doc = new XmlDocument();
+            Doc.Load(Requete);
+            return Doc.GetElementsByTagName("Slot", "*").Cast<XmlElement>().Where(S => S.GetAttribute("name") == Nom).Select(S => S.InnerText).ToArray();
+        }
+
     }
 }

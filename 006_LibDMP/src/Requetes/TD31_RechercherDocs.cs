@@ -194,45 +194,44 @@ namespace LibDMP.Requetes
 
             AdhocQueryRequest request = new AdhocQueryRequest();
 
-            // Six slots hold the patient id plus at most five filters. The status, type, date and
-            // confidentiality filters can add more than five, so enabling too many of them
-            // overflows this array. Slots that go unfilled stay null in the request.
-            SlotType1[] slots = new SlotType1[6];
+            // Seven slots hold the patient id, one status slot and at most five filters (type,
+            // multiple types, both dates, confidentiality). Slots that go unfilled stay null in
+            // the request.
+            SlotType1[] slots = new SlotType1[7];
             slots[0] = createSlot(@"$XDSDocumentEntryPatientId",
                 @"'" + createStrPatientID(Patient) + @"'");
             UInt32 j = 1;
-
+            // The statuses asked for go into a single $XDSDocumentEntryStatus slot.
+            string statuts = "";
 
 
             // actif is read as a Boolean here but compared as the string "true" in
             // FindSubmissionSets. Both readings depend on the default "true" set above.
             if (Filtres.GetProp<Boolean>("actif") == true)
             {
-                slots[j] = createSlot("$XDSDocumentEntryStatus",
-                    @"('urn:oasis:names:tc:ebxml-regrep:StatusType:Approved')");
-                j++;
+                statuts += @",'urn:oasis:names:tc:ebxml-regrep:StatusType:Approved'";
             }
 
             if (Filtres.GetProp<string>("obsolete") == "true")
             {
-                slots[j] = createSlot("$XDSDocumentEntryStatus",
-                    @"('urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated')");
-                j++;
+                statuts += @",'urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated'";
             }
 
             if (Filtres.GetProp<string>("archive") == "true")/*Ou exclure du DMP*/
             {
-                slots[j] = createSlot("$XDSDocumentEntryStatus",
-                    @"('urn:asip:ci-sis:2010:StatusType:Archived')");
-                j++;
+                statuts += @",'urn:asip:ci-sis:2010:StatusType:Archived'";
             }
 
-            // The tout filter is not defaulted above. If it is set together with actif, the same
-            // status name appears in two slots.
+            // The tout filter is not defaulted above. It asks for every status, whatever actif,
+            // obsolete and archive say.
             if (Filtres.GetProp<string>("tout") == "true")
             {
-                slots[j] = createSlot("$XDSDocumentEntryStatus",
-                    @"('urn:oasis:names:tc:ebxml-regrep:StatusType:Approved','urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated','urn:asip:ci-sis:2010:StatusType:Archived')");
+                statuts = @",'urn:oasis:names:tc:ebxml-regrep:StatusType:Approved','urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated','urn:asip:ci-sis:2010:StatusType:Archived'";
+            }
+
+            if (statuts != "")
+            {
+                slots[j] = createSlot("$XDSDocumentEntryStatus", "(" + statuts.Substring(1) + ")");
                 j++;
             }
 
@@ -378,23 +377,27 @@ namespace LibDMP.Requetes
 
             slots[0] = createSlot("$XDSSubmissionSetPatientId", @"'" + createStrPatientID(Patient) + @"'");
             UInt32 j = 1;
-
+            // The statuses asked for go into a single $XDSSubmissionSetStatus slot.
+            string statuts = "";
 
             if (Filtres.GetProp<string>("actif") == "true")
             {
-                slots[j] = createSlot("$XDSSubmissionSetStatus", @"('urn:oasis:names:tc:ebxml-regrep:StatusType:Approved')");
-                j++;
+                statuts += @",'urn:oasis:names:tc:ebxml-regrep:StatusType:Approved'";
             }
 
             if (Filtres.GetProp<string>("obsolete") == "true")
             {
-                slots[j] = createSlot("$XDSSubmissionSetStatus", @"('urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated')");
-                j++;
+                statuts += @",'urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated'";
             }
 
             if (Filtres.GetProp<string>("archive") == "true")/*Ou exclure du DMP*/
             {
-                slots[j] = createSlot("$XDSSubmissionSetStatus", @"('urn:asip:ci-sis:2010:StatusType:Archived')");
+                statuts += @",'urn:asip:ci-sis:2010:StatusType:Archived'";
+            }
+
+            if (statuts != "")
+            {
+                slots[j] = createSlot("$XDSSubmissionSetStatus", "(" + statuts.Substring(1) + ")");
                 j++;
             }
 
