@@ -188,6 +188,20 @@ namespace LibDMP.Tests
             Assert.Single(Slots("REQUETE_LPS - TD 3.1.xml", "$XDSDocumentEntryStatus"));
         }
 
+        [Fact]
+        public void RechercherDocsBySubmissionAsksTheDocumentsOfTheBatchInOneSlot()
+        {
+            Entite P = Dmp.Dossier("XAVIER");
+            Assert.Equal("Success", Dmp.Envoyer(P, Dmp.InfosDoc("Consultation"), Dmp.InfosDoc("Biologie")).GetProp<string>("status"));
+
+            Entite Filtres = new Entite();
+            Filtres["type_date"] = "date_ajout";
+            Filtres["obsolete"] = "true";
+            Assert.Equal(2, Dmp.Rechercher(P, Filtres).Length);
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1a.xml", "$XDSSubmissionSetStatus"));
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1c.xml", "$XDSDocumentEntryEntryUUID"));
+        }
+
         /// <summary>
         /// The values of the slots so named in a request the library traced
         /// </summary>

@@ -524,19 +524,22 @@ namespace LibDMP.Requetes
         private static Entite GetDocuments(AdhocQueryRequest request, VIHF.VIHF vihf, Entite[] InfosDoc, out Int32 NbDoc, AdhocQueryResponse responseGetAssociations)
         {
             AdhocQueryType query = new AdhocQueryType();
-            // HasMember associations get one slot each, all under the same name
-            // $XDSDocumentEntryEntryUUID. Other association types leave trailing null slots.
+            // The targets of the HasMember associations are joined into one quoted list, the
+            // single $XDSDocumentEntryEntryUUID slot; the other slots stay null.
             SlotType1[] slots = new SlotType1[responseGetAssociations.RegistryObjectList.Length];
             UInt32 i = 0;
+            string documents = "";
 
             foreach (AssociationType1 obj in responseGetAssociations.RegistryObjectList)
             {
                 if (obj.associationType == "urn:oasis:names:tc:ebxml-regrep:AssociationType:HasMember")
                 {
-                    slots[i] = createSlot("$XDSDocumentEntryEntryUUID", "('" + obj.targetObject + "')");
+                    documents = documents + (i == 0 ? "'" : ",'") + obj.targetObject + "'";
                     i = i + 1;
                 }
             }
+            if (i > 0)
+                slots[0] = createSlot("$XDSDocumentEntryEntryUUID", "(" + documents + ")");
 
             // This is the same stored query id as FindSingleDocument, but here it is keyed by
             // entry UUID instead of unique id.
