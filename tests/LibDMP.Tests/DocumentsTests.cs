@@ -202,6 +202,22 @@ namespace LibDMP.Tests
             Assert.Single(Slots("REQUETE_LPS - TD 3.1c.xml", "$XDSDocumentEntryEntryUUID"));
         }
 
+        [Fact]
+        public void EnregistrerDocSousSavesTheFileOfABodyWithAttributesAndLeavesNoCopy()
+        {
+            Entite P = Dmp.Dossier("ZOE");
+            Entite InfosDoc = Dmp.InfosDoc("Consultation");
+            IDocCDA[] Docs = { new DocCorpsAttribue(GenerationInfosCDA.Generer(InfosDoc, P), InfosDoc.GetProp<string>("chemin")) };
+            Entite Lot = new Entite();
+            Assert.Equal("Success", TD21_EnvoyerDocs.launch(P, Lot, Docs).GetProp<string>("status"));
+
+            string Chemin = Path.GetFullPath("recupere-attribue");
+            Entite Resultat = TD32_RecupererDoc.launch(P, Assert.Single(Dmp.Rechercher(P)), Chemin);
+            Assert.Equal("txt", Resultat.GetProp<string>("extension"));
+            Assert.Equal(File.ReadAllText(InfosDoc.GetProp<string>("chemin")), File.ReadAllText(Chemin + ".txt"));
+            Assert.False(File.Exists("CDA_STRUCT.xml"));
+        }
+
         /// <summary>
         /// The values of the slots so named in a request the library traced
         /// </summary>
@@ -212,5 +228,18 @@ namespace LibDMP.Tests
             return Doc.GetElementsByTagName("Slot", "*").Cast<XmlElement>().Where(S => S.GetAttribute("name") == Nom).Select(S => S.InnerText).ToArray();
         }
 
+        /// <summary>
+        /// An unstructured CDA whose body carries its class code
+        /// </summary>
+        private class DocCorpsAttribue : DocCDANonStruct
+        {
+            public DocCorpsAttribue(Entite Infos, string Fichier) : base(Infos, Fichier) { }
+
+            protected override void ModifierEnTete()
+            {
+                base.ModifierEnTete();
+                m_Doc.SetAttribut(m_Doc.GetNoeudEx("nonXMLBody", m_NoeudCorps), "classCode", "DOCBODY");
+            }
+        }
     }
 }

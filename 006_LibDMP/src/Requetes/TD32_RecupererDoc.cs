@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.Xml.Xsl;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 using LibDMP.Tools;
 using LibDMP.Trace_Exception;
@@ -118,15 +119,15 @@ namespace LibDMP.Requetes
 				{
 					//Regarde si le XDS.DMP nous a renvoye un CDA structure ou pas (pour savoir si y'a besoin de transfo ou pas)
 					string CDA_Recu = Encoding.UTF8.GetString(Reponse.DocumentResponse[0].Document);
-					// The raw text is searched for the nonXMLBody tag, so a prefixed or attributed
-					// tag would be taken as a structured document.
-					if (CDA_Recu.Contains("<nonXMLBody>"))
+					// The raw text is searched for the nonXMLBody start tag, with or without a
+					// namespace prefix and attributes.
+					if (Regex.IsMatch(CDA_Recu, @"<([\w.-]+:)?nonXMLBody[\s>]"))
 					{
 						//CDA NON-STRUCTURE RECU
 						XmlDoc DocCDARecu = new XmlDoc();
 
 						//Fichiers temporaires contenant les requete
-						string FichierCDAStruct = "CDA_STRUCT.xml";
+						string FichierCDAStruct = Path.GetTempFileName();
 						string FichierCDAXls = Lib.CreerCheminRessource(CDA_XLS);
 						string Fichiertemp = Chemin + "-temp";
 
@@ -137,6 +138,7 @@ namespace LibDMP.Requetes
 						// document are not fetched.
 						CDA.XmlResolver = null;
 						CDA.Load(FichierCDAStruct);
+						File.Delete(FichierCDAStruct);
 						XmlDocument XSLT = new XmlDocument();
 						XSLT.Load(FichierCDAXls);
 
@@ -217,7 +219,7 @@ namespace LibDMP.Requetes
 					{
 						//CDA STRUCTURE RECU
 						//Fichiers temporaires contenant les requete
-						string FichierCDAStruct = "CDA_STRUCT.xml";
+						string FichierCDAStruct = Path.GetTempFileName();
 						string FichierCDAXls = Lib.CreerCheminRessource(CDA_XLS);
 						string Fichiertemp = Chemin + "-temp";
 
@@ -226,6 +228,7 @@ namespace LibDMP.Requetes
 						XmlDocument CDA = new XmlDocument();
 						CDA.XmlResolver = null;
 						CDA.Load(FichierCDAStruct);
+						File.Delete(FichierCDAStruct);
 						XmlDocument XSLT = new XmlDocument();
 						XSLT.Load(FichierCDAXls);
 
