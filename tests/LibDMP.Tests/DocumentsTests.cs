@@ -203,6 +203,18 @@ namespace LibDMP.Tests
         }
 
         [Fact]
+        public void EnvoyerDocsGivesEachObjectOfTheBatchItsOwnId()
+        {
+            Entite P = Dmp.Dossier("YVES");
+            Assert.Equal("Success", Dmp.Envoyer(P, Dmp.InfosDoc("Consultation"), Dmp.InfosDoc("Biologie")).GetProp<string>("status"));
+
+            XmlDocument Requete = new XmlDocument();
+            Requete.Load("REQUETE_LPS - TD 2.1 Envoi.xml");
+            string[] Ids = Requete.SelectNodes("//*[local-name()='SubmitObjectsRequest']//@id").Cast<XmlAttribute>().Select(A => A.Value).ToArray();
+            Assert.Equal(Ids.Length, Ids.Distinct().Count());
+        }
+
+        [Fact]
         public void EnregistrerDocSousSavesTheFileOfABodyWithAttributesAndLeavesNoCopy()
         {
             Entite P = Dmp.Dossier("ZOE");

@@ -177,7 +177,7 @@ namespace LibDMP.XDSb
                     Authors[k++] = createSlot("authorRole", infosAuteur.GetProp<string>("role"));
 
                 // NbAuteurs is already incremented here, so ids run "cla58-1", "cla58-2", and so
-                // on.
+                // on (after the entry's id, as every classification of an entry).
                 Tab_Classif_Authors[NbAuteurs++] = createClassification("urn:uuid:93606bcf-9494-43ec-9b4e-a7748d1a838d", extrinsicID, "cla58-" + NbAuteurs, "", Authors, null);
             }
 
@@ -485,7 +485,8 @@ namespace LibDMP.XDSb
         }
         private static ExternalIdentifierType createExternalIdentifier(string id, string identificationScheme, string registryObject, string value, string name)
         {
-            ExternalIdentifierType externalIdentifier = createExternalIdentifier(id, identificationScheme, registryObject, value);
+            // As for classifications, the id is prefixed with the identified object's.
+            ExternalIdentifierType externalIdentifier = createExternalIdentifier(registryObject + "-" + id, identificationScheme, registryObject, value);
             externalIdentifier.Name = createInternationalStringType(name, "FR", "UTF8");
             return externalIdentifier;
         }
@@ -502,7 +503,9 @@ namespace LibDMP.XDSb
         {
             // Name is set only when given, so a null name leaves the classification without a
             // Name.
-            ClassificationType classification = createClassificationScheme(classificationScheme, classifiedObject, id, nodeRepresentation);
+            // The id is prefixed with the classified entry's, so the same classification of two
+            // entries of one submission keeps distinct ids ("Document0-cla59", "Signature-cla59").
+            ClassificationType classification = createClassificationScheme(classificationScheme, classifiedObject, classifiedObject + "-" + id, nodeRepresentation);
             classification.Slot = slots;
             if (name != null)
                 classification.Name = createInternationalStringType(name, "FR", "UTF8");
