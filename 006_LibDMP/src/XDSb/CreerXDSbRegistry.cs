@@ -204,7 +204,7 @@ namespace LibDMP.XDSb
             Slots[NbSlots++] = createSlot("sourcePatientId", xdsPatientIDDoc);
             Slots[NbSlots++] = createSlot("legalAuthenticator", StrLegalAuthenticator);
 
-            if (Acte.Contient("fin_acte"))
+            if (Document.Infos.Contient("service_stop_time"))
                 Slots[NbSlots++] = createSlot("serviceStopTime", Document.Infos.GetProp<string>("service_stop_time"));
 
             if (TabStrPatientInfo != null)
