@@ -169,9 +169,10 @@ namespace LibDMP.Tools
 				for (int i = 0; i < lstUrlCrl.Count; i++)
 				{
 					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(lstUrlCrl[i]));
-					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-					Asn1InputStream aIn = new Asn1InputStream(response.GetResponseStream());
-					Asn1Sequence seq = (Asn1Sequence)aIn.ReadObject();
+					Asn1Sequence seq;
+					using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+					using (Asn1InputStream aIn = new Asn1InputStream(response.GetResponseStream()))
+						seq = (Asn1Sequence)aIn.ReadObject();
 
 					// following method expects an ASN.1 sequence
 					CertificateList cer = CertificateList.GetInstance(seq);
