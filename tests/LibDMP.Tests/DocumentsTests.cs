@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using LibDMP.Document;
 using LibDMP.DLL;
 using LibDMP.Requetes;
@@ -160,6 +162,96 @@ namespace LibDMP.Tests
 
             Assert.Equal("Success", TD33d_ArchiverDoc.launch(P, Doc, 0).GetProp<string>("status"));
             Assert.Equal("actif", Assert.Single(Dmp.Rechercher(P)).GetProp<string>("status"));
+        }
+
+        [Fact]
+        public void RechercherDocsAsksEveryStatusInOneSlotWhateverTheFilters()
+        {
+            Entite P = Dmp.Dossier("WILLIAM");
+            Dmp.Document(P, Dmp.InfosDoc("Annonce", false));
+
+            // 'tout', 'actif' left to its default
+            Entite Filtres = new Entite();
+            Filtres["tout"] = "true";
+            Assert.Single(Dmp.Rechercher(P, Filtres));
+            Assert.Equal("('urn:oasis:names:tc:ebxml-regrep:StatusType:Approved','urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated','urn:asip:ci-sis:2010:StatusType:Archived')",
+                Assert.Single(Slots("REQUETE_LPS - TD 3.1.xml", "$XDSDocumentEntryStatus")));
+
+            // Active, obsolete and archived documents of a type, a date and a confidentiality
+            Filtres = new Entite();
+            Filtres["obsolete"] = "true";
+            Filtres["archive"] = "true";
+            Filtres["date_debut"] = "20000101";
+            Filtres["borne_debut"] = ">=";
+            Filtres["confidentialite"] = "Invisible au Patient";
+            Assert.Single(Dmp.Rechercher(P, Filtres));
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1.xml", "$XDSDocumentEntryStatus"));
+        }
+
+        [Fact]
+        public void RechercherDocsBySubmissionAsksTheDocumentsOfTheBatchInOneSlot()
+        {
+            Entite P = Dmp.Dossier("XAVIER");
+            Assert.Equal("Success", Dmp.Envoyer(P, Dmp.InfosDoc("Consultation"), Dmp.InfosDoc("Biologie")).GetProp<string>("status"));
+
+            Entite Filtres = new Entite();
+            Filtres["type_date"] = "date_ajout";
+            Filtres["obsolete"] = "true";
+            Assert.Equal(2, Dmp.Rechercher(P, Filtres).Length);
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1a.xml", "$XDSSubmissionSetStatus"));
+            Assert.Single(Slots("REQUETE_LPS - TD 3.1c.xml", "$XDSDocumentEntryEntryUUID"));
+        }
+
+        [Fact]
+        public void EnvoyerDocsGivesEachObjectOfTheBatchItsOwnId()
+        {
+            Entite P = Dmp.Dossier("YVES");
+            Assert.Equal("Success", Dmp.Envoyer(P, Dmp.InfosDoc("Consultation"), Dmp.InfosDoc("Biologie")).GetProp<string>("status"));
+
+            XmlDocument Requete = new XmlDocument();
+            Requete.Load("REQUETE_LPS - TD 2.1 Envoi.xml");
+            string[] Ids = Requete.SelectNodes("//*[local-name()='SubmitObjectsRequest']//@id").Cast<XmlAttribute>().Select(A => A.Value).ToArray();
+            Assert.Equal(Ids.Length, Ids.Distinct().Count());
+        }
+
+        [Fact]
+        public void EnregistrerDocSousSavesTheFileOfABodyWithAttributesAndLeavesNoCopy()
+        {
+            Entite P = Dmp.Dossier("ZOE");
+            Entite InfosDoc = Dmp.InfosDoc("Consultation");
+            IDocCDA[] Docs = { new DocCorpsAttribue(GenerationInfosCDA.Generer(InfosDoc, P), InfosDoc.GetProp<string>("chemin")) };
+            Entite Lot = new Entite();
+            Assert.Equal("Success", TD21_EnvoyerDocs.launch(P, Lot, Docs).GetProp<string>("status"));
+
+            string Chemin = Path.GetFullPath("recupere-attribue");
+            Entite Resultat = TD32_RecupererDoc.launch(P, Assert.Single(Dmp.Rechercher(P)), Chemin);
+            Assert.Equal("txt", Resultat.GetProp<string>("extension"));
+            Assert.Equal(File.ReadAllText(InfosDoc.GetProp<string>("chemin")), File.ReadAllText(Chemin + ".txt"));
+            Assert.False(File.Exists("CDA_STRUCT.xml"));
+        }
+
+        /// <summary>
+        /// The values of the slots so named in a request the library traced
+        /// </summary>
+        private static string[] Slots(string Requete, string Nom)
+        {
+            XmlDocument Doc = new XmlDocument();
+            Doc.Load(Requete);
+            return Doc.GetElementsByTagName("Slot", "*").Cast<XmlElement>().Where(S => S.GetAttribute("name") == Nom).Select(S => S.InnerText).ToArray();
+        }
+
+        /// <summary>
+        /// An unstructured CDA whose body carries its class code
+        /// </summary>
+        private class DocCorpsAttribue : DocCDANonStruct
+        {
+            public DocCorpsAttribue(Entite Infos, string Fichier) : base(Infos, Fichier) { }
+
+            protected override void ModifierEnTete()
+            {
+                base.ModifierEnTete();
+                m_Doc.SetAttribut(m_Doc.GetNoeudEx("nonXMLBody", m_NoeudCorps), "classCode", "DOCBODY");
+            }
         }
     }
 }
