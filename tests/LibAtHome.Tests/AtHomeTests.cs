@@ -98,12 +98,20 @@ namespace LibAtHome.Tests
 
         CodeErreurAtHome Init(string instance = Instance, string secret = Secret)
         {
+            return FctExportees.AtHome_InitLIB(Props(f.Dossier, instance, secret));
+        }
+
+        /// <summary>
+        /// The settings of AtHome_InitLIB: the stand-in's account and the folder given.
+        /// </summary>
+        static Entite Props(string ressources, string instance = Instance, string secret = Secret)
+        {
             var props = new Entite();
             props["api_key"] = Cle;
             props["api_secret"] = secret;
             props["instance_code"] = instance;
-            props["ressources"] = f.Dossier;
-            return FctExportees.AtHome_InitLIB(props);
+            props["ressources"] = ressources;
+            return props;
         }
 
         static string Empreinte(string s)
@@ -166,11 +174,7 @@ namespace LibAtHome.Tests
             var cles = new[] { "api_key", "api_secret", "instance_code", "ressources" };
             for (int i = 0; i < cles.Length; i++)
             {
-                var props = new Entite();
-                props["api_key"] = Cle;
-                props["api_secret"] = Secret;
-                props["instance_code"] = Instance;
-                props["ressources"] = f.Dossier;
+                var props = Props(f.Dossier);
                 props[cles[i]] = cles[i] == "ressources" ? "/absent-" + Guid.NewGuid() : "";
                 Assert.Equal(attendus[i], FctExportees.AtHome_InitLIB(props));
             }
@@ -393,11 +397,7 @@ namespace LibAtHome.Tests
                 domaine.SetData("dossier", dossier);
                 domaine.DoCallBack(() =>
                 {
-                    var props = new Entite();
-                    props["api_key"] = Cle;
-                    props["api_secret"] = Secret;
-                    props["instance_code"] = Instance;
-                    props["ressources"] = AppDomain.CurrentDomain.GetData("dossier");
+                    var props = Props((string)AppDomain.CurrentDomain.GetData("dossier"));
                     Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_InitLIB(props));
                     Entite r;
                     Assert.Equal(CodeErreurAtHome.SUCCES, FctExportees.AtHome_ObtenirCookie(out r));
