@@ -2,7 +2,7 @@
  * Stand-in for the CPS card reader and its card library (cpsw32.dll), which LibCPS imports.
  *
  * Built by build.sh into bin/libcpsw32.so; LibCPS.dll.config maps "cpsw32.dll" to that name and
- * Mono finds the file beside LibCPS.dll. Every function imported by 005_LibCPS/src/Main.cs is
+ * Mono finds the file beside LibCPS.dll. Every function imported by LibCPS/src/Main.cs is
  * exported here with the same parameters: a uint16 return code, structures filled in place with
  * the layouts of LibCPS.cs and CPS.cs (ANSI text, one byte per character), buffers whose length
  * is the capacity on entry and the length used on return.
