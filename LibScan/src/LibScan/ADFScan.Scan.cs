@@ -35,7 +35,7 @@ namespace LibScan
                 bool pageSuivante = true;
                 while (pageSuivante)
                 {
-                    ImageFile image = (ImageFile)item.Transfer(EnvFormatID.wiaFormatPNG);
+                    ImageFile image = (ImageFile)item.Transfer(FormatID.wiaFormatPNG);
                     if (Scanning != null)
                     {
                         Scanning(this, new WiaImageEventArgs(image));

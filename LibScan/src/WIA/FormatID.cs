@@ -7,7 +7,7 @@ namespace WIA
     /// Predefined WIA image format GUIDs, defining the format sent to the requesting application
     /// </summary>
     [Guid("9090D2F0-250B-45BF-AC03-5F8225AFA1F0")]
-    abstract class EnvFormatID
+    abstract class FormatID
     {
         /// <summary>
         /// Specifies the bitmap (BMP) format for the scanned image
