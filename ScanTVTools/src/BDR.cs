@@ -26,7 +26,7 @@ namespace ScanTV.Tools
 
         public string getCheminTV()
         {
-            var localKey = "";
+            var cheminTV = "";
 
             RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
             using (var nestedKey = localMachine.OpenSubKey(m_cheminInstall, false))
@@ -41,18 +41,18 @@ namespace ScanTV.Tools
                     return null;
                 }
 
-                localKey = nestedKey.GetValue(m_path).ToString();
+                cheminTV = nestedKey.GetValue(m_path).ToString();
             }
 
             // A missing key, missing value or empty string all come back as null, so callers test
             // one case.
-            return string.IsNullOrEmpty(localKey) ? null : localKey;
+            return string.IsNullOrEmpty(cheminTV) ? null : cheminTV;
         }
 
 
         public string getDevice()
         {
-            var localKey = "";
+            var device = "";
 
             RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
 
@@ -69,10 +69,10 @@ namespace ScanTV.Tools
                     return null;
                 }
 
-                localKey = nestedKey.GetValue(m_telescan_device).ToString();
+                device = nestedKey.GetValue(m_telescan_device).ToString();
             }
 
-            return string.IsNullOrEmpty(localKey) ? null : localKey;
+            return string.IsNullOrEmpty(device) ? null : device;
         }
 
         public void saveDevice(string deviceAEnregistrer)
