@@ -71,8 +71,8 @@ namespace LibPDF.Image
         /// <returns></returns>
         public static System.Drawing.Bitmap RedimensionnerBitmap(System.Drawing.Bitmap bmpEntree)
         {
-            int lnW = (int)bmpEntree.Width;
-            int lnH = (int)bmpEntree.Height;
+            int lnW = bmpEntree.Width;
+            int lnH = bmpEntree.Height;
 
             // 1654 x 2339 matches A4 (210 x 297 mm) at 200 dpi. The image is only ever shrunk to
             // fit inside this box and is never enlarged.
@@ -406,7 +406,7 @@ namespace LibPDF.Image
                     break;
                 }
 
-                sumB += (float)(t * histogram[t]);
+                sumB += t * histogram[t];
                 float m1 = sumB / q1;
                 float m2 = (sum - sumB) / q2;
 
