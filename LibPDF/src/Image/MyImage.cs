@@ -82,16 +82,16 @@ namespace LibPDF.Image
             //Look if we have to resized it
             if (lnW > wantWidth || lnH > wantHeight)
             {
-                float notResizedRatio = (float)lnW / (float)wantWidth;
+                float widthRatio = (float)lnW / (float)wantWidth;
                 float heightRatio = (float)lnH / (float)wantHeight;
 
                 // The larger ratio is the side that overflows most, so dividing both sides by it
                 // keeps the proportions and fits both. For example, 3000 x 2000 gives ratios 1.81
                 // and 0.86, so the result is 3000/1.81 x 2000/1.81 = 1654 x 1102.
-                if (notResizedRatio > heightRatio)
+                if (widthRatio > heightRatio)
                 {
-                    lnW = (int)(lnW / notResizedRatio);
-                    lnH = (int)(lnH / notResizedRatio);
+                    lnW = (int)(lnW / widthRatio);
+                    lnH = (int)(lnH / widthRatio);
                 }
                 else
                 {
