@@ -316,7 +316,7 @@ namespace LibPDF.Image
                 } // Fin du for parcourant les pixels à l'horizontal
 
                 // Si on n'a pas rempli le dernier byte
-                if (enQuelBit != valeurSeuil)
+                if (enQuelBit != 128)
                 {
                     destBuffer[resultPointer] = assembleur;
                 }
