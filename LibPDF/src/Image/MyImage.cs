@@ -750,7 +750,7 @@ namespace LibPDF.Image
             // Parcours final pour établir le seuil
             pointer = 0;
             int resultPointer = 0;
-            int resultat = 0;
+            int niveauGris = 0;
             
             // Déclaration des variables temporaires
             byte destPixel = 0;
@@ -768,9 +768,9 @@ namespace LibPDF.Image
 
                 for (int j = 0; j < width; j++)
                 {
-                    resultat = pixelBuffer[pointer];
+                    niveauGris = pixelBuffer[pointer];
 
-                    if (resultat > threshold)
+                    if (niveauGris > threshold)
                     {
                         destPixel += (byte)enQuelBit;
                     }
