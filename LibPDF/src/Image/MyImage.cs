@@ -71,8 +71,8 @@ namespace LibPDF.Image
         /// <returns></returns>
         public static System.Drawing.Bitmap RedimensionnerBitmap(System.Drawing.Bitmap bmpEntree)
         {
-            int lnW = (int)bmpEntree.Width;
-            int lnH = (int)bmpEntree.Height;
+            int lnW = bmpEntree.Width;
+            int lnH = bmpEntree.Height;
 
             // 1654 x 2339 matches A4 (210 x 297 mm) at 200 dpi. The image is only ever shrunk to
             // fit inside this box and is never enlarged.
@@ -82,16 +82,16 @@ namespace LibPDF.Image
             //Look if we have to resized it
             if (lnW > wantWidth || lnH > wantHeight)
             {
-                float notResizedRatio = (float)lnW / (float)wantWidth;
+                float widthRatio = (float)lnW / (float)wantWidth;
                 float heightRatio = (float)lnH / (float)wantHeight;
 
                 // The larger ratio is the side that overflows most, so dividing both sides by it
                 // keeps the proportions and fits both. For example, 3000 x 2000 gives ratios 1.81
                 // and 0.86, so the result is 3000/1.81 x 2000/1.81 = 1654 x 1102.
-                if (notResizedRatio > heightRatio)
+                if (widthRatio > heightRatio)
                 {
-                    lnW = (int)(lnW / notResizedRatio);
-                    lnH = (int)(lnH / notResizedRatio);
+                    lnW = (int)(lnW / widthRatio);
+                    lnH = (int)(lnH / widthRatio);
                 }
                 else
                 {
@@ -316,7 +316,7 @@ namespace LibPDF.Image
                 } // Fin du for parcourant les pixels à l'horizontal
 
                 // Si on n'a pas rempli le dernier byte
-                if (enQuelBit != valeurSeuil)
+                if (enQuelBit != 128)
                 {
                     destBuffer[resultPointer] = assembleur;
                 }
@@ -406,7 +406,7 @@ namespace LibPDF.Image
                     break;
                 }
 
-                sumB += (float)(t * histogram[t]);
+                sumB += t * histogram[t];
                 float m1 = sumB / q1;
                 float m2 = (sum - sumB) / q2;
 
@@ -750,7 +750,7 @@ namespace LibPDF.Image
             // Parcours final pour établir le seuil
             pointer = 0;
             int resultPointer = 0;
-            int resultat = 0;
+            int niveauGris = 0;
             
             // Déclaration des variables temporaires
             byte destPixel = 0;
@@ -768,9 +768,9 @@ namespace LibPDF.Image
 
                 for (int j = 0; j < width; j++)
                 {
-                    resultat = pixelBuffer[pointer];
+                    niveauGris = pixelBuffer[pointer];
 
-                    if (resultat > threshold)
+                    if (niveauGris > threshold)
                     {
                         destPixel += (byte)enQuelBit;
                     }
