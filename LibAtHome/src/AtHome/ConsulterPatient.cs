@@ -57,11 +57,11 @@ namespace LibAtHome.AtHome
 
             //Conversion de l'id du dossier
             TraceAtHome.TraceCom("Création du corps");
-            Guid toToGuid = new Guid();
+            Guid dossierId = new Guid();
             try
             {
                 // Parse throws on a malformed id, which raises -15 before any service call.
-                toToGuid = Guid.Parse(id);
+                dossierId = Guid.Parse(id);
             }
             catch
             {
@@ -69,7 +69,7 @@ namespace LibAtHome.AtHome
             }
             //Appel du webService
             Garsaza.AtHome.AtHomeClient.Client clientWcf = new Garsaza.AtHome.AtHomeClient.Client(apiKey, apiSecret, instanceCode);
-            Result<PatientResultV0> repPatient = clientWcf.RecupererPatient(toToGuid);
+            Result<PatientResultV0> repPatient = clientWcf.RecupererPatient(dossierId);
 
             //Autres erreurs possibles
             if (repPatient.ReturnCode == 2004)
@@ -77,7 +77,7 @@ namespace LibAtHome.AtHome
                 throw new ExceptionsAtHome(CodeErreurAtHome.ERR_PARAMETRES_CONNEXION);
             }
 
-            retourEntite = TraitementReponse(repPatient, toToGuid);
+            retourEntite = TraitementReponse(repPatient, dossierId);
 
             //Trace de fin de la méthode appelante
             TraceAtHome.TraceCom("Fin de la consultation du patient.");

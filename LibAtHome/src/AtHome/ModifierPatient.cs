@@ -83,12 +83,12 @@ namespace LibAtHome.AtHome
             UpdatePatientWithDossierCSICommandArgsV0 body = new UpdatePatientWithDossierCSICommandArgsV0();
             #region Creation du body
             // Obligatoires
-            Guid toToGuid = new Guid();
+            Guid dossierId = new Guid();
             // Parse throws on a malformed id, which raises -15 before any service call.
             try
             {
-                toToGuid = Guid.Parse(id);
-                body.DossierId = toToGuid;
+                dossierId = Guid.Parse(id);
+                body.DossierId = dossierId;
             }
             catch
             {
@@ -145,7 +145,7 @@ namespace LibAtHome.AtHome
 
             // The id returned is the parsed Guid that was sent, not a value read from the
             // response.
-            retourEntite = TraitementReponse(repPatient, toToGuid);
+            retourEntite = TraitementReponse(repPatient, dossierId);
 
             //Trace de fin de la méthode appelante
             TraceAtHome.TraceCom("Fin de la modification du patient.");
