@@ -1,5 +1,6 @@
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
+using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Model;
 using LibAtHome.DLL;
 using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
@@ -72,7 +73,7 @@ namespace LibAtHome.AtHome
             Result<PatientResultV0> repPatient = clientWcf.RecupererPatient(dossierId);
 
             //Autres erreurs possibles
-            if (repPatient.ReturnCode == 2004)
+            if (repPatient.ReturnCode == (int)ReturnCodes.AuthenticationFailed)
             {
                 throw new ExceptionsAtHome(CodeErreurAtHome.ERR_PARAMETRES_CONNEXION);
             }

@@ -1,6 +1,7 @@
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
+using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Model;
 using LibAtHome.DLL;
 using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
@@ -121,7 +122,7 @@ namespace LibAtHome.AtHome
             Result<CreatedPatientResultV0> repPatient = clientWcf.CreerPatient(body);
 
             //Autres erreurs possibles
-            if (repPatient.ReturnCode == 2004)
+            if (repPatient.ReturnCode == (int)ReturnCodes.AuthenticationFailed)
             {
                 throw new ExceptionsAtHome(CodeErreurAtHome.ERR_PARAMETRES_CONNEXION);
             }

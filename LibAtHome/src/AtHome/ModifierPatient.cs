@@ -7,6 +7,7 @@ using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
+using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Model;
 using System.Globalization;
 
 namespace LibAtHome.AtHome
@@ -138,7 +139,7 @@ namespace LibAtHome.AtHome
             Result<UpdatedPatientResultV0> repPatient = clientWcf.MiseAjourPatient(body);
 
             //Autres erreurs possibles
-            if (repPatient.ReturnCode == 2004)
+            if (repPatient.ReturnCode == (int)ReturnCodes.AuthenticationFailed)
             {
                 throw new ExceptionsAtHome(CodeErreurAtHome.ERR_PARAMETRES_CONNEXION);
             }

@@ -1,3 +1,4 @@
+using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Model;
 using LibAtHome.DLL;
 using LibAtHome.Trace_Exception;
 using LibEntite.Tools;
@@ -49,7 +50,7 @@ namespace LibAtHome.AtHome
             Garsaza.AtHome.Importers.PatientDomain.Evrovik.Result<string> repPatient = clientWcf.ObtenirUrlAtHome(instanceCode);
 
             //Autres erreurs possibles
-            if (repPatient.ReturnCode == 2004)
+            if (repPatient.ReturnCode == (int)ReturnCodes.AuthenticationFailed)
             {
                 // Return code 2004 is turned into ERR_PARAMETRES_CONNEXION (-32); every other
                 // code, failures included, is returned in code_retour without throwing.
