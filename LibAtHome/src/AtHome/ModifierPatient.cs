@@ -7,6 +7,7 @@ using LibAtHome.Tools;
 using LibAtHome.Trace_Exception;
 using Garsaza.AtHome.Importers.PatientDomain.Evrovik;
 using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Result.V0;
+using Garsaza.AtHome.PatientDomain.IO.Evrovik.a_Patient.Model;
 using System.Globalization;
 
 namespace LibAtHome.AtHome
@@ -83,12 +84,12 @@ namespace LibAtHome.AtHome
             UpdatePatientWithDossierCSICommandArgsV0 body = new UpdatePatientWithDossierCSICommandArgsV0();
             #region Creation du body
             // Obligatoires
-            Guid toToGuid = new Guid();
+            Guid dossierId = new Guid();
             // Parse throws on a malformed id, which raises -15 before any service call.
             try
             {
-                toToGuid = Guid.Parse(id);
-                body.DossierId = toToGuid;
+                dossierId = Guid.Parse(id);
+                body.DossierId = dossierId;
             }
             catch
             {
@@ -138,14 +139,14 @@ namespace LibAtHome.AtHome
             Result<UpdatedPatientResultV0> repPatient = clientWcf.MiseAjourPatient(body);
 
             //Autres erreurs possibles
-            if (repPatient.ReturnCode == 2004)
+            if (repPatient.ReturnCode == (int)ReturnCodes.AuthenticationFailed)
             {
                 throw new ExceptionsAtHome(CodeErreurAtHome.ERR_PARAMETRES_CONNEXION);
             }
 
             // The id returned is the parsed Guid that was sent, not a value read from the
             // response.
-            retourEntite = TraitementReponse(repPatient, toToGuid);
+            retourEntite = TraitementReponse(repPatient, dossierId);
 
             //Trace de fin de la méthode appelante
             TraceAtHome.TraceCom("Fin de la modification du patient.");
