@@ -32,7 +32,7 @@ namespace Garsaza.AtHome.AtHomeClient
         {
             var authResult = _authentificationServiceClient.Authenticate();
             if (!authResult.Succeeded)
-                return new Result<CreatedPatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, 2004);
+                return new Result<CreatedPatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed);
 
             var  service = new PatientService(_urlAtHome, authResult.Entity);
             return service.CreerPatient(nouveauPatient);
@@ -42,7 +42,7 @@ namespace Garsaza.AtHome.AtHomeClient
         {
             var authResult = _authentificationServiceClient.Authenticate();
             if (!authResult.Succeeded)
-                return new Result<UpdatedPatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, 2004);
+                return new Result<UpdatedPatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed);
 
             var service = new PatientService(_urlAtHome, authResult.Entity);
             
@@ -53,7 +53,7 @@ namespace Garsaza.AtHome.AtHomeClient
         {
             var authResult = _authentificationServiceClient.Authenticate();
             if (!authResult.Succeeded)
-                return new Result<PatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, 2004);
+                return new Result<PatientResultV0>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed);
 
             var service = new PatientService(_urlAtHome, authResult.Entity);
 
@@ -68,13 +68,13 @@ namespace Garsaza.AtHome.AtHomeClient
         {
             var authentificationResult = _authentificationServiceClient.Authenticate();
             if (!authentificationResult.Succeeded)
-                return new Result<string>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, 2004);
+                return new Result<string>(null, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.AuthenticationFailed);
 
             var urlAtHome = new UrlAtHomeProvider(codeInstance).GetUrlAtHome();
             if (string.IsNullOrEmpty(urlAtHome))
-                return new Result<string>(urlAtHome, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.UrlCannotBeObtained) }, 2003);
+                return new Result<string>(urlAtHome, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.UrlCannotBeObtained) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.UrlCannotBeObtained);
 
-            return new Result<string>(urlAtHome, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.Success) }, 200);
+            return new Result<string>(urlAtHome, new[] { EnumHelper.ReadDescription<PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes>(PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.Success) }, (int)PatientDomain.IO.Evrovik.a_Patient.Model.ReturnCodes.Success);
         }
     }
 }
