@@ -64,8 +64,7 @@ namespace Garsaza.CustomerPortal.Storage.EF.Model
         /// </summary>
         public void SetPingHistory(PingState pingState, DateTime date, string message)
         {
-            var historyJson = JsonConvert.SerializeObject(new Storage.EF.Model.PingHistory() { PingState = pingState, Date = date, Message = message });
-            PingHistory = historyJson;
+            PingHistory = JsonConvert.SerializeObject(new Storage.EF.Model.PingHistory() { PingState = pingState, Date = date, Message = message });
         }
 
         [System.ComponentModel.DisplayName("Contract End Date")]
