@@ -83,8 +83,8 @@ namespace LibSCOR.DLL
                     EntAdresses.GetProp<string>("crl_amo"), 
                     EntAdresses.GetProp<string>("email_amo"));
 
-                string cheminAMOPem = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email_amo"), EntAdresses.GetProp<string>("chemin_openssl"));
-                File.Delete(cheminAMOPem);
+                string cheminAMOCer = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email_amo"), EntAdresses.GetProp<string>("chemin_openssl"));
+                File.Delete(cheminAMOCer);
 
                 for (int i = 1; i <= EntFichiers.GetProp<short>("nb"); ++i)
                 {
@@ -96,11 +96,11 @@ namespace LibSCOR.DLL
                         //Extension du fichier résultant
                         EntFichiers.GetProp<string>("extension",".pkcs7"),
                         //Chemin du certificat servant à chiffrer
-                        cheminAMOPem);
+                        cheminAMOCer);
                 }
 
                 //On supprime le pem temporaire
-                File.Delete(Path.ChangeExtension(cheminAMOPem, "pem"));
+                File.Delete(Path.ChangeExtension(cheminAMOCer, "pem"));
 
                 TraceSCOR.TraceCom("Fin du chiffrement du SCOR");
                 TraceSCOR.TraceFct("SCOR_Chiffrer", false);
@@ -131,8 +131,8 @@ namespace LibSCOR.DLL
                 //Pas de vérification du certificat
 
                 
-                string cheminAMOPem = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email_amo"), EntAdresses.GetProp<string>("chemin_openssl"));
-                File.Delete(cheminAMOPem);
+                string cheminAMOCer = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email_amo"), EntAdresses.GetProp<string>("chemin_openssl"));
+                File.Delete(cheminAMOCer);
 
                 for (int i = 1; i <= EntFichiers.GetProp<short>("nb"); ++i)
                 {
@@ -144,11 +144,11 @@ namespace LibSCOR.DLL
                         //Extension du fichier résultant
                         EntFichiers.GetProp<string>("extension",".pkcs7"),
                         //Chemin du certificat servant à chiffrer
-                        cheminAMOPem);
+                        cheminAMOCer);
                 }
 
                 //On supprime le pem temporaire
-                File.Delete(Path.ChangeExtension(cheminAMOPem, "pem"));
+                File.Delete(Path.ChangeExtension(cheminAMOCer, "pem"));
 
                 TraceSCOR.TraceCom("Fin du chiffrement du SCOR sans vérification");
                 TraceSCOR.TraceFct("SCOR_ChiffrerSansVerifierX509", false);
@@ -183,8 +183,8 @@ namespace LibSCOR.DLL
                     EntAdresses.GetProp<string>("racine"),
                     EntAdresses.GetProp<string>("chemin_openssl"));
 
-                string cheminFIPEM = gestion.getCheminCertif();
-                File.Delete(cheminFIPEM);
+                string cheminFICer = gestion.getCheminCertif();
+                File.Delete(cheminFICer);
 
                 for (int i = 1; i <= EntFichiers.GetProp<short>("nb"); ++i)
                 {
@@ -196,11 +196,11 @@ namespace LibSCOR.DLL
                         //Extension du fichier resultant
                         EntFichiers.GetProp<string>("extension",".pkcs7"),
                         //Chemin du certificat servant à chiffrer
-                        cheminFIPEM);
+                        cheminFICer);
                 }
 
                 //On supprime le fichier Pem temporaire
-                File.Delete(Path.ChangeExtension(cheminFIPEM, "pem"));
+                File.Delete(Path.ChangeExtension(cheminFICer, "pem"));
 
                 TraceSCOR.TraceCom("Fin du chiffrement du NIR");
                 TraceSCOR.TraceFct("NIR_Chiffrer", false);
@@ -229,8 +229,8 @@ namespace LibSCOR.DLL
 
                 //Pas de vérification du certificat
 
-                string cheminFIPEM = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email"), EntAdresses.GetProp<string>("chemin_openssl"));
-                File.Delete(cheminFIPEM);
+                string cheminFICer = OpenSSL.OpenSSL.cerToPem(EntAdresses.GetProp<string>("email"), EntAdresses.GetProp<string>("chemin_openssl"));
+                File.Delete(cheminFICer);
 
                 for (int i = 1; i <= EntFichiers.GetProp<short>("nb"); ++i)
                 {
@@ -242,11 +242,11 @@ namespace LibSCOR.DLL
                         //Extension du fichier resultant
                         EntFichiers.GetProp<string>("extension",".pkcs7"),
                         //Chemin du certificat servant à chiffrer
-                        cheminFIPEM);
+                        cheminFICer);
                 }
 
                 //On supprime le pem temporaire
-                File.Delete(Path.ChangeExtension(cheminFIPEM, "pem"));
+                File.Delete(Path.ChangeExtension(cheminFICer, "pem"));
 
                 TraceSCOR.TraceCom("Fin du chiffrement du NIR sans vérification");
                 TraceSCOR.TraceFct("NIR_ChiffrerSansVerifierX509", false);
