@@ -494,8 +494,7 @@ namespace LibSCOR.DLL
             {
                 Utils.CopyStringToPtr("", buf, tailleBuf);                
                 
-                string s = VersionDLL.GetVersionDLL();
-                Utils.CopyStringToPtr(s, buf, tailleBuf);
+                Utils.CopyStringToPtr(VersionDLL.GetVersionDLL(), buf, tailleBuf);
             }
             catch (ExceptionsSCOR e)
             {
@@ -516,8 +515,7 @@ namespace LibSCOR.DLL
             try
             {
                 Utils.CopyStringToPtr("", buf, tailleBuf);
-                string s = ExceptionsSCOR.GetLibelle((CodeErreurSCOR)code);
-                Utils.CopyStringToPtr(s, buf, tailleBuf);
+                Utils.CopyStringToPtr(ExceptionsSCOR.GetLibelle((CodeErreurSCOR)code), buf, tailleBuf);
             }
             catch (ExceptionsSCOR e)
             {
