@@ -46,9 +46,8 @@ namespace LibSCOR.LDAP
                                 {
                                     foreach (object value in retCertif[propName])
                                     {
-                                        byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
                                         // On construit le certificat à partir des bytes contenus dans le champ
-                                        return new X509Certificate2(certZip);
+                                        return new X509Certificate2(ValeurBinaire.Lire(sr.Path, propName));
                                     }
                                 }
                             }
@@ -176,8 +175,7 @@ namespace LibSCOR.LDAP
                                 {
                                     foreach (object value in retCertif[propName])
                                     {
-                                        byte[] certZip = ValeurBinaire.Lire(sr.Path, propName);
-                                        return new X509Certificate2(certZip);
+                                        return new X509Certificate2(ValeurBinaire.Lire(sr.Path, propName));
                                     } // foreach
                                 } // if
                             } // foreach
