@@ -170,37 +170,37 @@ namespace LibDMP
                 CPS_Num_ST_PS Num_ST_PS = new CPS_Num_ST_PS();
                 CPS_InfosPS2 InfosPS2 = new CPS_InfosPS2();
                 byte NbErr;
-                byte[] AppliData = new byte[50];
-                ushort l, PinStatus;
+                byte[] ATR = new byte[50];
+                ushort LgATR, NumSession;
                 ushort PsNumber;
                 EtatCarte SwStatusProcessing;
                 EtatFichierSitPS HistorySit;
                 // Buffer length passed by reference to the card reader, which can change it.
-                l = Convert.ToUInt16(AppliData.Length);
-                PinStatus = 0;
+                LgATR = Convert.ToUInt16(ATR.Length);
+                NumSession = 0;
                 try
                 {
                     // Session
-                    CPS_EX.CPS_OuvertureSession("CPS", "APPLI", ref Ss, out PinStatus, out NbErr);
+                    CPS_EX.CPS_OuvertureSession("CPS", "APPLI", ref Ss, out NumSession, out NbErr);
                     TraceDMP.TraceCom("CPS_OuvertureSession");
                     // The value 5 is passed through to the card library as given.
-                    CPS_EX.CPS_IntroductionCarte(PinStatus, 5, ref Ss, out SwStatusProcessing, ref l, AppliData);
+                    CPS_EX.CPS_IntroductionCarte(NumSession, 5, ref Ss, out SwStatusProcessing, ref LgATR, ATR);
                     TraceDMP.TraceCom("CPS_IntroductionCarte");
-                    CPS_EX.CPS_PresCodePorteur(PinStatus, CodePorteur, ref Ss, out SwStatusProcessing);
+                    CPS_EX.CPS_PresCodePorteur(NumSession, CodePorteur, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_PresCodePorteur");
-                    CPS_EX.CPS_InformationsPS2(PinStatus, ref InfosPS2, ref Ss, out SwStatusProcessing);
+                    CPS_EX.CPS_InformationsPS2(NumSession, ref InfosPS2, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_InformationsPS2");
                     New.GetInfos["type_acteur"] = Utils.ArrayCharToString(InfosPS2.TypeCarte);
                     Infos["type_carte"] = Utils.ArrayCharToString(InfosPS2.TypeCarte);
-                    CPS_EX.CPS_InformationsPorteur(PinStatus, ref InfosPorteur, ref Ss, out SwStatusProcessing);
+                    CPS_EX.CPS_InformationsPorteur(NumSession, ref InfosPorteur, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_InformationsPorteur");
-                    CPS_EX.CPS_DirSituationPS(PinStatus, out PsNumber, ref Num_ST_PS, ref Ss, out SwStatusProcessing);
+                    CPS_EX.CPS_DirSituationPS(NumSession, out PsNumber, ref Num_ST_PS, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_DirSituationPS");
                     // Situations are numbered from 1 in reading order, so num_sit 1 is the first
                     // FID in the directory.
                     for (byte PsIndex = 0; PsIndex < PsNumber; PsIndex++)
                     {
-                        CPS_EX.CPS_LecSituationPS(PinStatus, Num_ST_PS.FidSituation[PsIndex], out HistorySit, ref SituationPS, ref Ss, out SwStatusProcessing);
+                        CPS_EX.CPS_LecSituationPS(NumSession, Num_ST_PS.FidSituation[PsIndex], out HistorySit, ref SituationPS, ref Ss, out SwStatusProcessing);
                         Entite Situation = new Entite();
                         string SecteurActivite = Utils.ArrayCharToString(SituationPS.StructSectActiv);
                         Situation["secteur_activite"] = LibDMP.Tools.Nomenclature.Tables["X02"][SecteurActivite, false].Val;
@@ -213,11 +213,11 @@ namespace LibDMP
                 }
                 finally
                 {
-                    // PinStatus stays 0 if opening the session failed, so close is called only for
+                    // NumSession stays 0 if opening the session failed, so close is called only for
                     // a session that was opened.
-                    if (PinStatus != 0)
+                    if (NumSession != 0)
                     {
-                        CPS_EX.CPS_FermetureSession(PinStatus, ref Ss);
+                        CPS_EX.CPS_FermetureSession(NumSession, ref Ss);
                         TraceDMP.TraceCom("CPS_FermetureSession");
                     }
                 }
