@@ -178,7 +178,7 @@ namespace LibDMP.VIHF
                         // A missing profession defaults to -1, which matches no case, so no
                         // specialty role is added. A doctor's specialty comes from AS.Infos; a
                         // pharmacist's comes from AS.Situation.
-                        switch (AS.Infos.GetProp<AS.CodeProfession>("profession", (AS.CodeProfession)(-1)))
+                        switch (AS.Infos.GetProp<AS.CodeProfession>("profession", AS.CodeProfession.AUTRE))
                         {
                               case AS.CodeProfession.MEDECIN:
                                     TraceDMP.TraceCom("Specialité Medecin détectée");
