@@ -431,86 +431,86 @@ namespace LibDMP.VIHF
             /// </summary>
             private static String VIHFBase()
             {
-                  StringBuilder base64Builder = new StringBuilder();
-                  base64Builder.Append("<saml:Assertion ");
-                  base64Builder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
-                  base64Builder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
-                  base64Builder.Append("ID=\"\" ");
-                  base64Builder.Append("IssueInstant=\"\" ");
-                  base64Builder.Append("Version=\"2.0\"");
-                  base64Builder.Append(">");
+                  StringBuilder xmlBuilder = new StringBuilder();
+                  xmlBuilder.Append("<saml:Assertion ");
+                  xmlBuilder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
+                  xmlBuilder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
+                  xmlBuilder.Append("ID=\"\" ");
+                  xmlBuilder.Append("IssueInstant=\"\" ");
+                  xmlBuilder.Append("Version=\"2.0\"");
+                  xmlBuilder.Append(">");
 
-                  base64Builder.Append("<saml:Issuer ");
-                  base64Builder.Append("Format=\"urn:oasis:names:tc:SAML:1.1:nameid-format:X509SubjectName\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("</saml:Issuer>");
+                  xmlBuilder.Append("<saml:Issuer ");
+                  xmlBuilder.Append("Format=\"urn:oasis:names:tc:SAML:1.1:nameid-format:X509SubjectName\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("</saml:Issuer>");
 
-                  base64Builder.Append("<saml:Subject>");
-                  base64Builder.Append("<saml:NameID>");
-                  base64Builder.Append("</saml:NameID>");
-                  base64Builder.Append("</saml:Subject>");
+                  xmlBuilder.Append("<saml:Subject>");
+                  xmlBuilder.Append("<saml:NameID>");
+                  xmlBuilder.Append("</saml:NameID>");
+                  xmlBuilder.Append("</saml:Subject>");
 
-                  base64Builder.Append("<saml:AuthnStatement ");
-                  base64Builder.Append("AuthnInstant=\"\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("<saml:AuthnContext>");
+                  xmlBuilder.Append("<saml:AuthnStatement ");
+                  xmlBuilder.Append("AuthnInstant=\"\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("<saml:AuthnContext>");
 
-                  base64Builder.Append("<saml:AuthnContextClassRef>");
-                  base64Builder.Append("</saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("<saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("</saml:AuthnContextClassRef>");
 
-                  base64Builder.Append("</saml:AuthnContext>");
+                  xmlBuilder.Append("</saml:AuthnContext>");
 
-                  base64Builder.Append("</saml:AuthnStatement>");
+                  xmlBuilder.Append("</saml:AuthnStatement>");
 
-                  base64Builder.Append("<saml:AttributeStatement>");
-                  base64Builder.Append("</saml:AttributeStatement>");
+                  xmlBuilder.Append("<saml:AttributeStatement>");
+                  xmlBuilder.Append("</saml:AttributeStatement>");
 
-                  base64Builder.Append("</saml:Assertion>");
+                  xmlBuilder.Append("</saml:Assertion>");
 
-                  return base64Builder.ToString();
+                  return xmlBuilder.ToString();
             }
       /// <summary>
       /// Same as VIHFBase, except the Issuer Format uses the SAML 2.0 namespace.
       /// </summary>
       private static String VIHFBase2()
             {
-                  StringBuilder base64Builder = new StringBuilder();
-                  base64Builder.Append("<saml:Assertion ");
-                  base64Builder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
-                  base64Builder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
-                  base64Builder.Append("ID=\"\" ");
-                  base64Builder.Append("IssueInstant=\"\" ");
-                  base64Builder.Append("Version=\"2.0\"");
-                  base64Builder.Append(">");
+                  StringBuilder xmlBuilder = new StringBuilder();
+                  xmlBuilder.Append("<saml:Assertion ");
+                  xmlBuilder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
+                  xmlBuilder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
+                  xmlBuilder.Append("ID=\"\" ");
+                  xmlBuilder.Append("IssueInstant=\"\" ");
+                  xmlBuilder.Append("Version=\"2.0\"");
+                  xmlBuilder.Append(">");
 
-                  base64Builder.Append("<saml:Issuer ");
-                  base64Builder.Append("Format=\"urn:oasis:names:tc:SAML:2.0:nameid-format:X509SubjectName\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("</saml:Issuer>");
+                  xmlBuilder.Append("<saml:Issuer ");
+                  xmlBuilder.Append("Format=\"urn:oasis:names:tc:SAML:2.0:nameid-format:X509SubjectName\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("</saml:Issuer>");
 
-                  base64Builder.Append("<saml:Subject>");
-                  base64Builder.Append("<saml:NameID>");
-                  base64Builder.Append("</saml:NameID>");
-                  base64Builder.Append("</saml:Subject>");
+                  xmlBuilder.Append("<saml:Subject>");
+                  xmlBuilder.Append("<saml:NameID>");
+                  xmlBuilder.Append("</saml:NameID>");
+                  xmlBuilder.Append("</saml:Subject>");
 
-                  base64Builder.Append("<saml:AuthnStatement ");
-                  base64Builder.Append("AuthnInstant=\"\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("<saml:AuthnContext>");
+                  xmlBuilder.Append("<saml:AuthnStatement ");
+                  xmlBuilder.Append("AuthnInstant=\"\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("<saml:AuthnContext>");
 
-                  base64Builder.Append("<saml:AuthnContextClassRef>");
-                  base64Builder.Append("</saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("<saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("</saml:AuthnContextClassRef>");
 
-                  base64Builder.Append("</saml:AuthnContext>");
+                  xmlBuilder.Append("</saml:AuthnContext>");
 
-                  base64Builder.Append("</saml:AuthnStatement>");
+                  xmlBuilder.Append("</saml:AuthnStatement>");
 
-                  base64Builder.Append("<saml:AttributeStatement>");
-                  base64Builder.Append("</saml:AttributeStatement>");
+                  xmlBuilder.Append("<saml:AttributeStatement>");
+                  xmlBuilder.Append("</saml:AttributeStatement>");
 
-                  base64Builder.Append("</saml:Assertion>");
+                  xmlBuilder.Append("</saml:Assertion>");
 
-                  return base64Builder.ToString();
+                  return xmlBuilder.ToString();
             }
 
             /// <summary>
