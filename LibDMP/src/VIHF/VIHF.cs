@@ -52,13 +52,13 @@ namespace LibDMP.VIHF
                   String[] DN = AS.SignCertificate.Subject.Split(',', '+');
                   foreach (String s in DN)
                   {
-                        String[] tmp = s.Trim().Split('=');
-                        if (tmp.Length == 2)
+                        String[] cleValeur = s.Trim().Split('=');
+                        if (cleValeur.Length == 2)
                         {
-                              if (tmp[0].Equals("CN")) nom_client = tmp[1];
-                              if (tmp[0].Equals("SN")) nom_mandataire = tmp[1];
-                              if (tmp[0].Equals("G")) prenom_mandataire = tmp[1];
-                              if (tmp[0].Equals("OU")) run = tmp[1];
+                              if (cleValeur[0].Equals("CN")) nom_client = cleValeur[1];
+                              if (cleValeur[0].Equals("SN")) nom_mandataire = cleValeur[1];
+                              if (cleValeur[0].Equals("G")) prenom_mandataire = cleValeur[1];
+                              if (cleValeur[0].Equals("OU")) run = cleValeur[1];
                         }
                   }
                   if (AS.UtiliseCarte)
@@ -414,13 +414,13 @@ namespace LibDMP.VIHF
                   XmlAttribute att = m_Assertion.CreateAttribute("Name");
                   att.Value = Name;
                   element.Attributes.Append(att);
-                  XmlNode XmlResult = m_Assertion.GetElementsByTagName("saml:AttributeStatement").Item(0);
+                  XmlNode attributeStatement = m_Assertion.GetElementsByTagName("saml:AttributeStatement").Item(0);
                   foreach (XmlNode Value in Values)
                   {
                         XmlElement value = m_Assertion.CreateElement("saml", "AttributeValue", "urn:oasis:names:tc:SAML:2.0:assertion");
                         value.AppendChild(Value);
                         element.AppendChild(value);
-                        XmlResult.AppendChild(element);
+                        attributeStatement.AppendChild(element);
                   }
             }
 
@@ -530,8 +530,8 @@ namespace LibDMP.VIHF
 
                   // Exclusive canonicalization also renders the listed prefixes, ds, saml, default
                   // and xsi, even where they are not visibly used.
-                  XmlDsigExcC14NTransform env2 = new XmlDsigExcC14NTransform("ds saml #default xsi");
-                  reference.AddTransform(env2);
+                  XmlDsigExcC14NTransform excC14n = new XmlDsigExcC14NTransform("ds saml #default xsi");
+                  reference.AddTransform(excC14n);
 
                   signedXml.SigningKey = m_SignCertificate.PrivateKey;
 
