@@ -41,14 +41,14 @@ namespace LibDMP.Pkcs11
             X509Certificate2Enumerator certCertificate2Enumerator = x509Certificate2CollectionCertValide.GetEnumerator();
             while (certCertificate2Enumerator.MoveNext())
             {
-                X509Certificate2 X509Certificate2 = certCertificate2Enumerator.Current;
+                X509Certificate2 certificat = certCertificate2Enumerator.Current;
 
                 string _C = "", _O = "";
-                string[] Issuer = X509Certificate2.Issuer.Split(new char[] { ',', '+' });
+                string[] Issuer = certificat.Issuer.Split(new char[] { ',', '+' });
 
-                foreach (string o_o in Issuer)
+                foreach (string attribut in Issuer)
                 {
-                    string[] key_value = o_o.Trim().Split(new char[] { '=' });
+                    string[] key_value = attribut.Trim().Split(new char[] { '=' });
                     if (key_value.Length == 2)
                     {
                         if (key_value[0].Equals("C")) //Country (FR = France)
@@ -62,25 +62,25 @@ namespace LibDMP.Pkcs11
                 {
                     // Matches by plain substring of the subject, using the NIR property of
                     // InfosAS.
-                    if (X509Certificate2.Subject.ToString().Contains(InfosAS.GetProp<string>("NIR")))
+                    if (certificat.Subject.ToString().Contains(InfosAS.GetProp<string>("NIR")))
                     {
-                        X509ExtensionEnumerator certX509ExtensionEnumerator = X509Certificate2.Extensions.GetEnumerator();
+                        X509ExtensionEnumerator certX509ExtensionEnumerator = certificat.Extensions.GetEnumerator();
                         while (certX509ExtensionEnumerator.MoveNext())
                         {
-                            X509Extension X509Extension = certX509ExtensionEnumerator.Current;
+                            X509Extension extension = certX509ExtensionEnumerator.Current;
                             // The key usage extension, recognised by its OID (2.5.29.15).
-                            if (X509Extension.Oid.Value == "2.5.29.15")
+                            if (extension.Oid.Value == "2.5.29.15")
                             {
-                                X509KeyUsageExtension keyUsage = (X509KeyUsageExtension)X509Extension;
+                                X509KeyUsageExtension keyUsage = (X509KeyUsageExtension)extension;
                                 string keyUsages = keyUsage.KeyUsages.ToString();
                                 // DigitalSignature alone marks authentication; any NonRepudiation
                                 // marks signing.
                                 if (keyUsages.Contains("DigitalSignature"))
                                 {
-                                    if (keyUsages.Contains("NonRepudiation")) SignCertificate = X509Certificate2;
-                                    else AuthCertificate = X509Certificate2;
+                                    if (keyUsages.Contains("NonRepudiation")) SignCertificate = certificat;
+                                    else AuthCertificate = certificat;
                                 }
-                                if (keyUsages.Contains("NonRepudiation")) SignCertificate = X509Certificate2;
+                                if (keyUsages.Contains("NonRepudiation")) SignCertificate = certificat;
                             }
                         }
                     }
