@@ -71,17 +71,17 @@ namespace LibDMP.DLL
 
                 // Clearing the buffer first means the caller reads an empty string if the lookup
                 // below throws.
-                string Format;
+                string Libelle;
 
                 // CPS codes are unsigned, so the positive short goes through ushort before the
                 // cast to CodeErreurCPS.
                 if (Code > 0)
-                    Format = ExceptionCPS.GetLibelle((CodeErreurCPS)(ushort)Code);
+                    Libelle = ExceptionCPS.GetLibelle((CodeErreurCPS)(ushort)Code);
                 else
-                    Format = ExceptionsDMP.GetLibelle((CodeErreurDMP)Code);
+                    Libelle = ExceptionsDMP.GetLibelle((CodeErreurDMP)Code);
 
                 // TailleBuf is the caller's buffer size; the text is fitted to it.
-                Utils.CopyStringToPtr(Format, Buf, TailleBuf); // on en profite pour tronquer à la bonne taille et/ou remplir d'espaces le buffer 
+                Utils.CopyStringToPtr(Libelle, Buf, TailleBuf); // on en profite pour tronquer à la bonne taille et/ou remplir d'espaces le buffer 
             }
             catch (ExceptionsDMP e) { return (e.CodeErreur); }
             catch (Exception e)
