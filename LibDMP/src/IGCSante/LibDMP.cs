@@ -91,8 +91,8 @@ namespace LibDMP.IGCSante
                                 ITokenInfo tokenInfo1 = slot.GetTokenInfo();
                                 Console.WriteLine("Sessions      :            " + tokenInfo1.SessionCount);
                                 Console.WriteLine("Serial number :            " + tokenInfo1.SerialNumber);
-                                ISessionInfo driversInfo = session.GetSessionInfo();
-                                Console.WriteLine("Infos :" + driversInfo.State.ToString());
+                                ISessionInfo sessionInfo = session.GetSessionInfo();
+                                Console.WriteLine("Infos :" + sessionInfo.State.ToString());
                                 
                                 //Si on demande tout imprimer, on liste les certificats présents
 
