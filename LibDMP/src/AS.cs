@@ -82,7 +82,7 @@ namespace LibDMP
             // and "3" give "1.2.3".
             Lib.Infos["lps_id"] = Lib.Infos.GetProp<string>("oid_societe") + "." + Lib.Infos.GetProp<string>("oid_lps");
             TraceDMP.TraceCom(Lib.Infos["lps_id"]);
-            LibDMP.Tools.Entite Infos = new LibDMP.Tools.Entite();
+            LibDMP.Tools.Entite InfosCPS = new LibDMP.Tools.Entite();
             TraceDMP.TraceCom("InfosCPS");
             s_UtiliseCarte = InfosAS.GetProp<bool>("presence_carte");
             string NIR = InfosAS.GetProp<string>("nir");
@@ -92,9 +92,9 @@ namespace LibDMP
             bool utilise_e_cps = true;
             if (utilise_e_cps)
             {
-                // Get_CPS_SLOTS fills Infos, which is both returned to the caller and copied into
+                // Get_CPS_SLOTS fills InfosCPS, which is both returned to the caller and copied into
                 // the new AS just below.
-                IGC_CPS.Get_CPS_SLOTS(InfosAS, Infos, NIR, SitActive, false);
+                IGC_CPS.Get_CPS_SLOTS(InfosAS, InfosCPS, NIR, SitActive, false);
                 LibDMP.Pkcs11.Pkcs11 pkcs11 = new LibDMP.Pkcs11.Pkcs11(InfosAS);
                 s_AuthCertificate = pkcs11.AuthCertificate;
                 s_SignCertificate = pkcs11.SignCertificate;
@@ -108,16 +108,16 @@ namespace LibDMP
                 s_NumSitCourante = SitActive;
                 s_ASCourant = As;
 
-                As.GetInfos["nir"] = Infos["nir"];
-                As.GetInfos["nom"] = Infos["nom"];
-                As.GetInfos["prenom"] = Infos["prenom"];
-                As.GetInfos["profession"] = Infos["profession"];
-                As.GetInfos["specialite"] = Infos["specialite"];
-                As.GetInfos["type_acteur"] = Infos["type_carte"];
+                As.GetInfos["nir"] = InfosCPS["nir"];
+                As.GetInfos["nom"] = InfosCPS["nom"];
+                As.GetInfos["prenom"] = InfosCPS["prenom"];
+                As.GetInfos["profession"] = InfosCPS["profession"];
+                As.GetInfos["specialite"] = InfosCPS["specialite"];
+                As.GetInfos["type_acteur"] = InfosCPS["type_carte"];
                 // Must run after s_ASCourant and its infos are set, because it reads them through
                 // Infos and Situation.
                 MiseAJourSpecialiteAuteur();
-                return Infos;
+                return InfosCPS;
             }
 
             TraceDMP.TraceCom("Avant TEST s_MapAS.Clear");
@@ -131,7 +131,7 @@ namespace LibDMP
                 TraceDMP.TraceCom("s_MapAS.Clear();");
             }
             // A NIR already seen keeps its stored identity and only gains the requested situation
-            // if it is new. Infos stays empty on this path.
+            // if it is new. InfosCPS stays empty on this path.
             if (s_MapAS.ContainsKey(NIR))
             {
                 // N.I.R. déjà reconnu
@@ -156,7 +156,7 @@ namespace LibDMP
                 s_NumSitCourante = SitActive;
                 s_ASCourant = As;
                 MiseAJourSpecialiteAuteur();
-                return Infos;
+                return InfosCPS;
             }
             TraceDMP.TraceCom("Nouveau AS");
             // Nouveau N.I.R.
@@ -191,7 +191,7 @@ namespace LibDMP
                     CPS_EX.CPS_InformationsPS2(NumSession, ref InfosPS2, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_InformationsPS2");
                     New.GetInfos["type_acteur"] = Utils.ArrayCharToString(InfosPS2.TypeCarte);
-                    Infos["type_carte"] = Utils.ArrayCharToString(InfosPS2.TypeCarte);
+                    InfosCPS["type_carte"] = Utils.ArrayCharToString(InfosPS2.TypeCarte);
                     CPS_EX.CPS_InformationsPorteur(NumSession, ref InfosPorteur, ref Ss, out SwStatusProcessing);
                     TraceDMP.TraceCom("CPS_InformationsPorteur");
                     CPS_EX.CPS_DirSituationPS(NumSession, out PsNumber, ref Num_ST_PS, ref Ss, out SwStatusProcessing);
@@ -363,7 +363,7 @@ namespace LibDMP
             s_NumSitCourante = SitActive;
             s_ASCourant = New;
             MiseAJourSpecialiteAuteur();
-            return Infos;
+            return InfosCPS;
         }
 
         //******************************************************************
