@@ -52,13 +52,13 @@ namespace LibDMP.VIHF
                   String[] DN = AS.SignCertificate.Subject.Split(',', '+');
                   foreach (String s in DN)
                   {
-                        String[] tmp = s.Trim().Split('=');
-                        if (tmp.Length == 2)
+                        String[] cleValeur = s.Trim().Split('=');
+                        if (cleValeur.Length == 2)
                         {
-                              if (tmp[0].Equals("CN")) nom_client = tmp[1];
-                              if (tmp[0].Equals("SN")) nom_mandataire = tmp[1];
-                              if (tmp[0].Equals("G")) prenom_mandataire = tmp[1];
-                              if (tmp[0].Equals("OU")) run = tmp[1];
+                              if (cleValeur[0].Equals("CN")) nom_client = cleValeur[1];
+                              if (cleValeur[0].Equals("SN")) nom_mandataire = cleValeur[1];
+                              if (cleValeur[0].Equals("G")) prenom_mandataire = cleValeur[1];
+                              if (cleValeur[0].Equals("OU")) run = cleValeur[1];
                         }
                   }
                   if (AS.UtiliseCarte)
@@ -178,7 +178,7 @@ namespace LibDMP.VIHF
                         // A missing profession defaults to -1, which matches no case, so no
                         // specialty role is added. A doctor's specialty comes from AS.Infos; a
                         // pharmacist's comes from AS.Situation.
-                        switch (AS.Infos.GetProp<AS.CodeProfession>("profession", (AS.CodeProfession)(-1)))
+                        switch (AS.Infos.GetProp<AS.CodeProfession>("profession", AS.CodeProfession.AUTRE))
                         {
                               case AS.CodeProfession.MEDECIN:
                                     TraceDMP.TraceCom("Specialité Medecin détectée");
@@ -414,13 +414,13 @@ namespace LibDMP.VIHF
                   XmlAttribute att = m_Assertion.CreateAttribute("Name");
                   att.Value = Name;
                   element.Attributes.Append(att);
-                  XmlNode XmlResult = m_Assertion.GetElementsByTagName("saml:AttributeStatement").Item(0);
+                  XmlNode attributeStatement = m_Assertion.GetElementsByTagName("saml:AttributeStatement").Item(0);
                   foreach (XmlNode Value in Values)
                   {
                         XmlElement value = m_Assertion.CreateElement("saml", "AttributeValue", "urn:oasis:names:tc:SAML:2.0:assertion");
                         value.AppendChild(Value);
                         element.AppendChild(value);
-                        XmlResult.AppendChild(element);
+                        attributeStatement.AppendChild(element);
                   }
             }
 
@@ -431,86 +431,86 @@ namespace LibDMP.VIHF
             /// </summary>
             private static String VIHFBase()
             {
-                  StringBuilder base64Builder = new StringBuilder();
-                  base64Builder.Append("<saml:Assertion ");
-                  base64Builder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
-                  base64Builder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
-                  base64Builder.Append("ID=\"\" ");
-                  base64Builder.Append("IssueInstant=\"\" ");
-                  base64Builder.Append("Version=\"2.0\"");
-                  base64Builder.Append(">");
+                  StringBuilder xmlBuilder = new StringBuilder();
+                  xmlBuilder.Append("<saml:Assertion ");
+                  xmlBuilder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
+                  xmlBuilder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
+                  xmlBuilder.Append("ID=\"\" ");
+                  xmlBuilder.Append("IssueInstant=\"\" ");
+                  xmlBuilder.Append("Version=\"2.0\"");
+                  xmlBuilder.Append(">");
 
-                  base64Builder.Append("<saml:Issuer ");
-                  base64Builder.Append("Format=\"urn:oasis:names:tc:SAML:1.1:nameid-format:X509SubjectName\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("</saml:Issuer>");
+                  xmlBuilder.Append("<saml:Issuer ");
+                  xmlBuilder.Append("Format=\"urn:oasis:names:tc:SAML:1.1:nameid-format:X509SubjectName\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("</saml:Issuer>");
 
-                  base64Builder.Append("<saml:Subject>");
-                  base64Builder.Append("<saml:NameID>");
-                  base64Builder.Append("</saml:NameID>");
-                  base64Builder.Append("</saml:Subject>");
+                  xmlBuilder.Append("<saml:Subject>");
+                  xmlBuilder.Append("<saml:NameID>");
+                  xmlBuilder.Append("</saml:NameID>");
+                  xmlBuilder.Append("</saml:Subject>");
 
-                  base64Builder.Append("<saml:AuthnStatement ");
-                  base64Builder.Append("AuthnInstant=\"\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("<saml:AuthnContext>");
+                  xmlBuilder.Append("<saml:AuthnStatement ");
+                  xmlBuilder.Append("AuthnInstant=\"\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("<saml:AuthnContext>");
 
-                  base64Builder.Append("<saml:AuthnContextClassRef>");
-                  base64Builder.Append("</saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("<saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("</saml:AuthnContextClassRef>");
 
-                  base64Builder.Append("</saml:AuthnContext>");
+                  xmlBuilder.Append("</saml:AuthnContext>");
 
-                  base64Builder.Append("</saml:AuthnStatement>");
+                  xmlBuilder.Append("</saml:AuthnStatement>");
 
-                  base64Builder.Append("<saml:AttributeStatement>");
-                  base64Builder.Append("</saml:AttributeStatement>");
+                  xmlBuilder.Append("<saml:AttributeStatement>");
+                  xmlBuilder.Append("</saml:AttributeStatement>");
 
-                  base64Builder.Append("</saml:Assertion>");
+                  xmlBuilder.Append("</saml:Assertion>");
 
-                  return base64Builder.ToString();
+                  return xmlBuilder.ToString();
             }
       /// <summary>
       /// Same as VIHFBase, except the Issuer Format uses the SAML 2.0 namespace.
       /// </summary>
       private static String VIHFBase2()
             {
-                  StringBuilder base64Builder = new StringBuilder();
-                  base64Builder.Append("<saml:Assertion ");
-                  base64Builder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
-                  base64Builder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
-                  base64Builder.Append("ID=\"\" ");
-                  base64Builder.Append("IssueInstant=\"\" ");
-                  base64Builder.Append("Version=\"2.0\"");
-                  base64Builder.Append(">");
+                  StringBuilder xmlBuilder = new StringBuilder();
+                  xmlBuilder.Append("<saml:Assertion ");
+                  xmlBuilder.Append("xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" ");
+                  xmlBuilder.Append("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ");
+                  xmlBuilder.Append("ID=\"\" ");
+                  xmlBuilder.Append("IssueInstant=\"\" ");
+                  xmlBuilder.Append("Version=\"2.0\"");
+                  xmlBuilder.Append(">");
 
-                  base64Builder.Append("<saml:Issuer ");
-                  base64Builder.Append("Format=\"urn:oasis:names:tc:SAML:2.0:nameid-format:X509SubjectName\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("</saml:Issuer>");
+                  xmlBuilder.Append("<saml:Issuer ");
+                  xmlBuilder.Append("Format=\"urn:oasis:names:tc:SAML:2.0:nameid-format:X509SubjectName\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("</saml:Issuer>");
 
-                  base64Builder.Append("<saml:Subject>");
-                  base64Builder.Append("<saml:NameID>");
-                  base64Builder.Append("</saml:NameID>");
-                  base64Builder.Append("</saml:Subject>");
+                  xmlBuilder.Append("<saml:Subject>");
+                  xmlBuilder.Append("<saml:NameID>");
+                  xmlBuilder.Append("</saml:NameID>");
+                  xmlBuilder.Append("</saml:Subject>");
 
-                  base64Builder.Append("<saml:AuthnStatement ");
-                  base64Builder.Append("AuthnInstant=\"\"");
-                  base64Builder.Append(">");
-                  base64Builder.Append("<saml:AuthnContext>");
+                  xmlBuilder.Append("<saml:AuthnStatement ");
+                  xmlBuilder.Append("AuthnInstant=\"\"");
+                  xmlBuilder.Append(">");
+                  xmlBuilder.Append("<saml:AuthnContext>");
 
-                  base64Builder.Append("<saml:AuthnContextClassRef>");
-                  base64Builder.Append("</saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("<saml:AuthnContextClassRef>");
+                  xmlBuilder.Append("</saml:AuthnContextClassRef>");
 
-                  base64Builder.Append("</saml:AuthnContext>");
+                  xmlBuilder.Append("</saml:AuthnContext>");
 
-                  base64Builder.Append("</saml:AuthnStatement>");
+                  xmlBuilder.Append("</saml:AuthnStatement>");
 
-                  base64Builder.Append("<saml:AttributeStatement>");
-                  base64Builder.Append("</saml:AttributeStatement>");
+                  xmlBuilder.Append("<saml:AttributeStatement>");
+                  xmlBuilder.Append("</saml:AttributeStatement>");
 
-                  base64Builder.Append("</saml:Assertion>");
+                  xmlBuilder.Append("</saml:Assertion>");
 
-                  return base64Builder.ToString();
+                  return xmlBuilder.ToString();
             }
 
             /// <summary>
@@ -530,8 +530,8 @@ namespace LibDMP.VIHF
 
                   // Exclusive canonicalization also renders the listed prefixes, ds, saml, default
                   // and xsi, even where they are not visibly used.
-                  XmlDsigExcC14NTransform env2 = new XmlDsigExcC14NTransform("ds saml #default xsi");
-                  reference.AddTransform(env2);
+                  XmlDsigExcC14NTransform excC14n = new XmlDsigExcC14NTransform("ds saml #default xsi");
+                  reference.AddTransform(excC14n);
 
                   signedXml.SigningKey = m_SignCertificate.PrivateKey;
 
