@@ -5,7 +5,6 @@ using LibDMP.Trace_Exception;
 using GDPWS = LibDMP.GestionDossierPatientPartageService;
 using LibDMP.Filtres;
 using LibDMP.SoapService;
-using AS = LibDMP.DLL.Lib;
 using Microsoft.Web.Services3.Design;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
