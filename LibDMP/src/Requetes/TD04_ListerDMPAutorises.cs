@@ -92,7 +92,7 @@ namespace LibDMP.Requetes
 				_informations["nb_resultats"] = Reponse.patientlistData.Length;
 				NbDMP = Reponse.patientlistData.Length;
 				if (NbDMP > ListeDMP.Length)
-					NbDMP = (int)ListeDMP.Length;
+					NbDMP = ListeDMP.Length;
 
 				for (int i = 0; i < NbDMP; i++)
 				{

@@ -726,7 +726,7 @@ namespace LibDMP.Requetes
                 switch (AS.Infos.GetProp<AS.TypeCarte>("type_acteur"))
                 {
                     case AS.TypeCarte.CPS:
-                        string specialité = ( (string)Nomenclature.Tables["authorSpeciality"][AS.SpecialiteAuteur, false].Val );
+                        string specialité = Nomenclature.Tables["authorSpeciality"][AS.SpecialiteAuteur, false].Val;
                         code.displayName = specialité;
                         break;
                     case AS.TypeCarte.CPF:

@@ -310,7 +310,7 @@ namespace LibDMP.Requetes
             if (Patient.Contient("nom_naissance"))  
             {
                 enfamily NomNaissance = new enfamily();
-                NomNaissance.Text = new string[] { (string)Patient.GetProp<string>("nom_naissance") };
+                NomNaissance.Text = new string[] { Patient.GetProp<string>("nom_naissance") };
                 NomNaissance.qualifier = new EntityNamePartQualifier[1];
                 NomNaissance.qualifier[0] = EntityNamePartQualifier.BR;
                 MonNom.Items[NomPatient++] = NomNaissance;
@@ -318,14 +318,14 @@ namespace LibDMP.Requetes
 
             // Nom usuel
             enfamily UnNom = new enfamily();
-            UnNom.Text = new string[] { (string)Patient.GetProp<string>("nom_usuel") };
+            UnNom.Text = new string[] { Patient.GetProp<string>("nom_usuel") };
             UnNom.qualifier = new EntityNamePartQualifier[1];
             UnNom.qualifier[0] = EntityNamePartQualifier.SP;
             MonNom.Items[NomPatient++] = UnNom;
 
             // Prénom
             engiven MonPrenom = new engiven();
-            MonPrenom.Text = new string[] { (string)Patient.GetProp<string>("prenom") };
+            MonPrenom.Text = new string[] { Patient.GetProp<string>("prenom") };
 
             // No increment here: the first name takes the final slot, which matches the size
             // reserved above.
@@ -378,7 +378,7 @@ namespace LibDMP.Requetes
             MonNomPS.Items = new ENXP[2];
 
             enfamily UnNomPS = new enfamily();
-            UnNomPS.Text = new string[] { (string)AS.Infos.GetProp<string>("nom") };
+            UnNomPS.Text = new string[] { AS.Infos.GetProp<string>("nom") };
             MonNomPS.Items[0] = UnNomPS;
 
             // Prénom

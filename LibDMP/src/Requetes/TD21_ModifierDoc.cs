@@ -58,7 +58,7 @@ namespace LibDMP.Requetes
             IDocument[] TabDocTot = new IDocument[NbDoc + 1];
             // The signature slot is appended last, so every patient document keeps the same index
             // as in TabDocument.
-            Array.Copy(TabDocument, TabDocTot, (long)NbDoc);
+            Array.Copy(TabDocument, TabDocTot, NbDoc);
             TabDocTot[NbDoc] = SignatureXades;
             // 3.2) making infos for the lot
             if (!Infos.ListeProprietes.Contains("titre") || Infos.GetProp<string>("titre") == "")

@@ -42,11 +42,11 @@ namespace LibDMP.Requetes
 
             // An empty or missing title or description is replaced by a placeholder, so the update
             // request always carries both values.
-            if (!Infos.ListeProprietes.Contains("titre") || (string)Infos.GetProp<string>("titre") == "")
+            if (!Infos.ListeProprietes.Contains("titre") || Infos.GetProp<string>("titre") == "")
             {
                 Infos["titre"] = "Titre du lot";
             }
-            if (!Infos.ListeProprietes.Contains("description") || (string)Infos.GetProp<string>("description") == "")
+            if (!Infos.ListeProprietes.Contains("description") || Infos.GetProp<string>("description") == "")
             {
                 Infos["description"] = "Description du lot";
             }
