@@ -739,7 +739,6 @@ namespace LibDMP.Requetes
 
                 
                 AssignedEntity.code = code;
-                AssignedEntity.code = code;
             }
 
             GestionDossierPatientPartageService.COCT_MT090003UV01Person unePers = new GestionDossierPatientPartageService.COCT_MT090003UV01Person();
