@@ -49,7 +49,7 @@ namespace LibDMP.Requetes
 			TousDocuments[NbDocuments] = Signature;
 
 			//Créé les métadonnées et HASH des documents
-			string Hash;
+			string OIDLot;
 			//Complétion des informations necessaires pour la génération des métadonnées
 			if (!Infos.ListeProprietes.Contains("titre") || Infos.GetProp<string>("titre") == "")
 			{
@@ -61,13 +61,13 @@ namespace LibDMP.Requetes
 			{
 				Infos["description"] = "Description du lot";
 			}
-			// Metadata must be built before signing because the signature covers the hash produced
+			// Metadata must be built before signing because the signature covers the batch OID produced
 			// here.
-			Requete.SubmitObjectsRequest = CreerXDSbRegistry.createXDSb(Patient, Infos, TousDocuments, out Hash);
+			Requete.SubmitObjectsRequest = CreerXDSbRegistry.createXDSb(Patient, Infos, TousDocuments, out OIDLot);
 			TraceDMP.TraceCom("Metadonnées XDSb générées");
 
 			//Apposer la signature des docs & des métadonnées XDS-b via Xades, recalcul du HASH des docs au préalable
-			Signature.CalculerSignature(TabDocument, Hash , AS.SignCertificate);
+			Signature.CalculerSignature(TabDocument, OIDLot , AS.SignCertificate);
 			TraceDMP.TraceCom("Signature Xades cree");
 
 			//Sauvegarde la signature localement

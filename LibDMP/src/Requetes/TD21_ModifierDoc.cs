@@ -72,15 +72,15 @@ namespace LibDMP.Requetes
             // 3.3) making documents XDSbs
             
             string _Uid = ExtrincicObject.GetProp<string>("id_doc");
-            string Hash;
-            // Hash is produced while building the metadata and must exist before the signature is
+            string OIDLot;
+            // OIDLot is produced while building the metadata and must exist before the signature is
             // computed, which is why the signature comes after this step even though its object
             // was created earlier.
-            RequetteXDSb.SubmitObjectsRequest = CreerXDSbModifierDoc.createXDSb(Patient, Infos, TabDocTot, out Hash, _Uid);
+            RequetteXDSb.SubmitObjectsRequest = CreerXDSbModifierDoc.createXDSb(Patient, Infos, TabDocTot, out OIDLot, _Uid);
             TraceDMP.TraceCom("Metadonnées XDSb générées");
 
             // 4) making the signature file & putting the infos in the signature doc
-            SignatureXades.CalculerSignature(TabDocument, Hash,AS.SignCertificate);
+            SignatureXades.CalculerSignature(TabDocument, OIDLot,AS.SignCertificate);
 
             TraceDMP.TraceCom("Signature Xades générée");
             // Overwrites Xades_part.xml in the current working directory on every call.
