@@ -20,7 +20,7 @@ namespace LibDMP.Requetes
 	public class TD32_RecupererDoc
 	{
 		//Feuille de style utilisée pour convertir le CDA récupéré depuis le DMP
-		private static string CDA_XLS = "cda_asip.xsl";
+		private static string CDA_XSL = "cda_asip.xsl";
 
 		//Feuille de style utilisée pour la mise en forme du resutat de la transformation précédente
 		private static string CDA_CSS = "cda.css";
@@ -128,7 +128,7 @@ namespace LibDMP.Requetes
 
 						//Fichiers temporaires contenant les requete
 						string FichierCDAStruct = Path.GetTempFileName();
-						string FichierCDAXls = Lib.CreerCheminRessource(CDA_XLS);
+						string FichierCDAXsl = Lib.CreerCheminRessource(CDA_XSL);
 						string Fichiertemp = Chemin + "-temp";
 
 						//Sauvegarde temporairement le CDA structuré et ouvre la feuille de style
@@ -140,7 +140,7 @@ namespace LibDMP.Requetes
 						CDA.Load(FichierCDAStruct);
 						File.Delete(FichierCDAStruct);
 						XmlDocument XSLT = new XmlDocument();
-						XSLT.Load(FichierCDAXls);
+						XSLT.Load(FichierCDAXsl);
 
 						//Application de la XSLT
 						XmlNodeReader xmlreaderCDA = new XmlNodeReader(CDA);
@@ -220,7 +220,7 @@ namespace LibDMP.Requetes
 						//CDA STRUCTURE RECU
 						//Fichiers temporaires contenant les requete
 						string FichierCDAStruct = Path.GetTempFileName();
-						string FichierCDAXls = Lib.CreerCheminRessource(CDA_XLS);
+						string FichierCDAXsl = Lib.CreerCheminRessource(CDA_XSL);
 						string Fichiertemp = Chemin + "-temp";
 
 						//Sauvegarde temporairement le CDA structuré et ouvre la feuille de style
@@ -230,7 +230,7 @@ namespace LibDMP.Requetes
 						CDA.Load(FichierCDAStruct);
 						File.Delete(FichierCDAStruct);
 						XmlDocument XSLT = new XmlDocument();
-						XSLT.Load(FichierCDAXls);
+						XSLT.Load(FichierCDAXsl);
 
 						//Application de la XSLT
 						XmlNodeReader xmlreaderCDA = new XmlNodeReader(CDA);
