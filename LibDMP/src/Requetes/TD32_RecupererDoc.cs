@@ -66,11 +66,11 @@ namespace LibDMP.Requetes
 
 			//Appel de la requete sur le DMP
 			TraceDMP.TraceCom("Appel de la fonction WebService");
-			RetrieveDocumentSetResponseType RequeteRetDoc = Service.ConsulterDocument(ListeDocumentRequest, Jeton);
+			RetrieveDocumentSetResponseType ReponseRetDoc = Service.ConsulterDocument(ListeDocumentRequest, Jeton);
 
 			//Modifie la reponse pour générer un JDD de sortie propre et utilisable
 			TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
-			Entite Sortie = TraitementReponse(RequeteRetDoc, Chemin);
+			Entite Sortie = TraitementReponse(ReponseRetDoc, Chemin);
 			TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
 
 			//Dernières actions avant de quitter.
