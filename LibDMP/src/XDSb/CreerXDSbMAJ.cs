@@ -263,14 +263,14 @@ namespace LibDMP.XDSb {
 		/// <param name="targetObject">ID de l'objet cible</param>
 		/// <returns>Objet AssociationType créé</returns>
 		public static AssociationType1 createAssociation(string associationType, string id, string objectType, string sourceObject, string targetObject) { 
-			AssociationType1 TabAssociationTypes = new AssociationType1();
-			TabAssociationTypes.associationType = associationType;
-			TabAssociationTypes.id = id;
-			TabAssociationTypes.objectType = objectType;
-			TabAssociationTypes.sourceObject = sourceObject;
-			TabAssociationTypes.targetObject = targetObject;
+			AssociationType1 Association = new AssociationType1();
+			Association.associationType = associationType;
+			Association.id = id;
+			Association.objectType = objectType;
+			Association.sourceObject = sourceObject;
+			Association.targetObject = targetObject;
 
-			return TabAssociationTypes;
+			return Association;
 		}
 
 		/// <summary>
@@ -284,10 +284,10 @@ namespace LibDMP.XDSb {
 		/// <returns>Objet ExternalIdentifierType créé</returns>
 		private static ExternalIdentifierType createExternalIdentifier(string id, string identificationScheme, string registryObject, 
 			string value, string name) {
-			ExternalIdentifierType ExternalIdentifier1 = createExternalIdentifier(id, identificationScheme, registryObject, value);
-			ExternalIdentifier1.Name = createInternationalStringType(name, "FR", "UTF8");
+			ExternalIdentifierType ExternalIdentifier = createExternalIdentifier(id, identificationScheme, registryObject, value);
+			ExternalIdentifier.Name = createInternationalStringType(name, "FR", "UTF8");
 
-			return ExternalIdentifier1;
+			return ExternalIdentifier;
 		}
 
 		/// <summary>
@@ -299,13 +299,13 @@ namespace LibDMP.XDSb {
 		/// <param name="value">Valeur</param>
 		/// <returns>Objet ExternalIdentifierType créé</returns>
 		private static ExternalIdentifierType createExternalIdentifier(string id, string identificationScheme, string registryObject, string value) {
-			ExternalIdentifierType ExternalIdentifier1 = new ExternalIdentifierType();
-			ExternalIdentifier1.id = id;
-			ExternalIdentifier1.identificationScheme = identificationScheme;
-			ExternalIdentifier1.registryObject = registryObject;
-			ExternalIdentifier1.value = value;
+			ExternalIdentifierType ExternalIdentifier = new ExternalIdentifierType();
+			ExternalIdentifier.id = id;
+			ExternalIdentifier.identificationScheme = identificationScheme;
+			ExternalIdentifier.registryObject = registryObject;
+			ExternalIdentifier.value = value;
 
-			return ExternalIdentifier1;
+			return ExternalIdentifier;
 			
 		}
 
@@ -321,13 +321,13 @@ namespace LibDMP.XDSb {
 		/// <returns>Objet ClassificationType créé</returns>
 		public static ClassificationType createClassification(string classificationScheme, string classifiedObject, string id, string nodeRepresentation,
 			SlotType1[] slots, string name) {
-			ClassificationType ClassificationType1 = createClassificationScheme(classificationScheme, classifiedObject, id, nodeRepresentation);
-			ClassificationType1.Slot = slots;
+			ClassificationType Classification = createClassificationScheme(classificationScheme, classifiedObject, id, nodeRepresentation);
+			Classification.Slot = slots;
 			// A null name leaves Name unset instead of creating an empty localized string.
 			if (name != null)
-				ClassificationType1.Name = createInternationalStringType(name, "FR", "UTF8");
+				Classification.Name = createInternationalStringType(name, "FR", "UTF8");
 
-			return ClassificationType1;
+			return Classification;
 		}
 
 		/// <summary>
@@ -339,16 +339,16 @@ namespace LibDMP.XDSb {
 		/// <param name="nodeRepresentation">Representation du noeud</param>
 		/// <returns></returns>
 		public static ClassificationType createClassificationScheme(string classificationScheme, string classifiedObject, string id, string nodeRepresentation) {
-			ClassificationType ClassificationType1 = new ClassificationType();
-			ClassificationType1.classificationScheme = classificationScheme;
-			ClassificationType1.classifiedObject = classifiedObject;
-			ClassificationType1.id = id;
+			ClassificationType Classification = new ClassificationType();
+			Classification.classificationScheme = classificationScheme;
+			Classification.classifiedObject = classifiedObject;
+			Classification.id = id;
 			// A null nodeRepresentation leaves the attribute unset, while an empty string is
 			// written as given.
 			if (nodeRepresentation != null)
-				ClassificationType1.nodeRepresentation = nodeRepresentation;
+				Classification.nodeRepresentation = nodeRepresentation;
 
-			return ClassificationType1;
+			return Classification;
 		}
 
 		/// <summary>
@@ -360,14 +360,14 @@ namespace LibDMP.XDSb {
 		/// <param name="nodeRepresentation">Representation du noeud</param>
 		/// <returns></returns>
 		public static ClassificationType createClassificationNode(string classificationNode, string classifiedObject, string id, string nodeRepresentation) {
-			ClassificationType ClassificationType1 = new ClassificationType();
-			ClassificationType1.classificationNode = classificationNode;
-			ClassificationType1.classifiedObject = classifiedObject;
-			ClassificationType1.id = id;
+			ClassificationType Classification = new ClassificationType();
+			Classification.classificationNode = classificationNode;
+			Classification.classifiedObject = classifiedObject;
+			Classification.id = id;
 			if(nodeRepresentation != null)
-				ClassificationType1.nodeRepresentation = nodeRepresentation;
+				Classification.nodeRepresentation = nodeRepresentation;
 
-			return ClassificationType1;
+			return Classification;
 		}
 
 		/// <summary>
@@ -377,14 +377,14 @@ namespace LibDMP.XDSb {
 		/// <param name="values">Tableaux des valeurs</param>
 		/// <returns>Objet SlotType crée</returns>
 		public static SlotType1 createSlot(string name, string[] values) {
-			SlotType1 SlotType1 = new SlotType1();
+			SlotType1 Slot = new SlotType1();
 			// A null name leaves the slot without a name attribute.
 			if (name != null)
-				SlotType1.name = name;
-			SlotType1.ValueList = new ValueListType();
-			SlotType1.ValueList.Value = values;
+				Slot.name = name;
+			Slot.ValueList = new ValueListType();
+			Slot.ValueList.Value = values;
 
-			return SlotType1;
+			return Slot;
 		}
 
 		/// <summary>
@@ -405,16 +405,16 @@ namespace LibDMP.XDSb {
 		/// <param name="charset">Charset de l'objet</param>
 		/// <returns>Objet createInternationalStringType crée</returns>
 		private static InternationalStringType createInternationalStringType(string value, string lang, string charset) {
-			InternationalStringType ISType1 = new InternationalStringType();
+			InternationalStringType InternationalString = new InternationalStringType();
 			// Exactly one localized string is built, with the language and charset given by the
 			// caller.
-			ISType1.LocalizedString = new LocalizedStringType[1];
-			ISType1.LocalizedString[0] = new LocalizedStringType();
-			ISType1.LocalizedString[0].charset = charset;
-			ISType1.LocalizedString[0].lang = lang;
-			ISType1.LocalizedString[0].value = value;
+			InternationalString.LocalizedString = new LocalizedStringType[1];
+			InternationalString.LocalizedString[0] = new LocalizedStringType();
+			InternationalString.LocalizedString[0].charset = charset;
+			InternationalString.LocalizedString[0].lang = lang;
+			InternationalString.LocalizedString[0].value = value;
 
-			return ISType1;
+			return InternationalString;
 		}
 
 		/// <summary>
