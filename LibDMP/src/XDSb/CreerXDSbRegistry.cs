@@ -239,8 +239,8 @@ namespace LibDMP.XDSb
             //ajout de l'action actuelle (X04 ou X05) dans le codingSheme uniquement pour la CDA
             // classCode = class_X_04/X05
 
-            string MAWRepValue = Document.Infos.GetProp<string>("type_code");
-            string CodeX05 = Nomenclature.Tables["X04"][MAWRepValue, false].Val;
+            string TypeCode = Document.Infos.GetProp<string>("type_code");
+            string CodeX05 = Nomenclature.Tables["X04"][TypeCode, false].Val;
             string LibX05 = Nomenclature.Tables["classCode"][CodeX05, false].Val;
             string OidX05 = Nomenclature.Tables["classCode"][CodeX05, false].OID;
 
@@ -339,8 +339,8 @@ namespace LibDMP.XDSb
                       createSlot("serviceStopTime",  Signature.Infos.GetProp<string>("service_stop_time")) };
 
             // classCode = class_X_04
-            string MAWRepValue = Signature.Infos.GetProp<string>("type_code");
-            string CodeX05 = Nomenclature.Tables["X04"][MAWRepValue, false].Val;
+            string TypeCode = Signature.Infos.GetProp<string>("type_code");
+            string CodeX05 = Nomenclature.Tables["X04"][TypeCode, false].Val;
             string LibX05 = Nomenclature.Tables["classCode"][CodeX05, false].Val;
             string OidX05 = Nomenclature.Tables["classCode"][CodeX05, false].OID;
 
