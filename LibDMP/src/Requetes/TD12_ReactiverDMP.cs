@@ -217,23 +217,23 @@ namespace LibDMP.Requetes
 
             if (Patient.Contient("nom_naissance"))
             {
-                enfamily f = new enfamily();
-                f.Text = new string[] { Patient.GetProp<string>("nom_naissance") };
-                f.qualifier = new EntityNamePartQualifier[1];
-                f.qualifier[0] = EntityNamePartQualifier.BR;
-                pName.Items[val++] = f;
+                enfamily birthName = new enfamily();
+                birthName.Text = new string[] { Patient.GetProp<string>("nom_naissance") };
+                birthName.qualifier = new EntityNamePartQualifier[1];
+                birthName.qualifier[0] = EntityNamePartQualifier.BR;
+                pName.Items[val++] = birthName;
             }
 
-            enfamily a = new enfamily();
-            a.Text = new string[] { Patient.GetProp<string>("nom_usuel") };
-            a.qualifier = new EntityNamePartQualifier[1];
-            a.qualifier[0] = EntityNamePartQualifier.SP;
-            pName.Items[val++] = a;
+            enfamily usualName = new enfamily();
+            usualName.Text = new string[] { Patient.GetProp<string>("nom_usuel") };
+            usualName.qualifier = new EntityNamePartQualifier[1];
+            usualName.qualifier[0] = EntityNamePartQualifier.SP;
+            pName.Items[val++] = usualName;
 
-            engiven n = new engiven();
-            n.Text = new string[] { Patient.GetProp<string>("prenom") };
+            engiven givenName = new engiven();
+            givenName.Text = new string[] { Patient.GetProp<string>("prenom") };
             // The first name goes in the last slot, so no increment is needed here.
-            pName.Items[val] = n;
+            pName.Items[val] = givenName;
 
             person.name = new PN[] { pName };
             patient.Item = person;
@@ -326,12 +326,12 @@ namespace LibDMP.Requetes
             associatedPerson.classCode = EntityClassPerson.PSN;
             PN pName1 = new PN();
             pName1.Items = new ENXP[2];
-            enfamily f1 = new enfamily();
-            f1.Text = new string[] { AS.Infos.GetProp<string>("nom") };
-            pName1.Items[0] = f1;
-            engiven n1 = new engiven();
-            n1.Text = new string[] { AS.Infos.GetProp<string>("prenom") };
-            pName1.Items[1] = n1;
+            enfamily authorFamilyName = new enfamily();
+            authorFamilyName.Text = new string[] { AS.Infos.GetProp<string>("nom") };
+            pName1.Items[0] = authorFamilyName;
+            engiven authorGivenName = new engiven();
+            authorGivenName.Text = new string[] { AS.Infos.GetProp<string>("prenom") };
+            pName1.Items[1] = authorGivenName;
             associatedPerson.name = new EN[] { pName1 };
             COCT_MT150003UV03Organization org = new COCT_MT150003UV03Organization();
             org.classCode = EntityClassOrganization.ORG;
@@ -340,9 +340,9 @@ namespace LibDMP.Requetes
             idS.root = "1.2.250.1.71.4.2.2";
             idS.extension = AS.Situation.GetProp<string>("id_structure");
             org.id = new II[] { idS };
-            ON ON = new ON();
-            ON.Text = new string[] { AS.Situation.GetProp<string>("nom_structure") };
-            org.name = new ON[] { ON };
+            ON orgName = new ON();
+            orgName.Text = new string[] { AS.Situation.GetProp<string>("nom_structure") };
+            org.name = new ON[] { orgName };
             
             COCT_MT150003UV03ContactParty contactParty = new COCT_MT150003UV03ContactParty();
             contactParty.classCode = LibDMP.GestionDossierPatientPartageService.RoleClassContact.CON;
