@@ -215,12 +215,12 @@ namespace LibDMP.Requetes {
                 // value type is sent under these codes.
                 foreach (PRPA_MT201303UV02Subject4 t in subj.registrationEvent.subject1.patient.subjectOf ?? new PRPA_MT201303UV02Subject4[0]) {
                     if (t.administrativeObservation.code.code == "OPPOSITION_BRIS_DE_GLACE") {
-                        var mydate = (BL) t.administrativeObservation.value;
-                        info["opposition_bris_de_glace"] = mydate.value;
+                        var opposition = (BL) t.administrativeObservation.value;
+                        info["opposition_bris_de_glace"] = opposition.value;
                     }
                     if (t.administrativeObservation.code.code == "OPPOSITION_ACCES_URGENCE") {
-                        var mydate = (BL) t.administrativeObservation.value;
-                        info["opposition_acces_urgence"] = mydate.value;
+                        var opposition = (BL) t.administrativeObservation.value;
+                        info["opposition_acces_urgence"] = opposition.value;
                     }
                 }
             }
