@@ -273,10 +273,10 @@ namespace LibDMP.Requetes
             if (Patient.Contient("nom_usuel")) cpt++;
             if (Patient.Contient("prenom")) cpt++;
 
-            GestionDossierPatientPartageService.PN unPrenom = new GestionDossierPatientPartageService.PN();
+            GestionDossierPatientPartageService.PN unNom = new GestionDossierPatientPartageService.PN();
             // Example: civilite and prenom only gives a 2-slot array holding the prefix at 0 and
             // the given name at 1.
-            unPrenom.Items = new GestionDossierPatientPartageService.ENXP[cpt];
+            unNom.Items = new GestionDossierPatientPartageService.ENXP[cpt];
             cpt = 0;
 
             //Element Civilite
@@ -285,7 +285,7 @@ namespace LibDMP.Requetes
                 GestionDossierPatientPartageService.enprefix unPrefix = new GestionDossierPatientPartageService.enprefix();
                 unPrefix.Text = new string[] { Patient.GetProp<string>("civilite") };
 
-                unPrenom.Items[cpt++] = unPrefix;
+                unNom.Items[cpt++] = unPrefix;
             }
 
             //Element nom_naissance
@@ -298,7 +298,7 @@ namespace LibDMP.Requetes
                 // tells the two family parts apart.
                 unFamily.qualifier[0] = GestionDossierPatientPartageService.EntityNamePartQualifier.BR;
 
-                unPrenom.Items[cpt++] = unFamily;
+                unNom.Items[cpt++] = unFamily;
             }
 
             //Element nom_usuel
@@ -309,7 +309,7 @@ namespace LibDMP.Requetes
                 unFamily.qualifier = new GestionDossierPatientPartageService.EntityNamePartQualifier[1];
                 unFamily.qualifier[0] = GestionDossierPatientPartageService.EntityNamePartQualifier.SP;
 
-                unPrenom.Items[cpt++] = unFamily;
+                unNom.Items[cpt++] = unFamily;
             }
 
             //Element prenom
@@ -318,12 +318,12 @@ namespace LibDMP.Requetes
                 GestionDossierPatientPartageService.engiven unGiven = new GestionDossierPatientPartageService.engiven();
                 unGiven.Text = new string[] { Patient.GetProp<string>("prenom") };
 
-                unPrenom.Items[cpt++] = unGiven;
+                unNom.Items[cpt++] = unGiven;
             }
 
             //On met les éléments que l'on veut dans Person
             if (cpt != 0)
-                Person.name = new GestionDossierPatientPartageService.PN[] { unPrenom };
+                Person.name = new GestionDossierPatientPartageService.PN[] { unNom };
 
             //Element sexe
             if (Patient.Contient("sexe"))
@@ -578,13 +578,13 @@ namespace LibDMP.Requetes
 
                 //Element Person
                 /*On compte le nombre d'élément que l'on veut mettre pour créer n'instancier que cela*/
-                GestionDossierPatientPartageService.PN unPrenom2 = new GestionDossierPatientPartageService.PN();
+                GestionDossierPatientPartageService.PN unNomRepresentant = new GestionDossierPatientPartageService.PN();
                 cpt = 0;
                 if (Representant.Contient("civilite")) cpt++;
                 if (Representant.Contient("nom")) cpt++;
                 if (Representant.Contient("prenom")) cpt++;
                 // The representative has a single family name with no birth/usage qualifier.
-                unPrenom2.Items = new GestionDossierPatientPartageService.ENXP[cpt];
+                unNomRepresentant.Items = new GestionDossierPatientPartageService.ENXP[cpt];
                 cpt = 0;
 
                 //Element Civilite
@@ -592,7 +592,7 @@ namespace LibDMP.Requetes
                 {
                     GestionDossierPatientPartageService.enprefix unPrefix = new GestionDossierPatientPartageService.enprefix();
                     unPrefix.Text = new string[] { Representant.GetProp<string>("civilite") };
-                    unPrenom2.Items[cpt++] = unPrefix;
+                    unNomRepresentant.Items[cpt++] = unPrefix;
                 }
 
                 //Element nom
@@ -600,7 +600,7 @@ namespace LibDMP.Requetes
                 {
                     GestionDossierPatientPartageService.enfamily unFamily = new GestionDossierPatientPartageService.enfamily();
                     unFamily.Text = new string[] { Representant.GetProp<string>("nom") };
-                    unPrenom2.Items[cpt++] = unFamily;
+                    unNomRepresentant.Items[cpt++] = unFamily;
                 }
 
                 //Element prenom
@@ -608,7 +608,7 @@ namespace LibDMP.Requetes
                 {
                     GestionDossierPatientPartageService.engiven unGiven = new GestionDossierPatientPartageService.engiven();
                     unGiven.Text = new string[] { Representant.GetProp<string>("prenom") };
-                    unPrenom2.Items[cpt++] = unGiven;
+                    unNomRepresentant.Items[cpt++] = unGiven;
                 }
 
                 //On met les éléments que l'on veut dans Person
@@ -616,7 +616,7 @@ namespace LibDMP.Requetes
                 {
                     GestionDossierPatientPartageService.COCT_MT030007UVPerson unPerson = new GestionDossierPatientPartageService.COCT_MT030007UVPerson();
 
-                    unPerson.name = new GestionDossierPatientPartageService.EN[] { unPrenom2 };
+                    unPerson.name = new GestionDossierPatientPartageService.EN[] { unNomRepresentant };
 
                     unRelation.Item = unPerson;
                 }
@@ -744,17 +744,17 @@ namespace LibDMP.Requetes
             GestionDossierPatientPartageService.COCT_MT090003UV01Person unePers = new GestionDossierPatientPartageService.COCT_MT090003UV01Person();
             unePers.determinerCode = GestionDossierPatientPartageService.EntityDeterminerSpecific.INSTANCE;
             unePers.classCode = GestionDossierPatientPartageService.EntityClassPerson.PSN;
-            GestionDossierPatientPartageService.PN unPrenom4 = new GestionDossierPatientPartageService.PN();
+            GestionDossierPatientPartageService.PN unNomAuteur = new GestionDossierPatientPartageService.PN();
             // The author name always has exactly two parts: family name at index 0, given name at
             // index 1.
-            unPrenom4.Items = new GestionDossierPatientPartageService.ENXP[2];
+            unNomAuteur.Items = new GestionDossierPatientPartageService.ENXP[2];
             GestionDossierPatientPartageService.enfamily unFamily4 = new GestionDossierPatientPartageService.enfamily();
             unFamily4.Text = new string[] { AS.Infos.GetProp<string>("nom") };
-            unPrenom4.Items[0] = unFamily4;
+            unNomAuteur.Items[0] = unFamily4;
             GestionDossierPatientPartageService.engiven unGiven4 = new GestionDossierPatientPartageService.engiven();
             unGiven4.Text = new string[] { AS.Infos.GetProp<string>("prenom") };
-            unPrenom4.Items[1] = unGiven4;
-            unePers.name = new GestionDossierPatientPartageService.EN[] { unPrenom4 };
+            unNomAuteur.Items[1] = unGiven4;
+            unePers.name = new GestionDossierPatientPartageService.EN[] { unNomAuteur };
 
             AssignedEntity.Item = unePers;
 
