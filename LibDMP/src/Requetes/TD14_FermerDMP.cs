@@ -294,17 +294,17 @@ namespace LibDMP.Requetes
             MaPersonne.determinerCode = EntityDeterminer.INSTANCE;
             // The name array holds usual name and first name, plus one slot when a birth name
             // exists: 2 or 3 items.
-            uint NomPatient = 2U;
+            uint NbPartiesNom = 2U;
             if (Patient.Contient("nom_naissance"))
-                NomPatient++;
+                NbPartiesNom++;
 
             // Nom du patient
             PN MonNom = new PN();
-            MonNom.Items = new ENXP[NomPatient];
+            MonNom.Items = new ENXP[NbPartiesNom];
 
             // The counter is reused as the write index, so the birth name, when present, sits
             // before the usual name and the first name is always last.
-            NomPatient = 0;
+            NbPartiesNom = 0;
 
             // Nom de naissance héritage du CDA sybase
             if (Patient.Contient("nom_naissance"))  
@@ -313,7 +313,7 @@ namespace LibDMP.Requetes
                 NomNaissance.Text = new string[] { Patient.GetProp<string>("nom_naissance") };
                 NomNaissance.qualifier = new EntityNamePartQualifier[1];
                 NomNaissance.qualifier[0] = EntityNamePartQualifier.BR;
-                MonNom.Items[NomPatient++] = NomNaissance;
+                MonNom.Items[NbPartiesNom++] = NomNaissance;
             }
 
             // Nom usuel
@@ -321,7 +321,7 @@ namespace LibDMP.Requetes
             UnNom.Text = new string[] { Patient.GetProp<string>("nom_usuel") };
             UnNom.qualifier = new EntityNamePartQualifier[1];
             UnNom.qualifier[0] = EntityNamePartQualifier.SP;
-            MonNom.Items[NomPatient++] = UnNom;
+            MonNom.Items[NbPartiesNom++] = UnNom;
 
             // Prénom
             engiven MonPrenom = new engiven();
@@ -329,7 +329,7 @@ namespace LibDMP.Requetes
 
             // No increment here: the first name takes the final slot, which matches the size
             // reserved above.
-            MonNom.Items[NomPatient] = MonPrenom;
+            MonNom.Items[NbPartiesNom] = MonPrenom;
             MaPersonne.name = new PN[] { MonNom };
 
             PatientStructure.Item = MaPersonne;
