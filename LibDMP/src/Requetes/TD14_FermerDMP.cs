@@ -217,9 +217,9 @@ namespace LibDMP.Requetes
                 // system in the second and the code in the third; the first is ignored. "a;b;c"
                 // gives codeSystem "b" and code "c", and fewer than three fields throws an index
                 // error.
-                string[] s = otherreasoncode.Split(';');
-                CodeMotifFermeture.codeSystem = s[1];
-                CodeMotifFermeture.code = s[2];
+                string[] Champs = otherreasoncode.Split(';');
+                CodeMotifFermeture.codeSystem = Champs[1];
+                CodeMotifFermeture.code = Champs[2];
             }
             else
             {
