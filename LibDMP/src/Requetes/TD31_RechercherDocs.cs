@@ -81,8 +81,7 @@ namespace LibDMP.Requetes
             AdhocQueryResponse response = proxy.RechercheDocument(request, vihf);
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
 
             TraceDMP.TraceCom("Fin de la recherche du document");
@@ -339,8 +338,7 @@ namespace LibDMP.Requetes
             }
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfoDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfoDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
             TraceDMP.TraceCom("Fin de la recherche de documents");
             TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -443,8 +441,7 @@ namespace LibDMP.Requetes
             {
                 TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
                 // Traitement de la reponse 
-                Entite TabDoc;
-                TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+                Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
                 TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
                 TraceDMP.TraceCom("Fin de la recherche de documents");
                 TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -566,8 +563,7 @@ namespace LibDMP.Requetes
             AdhocQueryResponse response = proxy.RechercheDocument(request, vihf);
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
             TraceDMP.TraceCom("Fin de la recherche de documents");
             TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -582,8 +578,7 @@ namespace LibDMP.Requetes
         /// <returns>Code-retour de la requete AdhocQueryResponse</returns>
         private static Entite TraitementReponse(AdhocQueryResponse Reponse, Entite[] TabDoc, out Int32 NbDoc)
         {
-            Entite r;
-            r = new Entite();
+            Entite r = new Entite();
             NbDoc = 0;
 
             //Reponse
