@@ -37,9 +37,6 @@ namespace LibDMP.Requetes
             TraceDMP.TraceCom("VIHF cree");
             // Creation de la requete
             AdhocQueryRequest Request = new AdhocQueryRequest();
-            // NbDoc has to be assigned before it is used as an out argument. The callee then sets
-            // it again.
-            NbDoc = 0;
             return FindSingleDocument(Request, myVIHF, oiddoc, InfoDoc, out NbDoc);
         }
 
@@ -169,7 +166,6 @@ namespace LibDMP.Requetes
             ///////////////////////////
             // La requete differe suivant les filtres choisis
             ///////////////////////////
-            NbDoc = 0;
             // Only type_date == "date_ajout" switches to the submission-set chain. Any other value
             // or an absent key searches by care dates.
             if (Filtres.ListeProprietes.Contains("type_date") && Filtres.GetProp<string>("type_date") == "date_ajout")
