@@ -114,21 +114,21 @@ namespace LibDMP.Requetes
 						(GestionDossierPatientPartageService.PRPA_MT201303UV02Person)_subject1.registrationEvent.subject1.patient.Item;
 
 					//Récupération du prénom et des noms du patient de la réponse
-					foreach (GestionDossierPatientPartageService.ENXP q in _patient.name[0].Items)
+					foreach (GestionDossierPatientPartageService.ENXP _partieNom in _patient.name[0].Items)
 					{
 
 						// Types are compared exactly, so a subclass of these name-part types is
 						// not matched. When several given names come back, the last one wins.
-						if (q.GetType() == typeof(GestionDossierPatientPartageService.engiven))
+						if (_partieNom.GetType() == typeof(GestionDossierPatientPartageService.engiven))
 						{
-							_infoDMP["prenom"] = q.Text[0];
+							_infoDMP["prenom"] = _partieNom.Text[0];
 						}
-						if (q.GetType() == typeof(GestionDossierPatientPartageService.enfamily) && q.qualifier != null)
+						if (_partieNom.GetType() == typeof(GestionDossierPatientPartageService.enfamily) && _partieNom.qualifier != null)
 						{
 							// Only the first qualifier of a family name is looked at; a family
 							// name with no qualifier or no text is skipped.
-							if (q.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.SP && q.Text != null) { _infoDMP["nom_usuel"] = q.Text[0]; }
-							if (q.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.BR && q.Text != null) { _infoDMP["nom_naissance"] = q.Text[0]; }
+							if (_partieNom.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.SP && _partieNom.Text != null) { _infoDMP["nom_usuel"] = _partieNom.Text[0]; }
+							if (_partieNom.qualifier[0] == GestionDossierPatientPartageService.EntityNamePartQualifier.BR && _partieNom.Text != null) { _infoDMP["nom_naissance"] = _partieNom.Text[0]; }
 						}
 					}
 

@@ -98,12 +98,12 @@ namespace LibDMP.Requetes
 				{
 					PatientListData _dmpReponse = Reponse.patientlistData[i];
 					Entite _info = new Entite();
-					foreach (PatientIdentifierListData q in _dmpReponse.patientIdentifier)
+					foreach (PatientIdentifierListData _identifiant in _dmpReponse.patientIdentifier)
 					{
 						// Identifiers with any other root are skipped, so a record may have
 						// neither "insc" nor "insa".
-						if (q.nationalIdType == "1.2.250.1.213.1.4.2") { _info["insc"] = q.nationalId; }
-						else if (q.nationalIdType == "1.2.250.1.213.1.4.1") { _info["insa"] = q.nationalId; }
+						if (_identifiant.nationalIdType == "1.2.250.1.213.1.4.2") { _info["insc"] = _identifiant.nationalId; }
+						else if (_identifiant.nationalIdType == "1.2.250.1.213.1.4.1") { _info["insa"] = _identifiant.nationalId; }
 					}
 					_info["nom_usuel"] = _dmpReponse.lastName;
 					if (_dmpReponse.patronymicalName != null) { _info["nom_naissance"] = _dmpReponse.patronymicalName; }

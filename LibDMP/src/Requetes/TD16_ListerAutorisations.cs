@@ -157,9 +157,9 @@ namespace LibDMP.Requetes
 							{
 								// medecin_traitant starts false and is set true only if an MT role
 								// appears among the specific rights.
-								foreach (roleType s in Autorisation.specificRight)
+								foreach (roleType Droit in Autorisation.specificRight)
 								{
-									switch (s)
+									switch (Droit)
 									{
 										case roleType.MT:
 											Auteur["medecin_traitant"] = true;
