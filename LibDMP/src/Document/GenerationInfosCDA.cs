@@ -18,7 +18,6 @@ namespace LibDMP.Document
 		public static Entite Generer(Entite InfosDoc, Entite InfosPatient)
 		{
 			Entite Infos = new Entite();
-			string DateDuJour = DateTime.Now.ToString("yyyyMMddHHmmss");
 			// The document date is one second before the current concatenated time, and the same
 			// value is reused as the start date of the main act and of the encounter so all three
 			// agree.
