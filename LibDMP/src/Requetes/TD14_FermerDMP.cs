@@ -217,9 +217,9 @@ namespace LibDMP.Requetes
                 // system in the second and the code in the third; the first is ignored. "a;b;c"
                 // gives codeSystem "b" and code "c", and fewer than three fields throws an index
                 // error.
-                string[] s = otherreasoncode.Split(';');
-                CodeMotifFermeture.codeSystem = s[1];
-                CodeMotifFermeture.code = s[2];
+                string[] Champs = otherreasoncode.Split(';');
+                CodeMotifFermeture.codeSystem = Champs[1];
+                CodeMotifFermeture.code = Champs[2];
             }
             else
             {
@@ -294,42 +294,42 @@ namespace LibDMP.Requetes
             MaPersonne.determinerCode = EntityDeterminer.INSTANCE;
             // The name array holds usual name and first name, plus one slot when a birth name
             // exists: 2 or 3 items.
-            uint NomPatient = 2U;
+            uint NbPartiesNom = 2U;
             if (Patient.Contient("nom_naissance"))
-                NomPatient++;
+                NbPartiesNom++;
 
             // Nom du patient
             PN MonNom = new PN();
-            MonNom.Items = new ENXP[NomPatient];
+            MonNom.Items = new ENXP[NbPartiesNom];
 
             // The counter is reused as the write index, so the birth name, when present, sits
             // before the usual name and the first name is always last.
-            NomPatient = 0;
+            NbPartiesNom = 0;
 
             // Nom de naissance héritage du CDA sybase
             if (Patient.Contient("nom_naissance"))  
             {
                 enfamily NomNaissance = new enfamily();
-                NomNaissance.Text = new string[] { (string)Patient.GetProp<string>("nom_naissance") };
+                NomNaissance.Text = new string[] { Patient.GetProp<string>("nom_naissance") };
                 NomNaissance.qualifier = new EntityNamePartQualifier[1];
                 NomNaissance.qualifier[0] = EntityNamePartQualifier.BR;
-                MonNom.Items[NomPatient++] = NomNaissance;
+                MonNom.Items[NbPartiesNom++] = NomNaissance;
             }
 
             // Nom usuel
             enfamily UnNom = new enfamily();
-            UnNom.Text = new string[] { (string)Patient.GetProp<string>("nom_usuel") };
+            UnNom.Text = new string[] { Patient.GetProp<string>("nom_usuel") };
             UnNom.qualifier = new EntityNamePartQualifier[1];
             UnNom.qualifier[0] = EntityNamePartQualifier.SP;
-            MonNom.Items[NomPatient++] = UnNom;
+            MonNom.Items[NbPartiesNom++] = UnNom;
 
             // Prénom
             engiven MonPrenom = new engiven();
-            MonPrenom.Text = new string[] { (string)Patient.GetProp<string>("prenom") };
+            MonPrenom.Text = new string[] { Patient.GetProp<string>("prenom") };
 
             // No increment here: the first name takes the final slot, which matches the size
             // reserved above.
-            MonNom.Items[NomPatient] = MonPrenom;
+            MonNom.Items[NbPartiesNom] = MonPrenom;
             MaPersonne.name = new PN[] { MonNom };
 
             PatientStructure.Item = MaPersonne;
@@ -378,7 +378,7 @@ namespace LibDMP.Requetes
             MonNomPS.Items = new ENXP[2];
 
             enfamily UnNomPS = new enfamily();
-            UnNomPS.Text = new string[] { (string)AS.Infos.GetProp<string>("nom") };
+            UnNomPS.Text = new string[] { AS.Infos.GetProp<string>("nom") };
             MonNomPS.Items[0] = UnNomPS;
 
             // Prénom

@@ -37,9 +37,6 @@ namespace LibDMP.Requetes
             TraceDMP.TraceCom("VIHF cree");
             // Creation de la requete
             AdhocQueryRequest Request = new AdhocQueryRequest();
-            // NbDoc has to be assigned before it is used as an out argument. The callee then sets
-            // it again.
-            NbDoc = 0;
             return FindSingleDocument(Request, myVIHF, oiddoc, InfoDoc, out NbDoc);
         }
 
@@ -81,8 +78,7 @@ namespace LibDMP.Requetes
             AdhocQueryResponse response = proxy.RechercheDocument(request, vihf);
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
 
             TraceDMP.TraceCom("Fin de la recherche du document");
@@ -170,7 +166,6 @@ namespace LibDMP.Requetes
             ///////////////////////////
             // La requete differe suivant les filtres choisis
             ///////////////////////////
-            NbDoc = 0;
             // Only type_date == "date_ajout" switches to the submission-set chain. Any other value
             // or an absent key searches by care dates.
             if (Filtres.ListeProprietes.Contains("type_date") && Filtres.GetProp<string>("type_date") == "date_ajout")
@@ -339,8 +334,7 @@ namespace LibDMP.Requetes
             }
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfoDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfoDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
             TraceDMP.TraceCom("Fin de la recherche de documents");
             TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -443,8 +437,7 @@ namespace LibDMP.Requetes
             {
                 TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
                 // Traitement de la reponse 
-                Entite TabDoc;
-                TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+                Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
                 TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
                 TraceDMP.TraceCom("Fin de la recherche de documents");
                 TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -566,8 +559,7 @@ namespace LibDMP.Requetes
             AdhocQueryResponse response = proxy.RechercheDocument(request, vihf);
             TraceDMP.TraceCom("Debut du traitement de la reponse reçue");
             // Traitement de la reponse 
-            Entite TabDoc;
-            TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
+            Entite TabDoc = TraitementReponse(response, InfosDoc, out NbDoc);
             TraceDMP.TraceCom("Fin du traitement de la reponse reçue");
             TraceDMP.TraceCom("Fin de la recherche de documents");
             TraceDMP.TraceFct("DMP_RechercherDocs", false);
@@ -582,8 +574,7 @@ namespace LibDMP.Requetes
         /// <returns>Code-retour de la requete AdhocQueryResponse</returns>
         private static Entite TraitementReponse(AdhocQueryResponse Reponse, Entite[] TabDoc, out Int32 NbDoc)
         {
-            Entite r;
-            r = new Entite();
+            Entite r = new Entite();
             NbDoc = 0;
 
             //Reponse
