@@ -151,7 +151,7 @@ namespace LibDMP.IGCSante
                                     if (APPLICATION2 == "CPS_INFO_PS"  ) {
 
                                         Console.WriteLine("*** " + APPLICATION2 + " *** ");
-                                        int indice1 = 0;
+                                        int longueur = 0;
                                         // The value is walked as one tag byte, then one length
                                         // byte, then that many content bytes; each case leaves a
                                         // on the last content byte so the loop's a++ lands on the
@@ -182,19 +182,19 @@ namespace LibDMP.IGCSante
                                                     // most 255 bytes; a length of 0 leaves a on the
                                                     // length byte, so the outer loop resumes at the next
                                                     // tag.
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
                                                     // With length n, the index moves n-1 times inside
                                                     // the loop, so after the loop a points at the last
                                                     // content byte. Example: tag at 0, length 2 at 1,
                                                     // content at 2 and 3; a ends at 3 and the outer loop
                                                     // resumes at 4.
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         // Each byte becomes two lowercase hex digits, so a
                                                         // two-byte value { 0x01, 0x0A } gives "010a".
                                                         champ += string.Format("{0:x2}", VALUE[a]);
-                                                         if (i < indice1)
+                                                         if (i < longueur)
                                                          {
                                                             a++;
                                                          }
@@ -206,9 +206,9 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";IDNATPS";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                             // Each byte is mapped to the char of the same code,
                                                             // so bytes above 127 become Latin-1 code points
@@ -216,7 +216,7 @@ namespace LibDMP.IGCSante
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
                                                         
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -228,16 +228,16 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     chaine_cps += ";CODEPROFESSION_PS";
                                                     champ = "";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         // Bytes are appended as decimal numbers with no
                                                         // separator, so { 1, 23 } and { 12, 3 } both give
                                                         // "123".
                                                         champ += (VALUE[a]).ToString();
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -256,13 +256,13 @@ namespace LibDMP.IGCSante
                                                     // digits appended, and is written nowhere.
                                                     champ += ";";
                                                     chaine_cps += ";CODEPROFESSION_PF";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += (VALUE[a]).ToString();
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -274,13 +274,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";NOM_EXERCICE";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -292,13 +292,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";SPEC_RPPS";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -317,7 +317,7 @@ namespace LibDMP.IGCSante
                                         if (APPLICATION2 == "CPS_ID_CARD" ) {
 
                                         Console.WriteLine("*** " + APPLICATION2 + " *** ");
-                                        int indice1 = 0;
+                                        int longueur = 0;
                                         for (int a = 0; a <= VALUE.Length - 1; a++)
                                         {
                                             switch (VALUE[a])
@@ -330,13 +330,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";EMETTEUR";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                             champ += string.Format("{0:x2}", VALUE[a]);
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -347,13 +347,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";ID_CARTE";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -364,13 +364,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";CAT_CARTE";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -381,13 +381,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";DATE_DEBUT";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -399,13 +399,13 @@ namespace LibDMP.IGCSante
                                                     a++;
                                                     champ = "";
                                                     chaine_cps += ";DATE_FIN";
-                                                    indice1 = VALUE[a];
-                                                    if (indice1 > 0) a++;
-                                                    for (Int32 i = 1; i <= indice1; i++)
+                                                    longueur = VALUE[a];
+                                                    if (longueur > 0) a++;
+                                                    for (Int32 i = 1; i <= longueur; i++)
                                                     {
                                                         champ += string.Format("{0:x2}", VALUE[a]);
 
-                                                        if (i < indice1)
+                                                        if (i < longueur)
                                                         {
                                                             a++;
                                                         }
@@ -423,7 +423,7 @@ namespace LibDMP.IGCSante
                                         {
 
                                             Console.WriteLine("*** " + APPLICATION2 + " *** ");
-                                            int indice1 = 0;
+                                            int longueur = 0;
                                             for (int a = 0; a <= VALUE.Length - 1; a++)
                                             {
                                                 switch (VALUE[a])
@@ -436,13 +436,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";CODE_CIVILITE";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (VALUE[a]).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -454,13 +454,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";NOM_PATRONYMIQUE";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -472,13 +472,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";NOM_MARITAL";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -490,13 +490,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";PRENOMS";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -508,13 +508,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";PRENOM_USUEL";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -535,7 +535,7 @@ namespace LibDMP.IGCSante
                                         if (APPLICATION2.Contains("CPS_ACTIVITY_01") ) {
 
                                         Console.WriteLine("*** " + APPLICATION2 + " *** ");
-                                        int indice1 = 0;
+                                        int longueur = 0;
                                         for (int a = 0; a <= VALUE.Length - 1; a++)
                                         {
                                             switch (VALUE[a])
@@ -549,13 +549,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";MODE_EXERCICE";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (VALUE[a]).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -567,13 +567,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";STATUT_EXERCICE";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -585,13 +585,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";TABL_PHARM";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -603,13 +603,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";NO_LOG_SIT";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -621,13 +621,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";STUCT_RAIS_SOC";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -643,13 +643,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";STUCT_ID_NAT";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
@@ -661,13 +661,13 @@ namespace LibDMP.IGCSante
                                                         a++;
                                                         champ = "";
                                                         chaine_cps += ";STUCT_SECT_ACT_RPPS";
-                                                        indice1 = VALUE[a];
-                                                        if (indice1 > 0) a++;
-                                                        for (Int32 i = 1; i <= indice1; i++)
+                                                        longueur = VALUE[a];
+                                                        if (longueur > 0) a++;
+                                                        for (Int32 i = 1; i <= longueur; i++)
                                                         {
                                                             champ += (Convert.ToChar(VALUE[a])).ToString();
 
-                                                            if (i < indice1)
+                                                            if (i < longueur)
                                                             {
                                                                 a++;
                                                             }
